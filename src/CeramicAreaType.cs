@@ -1,0 +1,1 @@
+public enum CeramicAreaType { Black, Green, Yellow, Inset }

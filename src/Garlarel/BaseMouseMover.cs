@@ -1,0 +1,46 @@
+using SceneSelection;
+using UnityEngine;
+
+namespace Garlarel
+{
+    /// <summary>
+    /// Base for dragging with the mouse; it projects the cursor onto Plane.
+    /// </summary>
+    public class BaseMouseMover : MonoBehaviour
+    {
+        protected Camera Camera;
+        protected Plane Plane;
+
+        protected virtual void Start()
+        {
+            Camera = Camera.main;
+        }
+
+        protected Vector3 GetMousePoint()
+        {
+            Ray ray = Camera.ScreenPointToRay(Input.mousePosition);
+            // If the ray misses the plane the distance can be zero or negative, and the point
+            // returned is then not on the plane.
+            Plane.Raycast(ray, out float distance);
+            Vector3 pos = ray.GetPoint(distance);
+
+            return pos;
+        }
+
+        protected FloorEditor GetFloorEditor(Floor floor)
+        {
+            FloorEditor editor = null;
+
+            foreach (var building in SceneLoader.LoadedBuilding.FloorEditors)
+            {
+                if(building.Floor == floor)
+                {
+                    editor = building;
+                    break;
+                }
+            }
+            // Returns null when no editor belongs to this floor.
+            return editor;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Garlarel
+{
+    public enum BooleanOperation
+    {
+        Union,
+        Intersection,
+        Difference
+    }
+}

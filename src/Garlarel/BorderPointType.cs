@@ -1,0 +1,7 @@
+namespace Garlarel
+{
+    internal enum BorderPointType
+    {
+        Up, Down, Left, Right
+    }
+}

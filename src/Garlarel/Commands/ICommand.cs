@@ -1,0 +1,8 @@
+namespace Garlarel.Commands
+{
+    public interface ICommand<TContext>
+        where TContext : IExecutionContext
+    {
+        void Execute(TContext context);
+    }
+}

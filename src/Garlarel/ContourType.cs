@@ -1,0 +1,12 @@
+namespace Garlarel
+{
+    public enum ContourType
+    {
+        Lines,
+        CubicSpline,
+        BezierSpline,
+        NURBSCurve,
+        Segments,
+        QuadraticBezierSpline
+    }
+}

@@ -1,0 +1,7 @@
+namespace Garlarel.Core
+{
+    public enum Direction
+    {
+        N, E, S, W
+    }
+}

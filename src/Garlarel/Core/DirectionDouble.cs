@@ -1,0 +1,7 @@
+namespace Garlarel.Core
+{
+    public enum DirectionDouble
+    {
+        N, NE, E, SE, S, SW, W, NW
+    }
+}

@@ -1,0 +1,7 @@
+namespace Garlarel.Core
+{
+    public enum ObjectOrigin
+    {
+        Imported, Created, Replicated
+    }
+}

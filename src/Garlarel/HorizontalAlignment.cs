@@ -1,0 +1,4 @@
+namespace Garlarel
+{
+    public enum HorizontalAlignment { Right, Center, Left}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Garlarel
+{
+    public interface ICanvasDrawable
+    {
+        RectTransform Rect { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Garlarel
+{
+    public interface ICeramicIdentifiable
+    {
+        string CeramicId { get; }
+    }
+}

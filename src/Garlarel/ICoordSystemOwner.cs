@@ -1,0 +1,7 @@
+namespace Garlarel
+{
+    public interface ICoordSystemOwner
+    {
+        CoordinateSystem CoordinateSystem { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Garlarel
+{
+    public interface IGuidHolder
+    {
+        string Guid { get;  }
+    }
+}

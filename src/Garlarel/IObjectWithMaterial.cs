@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Garlarel
+{
+    public interface IObjectWithMaterial
+    {
+        Material Material { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Garlarel
+{
+    public interface IPolygonWithMaterial : IShaped, IObjectWithMaterial
+    {
+        Transform Transform { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Garlarel
+{
+    public interface IShaped
+    {
+        Polygon Polygon { get; }
+    }
+}

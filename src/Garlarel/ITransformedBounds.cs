@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Garlarel
+{
+    public interface ITransformedBounds : ICoordSystemOwner
+    {
+        Bounds InterfaceBounds { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Garlarel
+{
+    public interface ITransformedContour : ICoordSystemOwner
+    {
+        List<Contour> GetContours();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Garlarel
+{
+    public enum IdType
+    {
+        CeramicId,
+        Guid
+    }
+}

@@ -1,0 +1,4 @@
+namespace Garlarel
+{
+    public enum MeshAttributeVisualizationMode { None, NormalsOnly, Everything }
+}

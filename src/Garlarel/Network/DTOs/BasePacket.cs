@@ -1,0 +1,7 @@
+namespace Garlarel.Network.DTOs
+{
+    public class BasePacket
+    {
+        public int packetId;
+    }
+}

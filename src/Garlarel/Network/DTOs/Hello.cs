@@ -1,0 +1,7 @@
+namespace Garlarel.Network.DTOs
+{
+    public class Hello : BasePacket
+    {
+        public string greetings;
+    }
+}

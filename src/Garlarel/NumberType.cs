@@ -1,0 +1,10 @@
+namespace Garlarel
+{
+    public enum NumberType
+    {
+        FloatSingle,
+        FloatDouble,
+        Integer,
+        Long
+    }
+}

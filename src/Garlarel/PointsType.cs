@@ -1,0 +1,7 @@
+namespace Garlarel
+{
+    internal enum PointsType
+    {
+        Horizontal, Vertical
+    }
+}

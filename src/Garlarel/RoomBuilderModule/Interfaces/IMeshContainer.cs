@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Garlarel.RoomBuilderModule.Interfaces
+{
+    public interface IMeshContainer
+    {
+        MeshFilter Mesh { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Garlarel.RoomBuilderModule
+{
+    public enum WallChangeMethod
+    {
+        ChangeBoth,
+        ChangeLeft,
+        ChangeRight,
+        Nothing
+    }
+}

@@ -1,0 +1,7 @@
+namespace Garlarel.SceneManagement
+{
+    public enum CeramicSurfaceType
+    {
+        Face, Hole, Canvas
+    }
+}

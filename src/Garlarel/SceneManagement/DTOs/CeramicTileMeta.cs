@@ -1,0 +1,10 @@
+namespace Garlarel.SceneManagement.DTOs
+{
+	/// <summary>
+	/// Metadata wrapper of a tile.
+	/// </summary>
+	public class CeramicTileMeta
+	{
+		public CeramicResource Resource;
+	}
+}

@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace Garlarel.SceneManagement.Loading
+{
+    public interface IResourceLoader<TResource>
+    {
+        TResource Load(Stream file);
+    }
+}

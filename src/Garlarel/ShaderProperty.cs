@@ -1,0 +1,4 @@
+namespace Garlarel
+{
+    public enum ShaderProperty{BaseMap, BaseColor, NormalMap, Metalness, Smoothness, LayerCount}
+}

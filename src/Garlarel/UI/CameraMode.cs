@@ -1,0 +1,8 @@
+namespace Garlarel.UI
+{
+    public enum CameraMode
+    {
+        Observer,
+        Edit
+    }
+}

@@ -1,0 +1,9 @@
+namespace Garlarel.Utils
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public static class RowUtils
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Garlarel
+{
+    public enum VerticalAlignment { Top, Middle, Bottom }
+}

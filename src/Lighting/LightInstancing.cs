@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace Lighting {
+    public class LightInstancing : MonoBehaviour {
+        /// <summary>
+        /// The prefab must carry Light and SphereCollider components. The spawned object is not
+        /// returned.
+        /// </summary>
+        public static void InstantiateLight(float intensity, float range, float colliderSize = 0.5f)
+        {
+            var light = (GameObject) Instantiate(Resources.Load("Light/LightPrefab"));
+            var godLight = light.GetComponent<Light>();
+            godLight.intensity = intensity;
+            godLight.range = range;
+            var collider = light.GetComponent<SphereCollider>();
+            collider.radius = colliderSize;
+        } 
+
+    }
+}

@@ -1,0 +1,1 @@
+public enum MeshAttributes { Vertices, Normals, Tangents, Binormals, TexCoords, MatIndices, ObjectIDs, Triangles }

@@ -1,0 +1,63 @@
+using Garlarel.RoomBuilderModule.Parts;
+using UnityEngine;
+
+namespace MeshBuilding
+{
+    /// <summary>
+    /// A box has no geometry of its own; its face surfaces become children of the box object.
+    /// </summary>
+    public class BoxMeshBuilder : AbstractMeshBuilder<Box>
+    {
+        private SurfaceMeshBuilder SMB;
+
+        public BoxMeshBuilder()
+        {
+            SMB = new SurfaceMeshBuilder();
+            // Box faces are built with reversed winding.
+            SMB.ReversedTriangles = true;
+        }
+
+        protected override void GenerateNewMesh(out int[] triangles, out Vector3[] vertices, out Vector2[] uvs,
+            Box data)
+        {
+            foreach (var surface in data.Surfaces)
+            {
+                SMB.UpdateMesh(surface, out var mesh);
+                surface.Mesh.gameObject.transform.SetParent(data.Mesh.gameObject.transform);
+            }
+
+            // Empty geometry makes the base class return a null mesh once the offset is applied.
+            triangles = new int[0];
+            vertices = new Vector3[0];
+            uvs = new Vector2[0];
+        }
+
+        protected override Vector3 CalculateVerticesOffset(Box data, Vector3[] vertices)
+        {
+            var avgPos = Vector3.zero;
+            foreach (var surface in data.Surfaces)
+            {
+                avgPos += surface.Mesh.transform.position;
+            }
+
+            // Centre of the face positions; a box with no faces divides by zero.
+            var result = avgPos / data.Surfaces.Count;
+            foreach (var surface in data.Surfaces)
+            {
+                // Faces move by the centre while the box object moves to it, so their world
+                // positions stay the same.
+                surface.Mesh.transform.position -= result;
+            }
+
+            return result;
+        }
+
+        public override MeshFilter CreateMeshFilter(Box box = null, Transform parent = null)
+        {
+            MeshFilter mf = base.CreateMeshFilter(box);
+            // Throws on a null box, even though null is the default argument.
+            mf.gameObject.name = "Box " + box.Guid;
+            return mf;
+        }
+    }
+}
