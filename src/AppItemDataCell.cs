@@ -1,5 +1,5 @@
 using UnityEngine;
-using VelsaTra.ItemLauncher;
+using static VelsaTra.ItemLauncher;
 
 /// <summary>
 /// Inspector-filled description of one selectable item: its icon, object, materials, variants and
@@ -11,7 +11,7 @@ public class AppItemDataCell : MonoBehaviour {
 	public bool Is_Varient = false;
 	public int Item_Number = 0;
 	public string Item_Name = "";
-    public Item_Cat Item_type = Item_Cat.Background;
+    public Item_Cat Item_type = Item_Cat.All;
 	public Sprite Item_Icon;
 	public GameObject Item_GameObject;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ObjectsSets;
+using Garlarel;
 using UnityEngine;
 
  /// <summary>

@@ -111,6 +111,16 @@ public class vs_Control : MonoBehaviour
         result = pkvKeyCheck.CheckKey(userEnteredLicenceKeyStr, m_PublicSignaturePaddingSetArray, 10);
     }
 
+    // Fills the key fields from a copied key "XXXX-XXXX-..."; the key is still checked on register.
+    public void onPasteListner()
+    {
+        string[] parts = (GUIUtility.systemCopyBuffer ?? "").Trim().Split('-');
+        if (parts.Length != User_Key.Count)
+            return;
+        for (int i = 0; i < parts.Length; i++)
+            User_Key[i].text = parts[i].Trim();
+    }
+
     public void OnRegister()
     {
         try

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VelsaTra.Manager;
 
 using SimpleJSON;
 

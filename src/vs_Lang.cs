@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using VelsaTra.Manager;
+using static VelsaTra.Manager;
 using System.Collections;
 
 using SimpleJSON;

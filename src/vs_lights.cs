@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
-using VelsaTra.Manager;
 using UnityEngine.Rendering.HighDefinition;
 public class vs_lights : MonoBehaviour
 {

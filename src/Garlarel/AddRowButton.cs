@@ -22,16 +22,16 @@ namespace Garlarel
         {
             // Polled every frame so the button follows selection changes made elsewhere.
             _button.interactable = TileListView.SelectedTile != null &&
-            (SceneSelection.SelectableWindow.LocalSelected != null ||
-            SceneSelection.SelectableSurface.LocalSelected != null);
+            (SceneSelection.WindowSelector.LocalSelected != null ||
+            SceneSelection.SurfaceSelector.LocalSelected != null);
         }
 
         void OnClick()
         {
             GreenWindow greenWindow = null;
             Surface surface = null;
-            var selectableWindow = SceneSelection.SelectableWindow.LocalSelected;
-            var selectableSurface = SceneSelection.SelectableSurface.LocalSelected;
+            var selectableWindow = SceneSelection.WindowSelector.LocalSelected;
+            var selectableSurface = SceneSelection.SurfaceSelector.LocalSelected;
 
             // A selected window takes priority over a selected surface. A yellow window resolves
             // to its green window, a black window redirects to its parent surface, and a green

@@ -3,7 +3,7 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using Garlarel.DataManagement;
-using Garlarel.ObjectsSets.Utils;
+using ObjectsSets.Utils;
 using Garlarel.SceneManagement.DTOs;
 using Garlarel.SceneManagement.Loading;
 using Garlarel.UI;

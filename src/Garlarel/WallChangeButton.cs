@@ -7,7 +7,7 @@ using Garlarel.UI;
 using Garlarel.Utils;
 using Garlarel.Utils.Extensions;
 using Garlarel.WallBuilding;
-using Garlarel.WindowsChanging;
+using WindowsChanging;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -170,7 +170,7 @@ namespace Garlarel
                 // bounds centre so the area's centre lands under the cursor.
                 var newWindowPosition = _currentBlackWindow.transform.InverseTransformPoint(hit.point)+_originalBlackWindow.Pivot.localPosition-_originalBlackWindow.CalculateLocalBounds().center;
                 
-                _currentBlackWindow.SpawnBlackWindow(selectableSurface.Surface, newWindowPosition);
+                WindowUtils.SpawnBlackWindow(_currentBlackWindow, selectableSurface.Surface, newWindowPosition);
                 
                 // Tile meshes of the copy are rebuilt on every frame the cursor stays over a
                 // surface.

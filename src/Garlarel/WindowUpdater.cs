@@ -6,12 +6,13 @@ using Garlarel.Core;
 using Garlarel.DataManagement;
 using Garlarel.SceneManagement.DTOs;
 using Garlarel.SceneManagement.Loading;
-using Garlarel.Selection;
+using Selection;
 using Garlarel.UI;
 using Garlarel.Utils;
 using Garlarel.Utils.Extensions;
 using Garlarel.WallBuilding;
-using Garlarel.WindowsChanging;
+using WindowsChanging;
+using Garlarel.SceneManagement;
 using UnityEngine;
 
 namespace Garlarel

@@ -1,5 +1,6 @@
 using UnityEngine;
 using FloorEditing;
+using CameraScripts.AnimatedMonitors;
 using Garlarel;
 using Garlarel.Utils.Extensions;
 

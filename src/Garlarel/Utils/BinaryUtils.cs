@@ -11,7 +11,7 @@ namespace Garlarel.Utils
 		/// Reads expectedSignature.Length bytes and compares them as UTF-8; this byte count matches
 		/// the character count only for single-byte characters.
 		/// </summary>
-		public static bool CheckSignature(BinaryReader reader, string expectedSignature)
+		public static bool CheckSignature(this BinaryReader reader, string expectedSignature)
 		{
 			var signatureBytes = reader.ReadBytes(expectedSignature.Length);
 			var signature = Encoding.UTF8.GetString(signatureBytes);

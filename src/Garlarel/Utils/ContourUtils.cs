@@ -68,7 +68,7 @@ namespace Garlarel.Utils
         /// within Epsilon of 90 degrees. With skipSimilarVertices, a vertex that sits on top of a
         /// neighbour is left out of the count and of the angle check.
         /// </summary>
-        public static bool IsRectangle(Contour contour, bool skipSimilarVertices = false)
+        public static bool IsRectangle(this Contour contour, bool skipSimilarVertices = false)
         {
             if ((skipSimilarVertices ? GetDifferentVertexCount(contour) : contour.Vertices.Count) != 4)
                 return false;
@@ -94,7 +94,7 @@ namespace Garlarel.Utils
         /// local bounds and every edge, including the closing edge, has the same length. An empty
         /// contour returns true.
         /// </summary>
-        public static bool IsRegular(Contour contour, bool skipSimilarVertices = false)
+        public static bool IsRegular(this Contour contour, bool skipSimilarVertices = false)
         {
             float distanceFromCenter = float.NegativeInfinity;
             float edgeLength = float.NegativeInfinity;
@@ -211,7 +211,7 @@ namespace Garlarel.Utils
         /// single vertex. The wrap from the last vertex back to the first is not checked, and an
         /// empty contour gives 0.
         /// </summary>
-        public static int GetDifferentVertexCount(Contour contour)
+        public static int GetDifferentVertexCount(this Contour contour)
         {
             int count = 0;
             Vector2? last = null;

@@ -9,7 +9,7 @@ namespace Garlarel.Utils
         /// Sets the layer on the object and all of its descendants, walking the hierarchy
         /// breadth-first. The previous layers are returned in that same visiting order.
         /// </summary>
-        public static List<int> SetLayerRecursively(GameObject gameObject, int layer)
+        public static List<int> SetLayerRecursively(this GameObject gameObject, int layer)
         {
             List<int> layers = new List<int>();
             Queue<GameObject> queue = new Queue<GameObject>();
@@ -33,7 +33,7 @@ namespace Garlarel.Utils
         /// Assigns layers in the same breadth-first order used by SetLayerRecursively, so the list
         /// that method returns can restore the old layers.
         /// </summary>
-        public static List<int> SetLayersRecursively(GameObject gameObject, IEnumerable<int> layers, bool quietIfNotEnough = true)
+        public static List<int> SetLayersRecursively(this GameObject gameObject, IEnumerable<int> layers, bool quietIfNotEnough = true)
         {
             List<int> result = new List<int>();
             IEnumerator<int> enumerator = layers.GetEnumerator();
@@ -60,7 +60,7 @@ namespace Garlarel.Utils
         /// <summary>
         /// The bounds always include the object's own position, even when no renderer reaches it.
         /// </summary>
-        public static Bounds CalculateGlobalBounds(GameObject gameObject)
+        public static Bounds CalculateGlobalBounds(this GameObject gameObject)
         {
             Bounds bounds = new Bounds(gameObject.transform.position, Vector3.zero);
             Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();

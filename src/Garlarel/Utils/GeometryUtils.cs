@@ -8,7 +8,7 @@ namespace Garlarel.Utils
         /// Weights each vertex by the length of the side opposite it. Example: first=(0,0),
         /// second=(4,0), third=(0,3) gives sides 5,3,4 and the incenter (1,1).
         /// </summary>
-        public static Vector3 GetTriangleIncenter(Vector3 first, Vector3 second, Vector3 third)
+        public static Vector3 GetTriangleIncenter(this Vector3 first, Vector3 second, Vector3 third)
         {
             float sideOne = Vector3.Distance(second, third);
             float sideTwo = Vector3.Distance(first, third);

@@ -168,7 +168,7 @@ namespace Garlarel.Utils
         /// survive the clone. This walk pairs source and copy by index at every level, so both
         /// trees must have the same child counts and the same order.
         /// </summary>
-        public static BlackWindow CopyBlackWindow(BlackWindow blackWindow)
+        public static BlackWindow CopyBlackWindow(this BlackWindow blackWindow)
         {
             // The copy is created with no parent, unlike CopyRow and CopyTile, which keep the
             // source's parent.

@@ -466,7 +466,7 @@ namespace Garlarel.WallEditModule
                 row.transform.SetAsFirstSibling();
         
             var tile = CreateTile("Tile");
-            InitTile(tile, Vector3.zero, tileRotation, tileMaterial, cellGrow, rowGrow, tilePolygon);
+            InitTile(tile, Vector3.zero, tileRotation, tileMaterial, cellGrow, rowGrow, tilePolygon, ObjectOrigin.Created);
             tile.transform.SetParent(row.transform, false);
             row.Init();
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.HighDefinition;
-using CoordinateSystemOrientation = Garlarel.Utils.CoordinateSystemOrientation;
+using CoordinateSystemOrientation = Garlarel.CoordinateSystemOrientation;
 
 namespace Garlarel.SceneManagement.Loading
 {

@@ -318,7 +318,7 @@ namespace Garlarel.SceneManagement.Loading
                 var container = new GameObject("Container");
                 container.transform.SetParent(surface.Value.Mesh.transform, false);
                 container.transform.rotation = surface.Value.Rotation;
-                hierarchyBuilder.RegisterObject(guid: Guid.Parse(surface.Value.Ids.scene_guid), go: surface.Value.Mesh.gameObject, container: container);
+                hierarchyBuilder.RegisterObject(null, null, Guid.Parse(surface.Value.Ids.scene_guid), null, surface.Value.Mesh.gameObject, container);
             }
         }
 

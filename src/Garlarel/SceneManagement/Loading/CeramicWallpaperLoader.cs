@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Garlarel.DataManagement;
-using Garlarel.MeshBuilding;
+using MeshBuilding;
 using Garlarel.SceneManagement.DTOs;
 using Garlarel.Utils.Extensions;
 using UnityEngine;

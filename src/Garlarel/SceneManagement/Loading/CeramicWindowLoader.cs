@@ -185,7 +185,7 @@ namespace Garlarel.SceneManagement.Loading
                         tile.transform.SetParent(ungroupedPattern.transform, false);
                     }
 
-                    hierarchyBuilder.RegisterObject(id: cell.id, parentId: ceramicRow.id, go: ungroupedPattern.gameObject);
+                    hierarchyBuilder.RegisterObject(cell.id, ceramicRow.id, null, null, ungroupedPattern.gameObject);
                 }
                 else
                 {
@@ -211,7 +211,7 @@ namespace Garlarel.SceneManagement.Loading
                             sample.cellGrow.ToUnityVector2(), sample.rowGrow.ToUnityVector2(), polygon,
                             ObjectOrigin.Imported);
 
-                        hierarchyBuilder.RegisterObject(id: cell.id, parentId: ceramicRow.id, go: tile.gameObject);
+                        hierarchyBuilder.RegisterObject(cell.id, ceramicRow.id, null, null, tile.gameObject);
                     }
                     else
                     {
@@ -249,7 +249,7 @@ namespace Garlarel.SceneManagement.Loading
                             tile.transform.SetParent(tilePattern.transform, false);
                         }
 
-                        hierarchyBuilder.RegisterObject(id: cell.id, parentId: ceramicRow.id, go: tilePattern.gameObject);
+                        hierarchyBuilder.RegisterObject(cell.id, ceramicRow.id, null, null, tilePattern.gameObject);
                     }
                 }
             }

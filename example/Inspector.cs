@@ -1,0 +1,40 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Example
+{
+    // The host's part of the scene: objects are built inactive, their inspector fields set, then activated,
+    // as Unity wires a scene before Awake runs.
+    public static class Inspector
+    {
+        public static GameObject Obj(string name, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null)
+                go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        public static T Add<T>(GameObject go, params (string field, object value)[] fields) where T : Component
+        {
+            var component = go.GetComponent<T>() ?? go.AddComponent<T>();
+            Set(component, fields);
+            return component;
+        }
+
+        public static void Set(object target, params (string field, object value)[] fields)
+        {
+            foreach (var (name, value) in fields)
+            {
+                FieldInfo field = null;
+                for (var type = target.GetType(); field == null && type != null; type = type.BaseType)
+                    field = type.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field == null)
+                    throw new MissingFieldException(target.GetType().Name, name);
+                field.SetValue(target, value);
+            }
+        }
+    }
+}

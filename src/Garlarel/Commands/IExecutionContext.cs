@@ -1,0 +1,9 @@
+namespace Garlarel.Commands
+{
+    /// <summary>
+    /// Marks what a command is executed with.
+    /// </summary>
+    public interface IExecutionContext
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace SizeDrawing
+{
+    public enum CoordinateFieldType
+    {
+        X, Y, D, A
+    }
+}

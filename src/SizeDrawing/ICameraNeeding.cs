@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SizeDrawing
+{
+    public interface ICameraNeeding
+    {
+        Camera Camera { get; set; }
+    }
+}

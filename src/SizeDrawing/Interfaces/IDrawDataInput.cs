@@ -1,0 +1,6 @@
+namespace SizeDrawing.Interfaces
+{
+    public interface IDrawDataInput
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace SizeDrawing.Interfaces
+{
+    public interface IDrawInputActivator
+    {
+        event Action<Type> InputActivated;
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace SizeDrawing
+{
+    // Line-drawing button of the older field UI: labels pause it while a value is typed.
+    public class LineButton : MonoBehaviour
+    {
+        public bool Paused { get; private set; }
+
+        public void Pause()
+        {
+            Paused = true;
+        }
+
+        public void ContinueOnMouse()
+        {
+            Paused = false;
+        }
+    }
+}

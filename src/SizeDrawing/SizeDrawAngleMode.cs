@@ -1,0 +1,7 @@
+namespace SizeDrawing
+{
+    public enum SizeDrawAngleMode
+    {
+        Outer, Inner, Both
+    }
+}

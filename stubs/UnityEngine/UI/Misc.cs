@@ -1,0 +1,155 @@
+// Stand-in for the Unity engine: XR, XR.Management, Video, Analytics, SceneManagement and Serialization (state holders).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine.XR
+{
+    public static class XRSettings
+    {
+        public static bool enabled { get; set; }
+        public static string loadedDeviceName => isDeviceActive ? "StandIn" : string.Empty;
+        public static bool isDeviceActive => Management.XRGeneralSettings.Instance.Manager.running;
+    }
+}
+
+namespace UnityEngine.XR.Management
+{
+    public abstract class XRLoader : ScriptableObject { }
+
+    internal sealed class HostXRLoader : XRLoader { }
+
+    public class XRManagerSettings : ScriptableObject
+    {
+        internal bool running;
+
+        public bool isInitializationComplete { get; private set; }
+        public XRLoader activeLoader { get; private set; }
+
+        public void InitializeLoaderSync()
+        {
+            if (activeLoader == null)
+            {
+                activeLoader = CreateInstance<HostXRLoader>();
+            }
+            isInitializationComplete = true;
+        }
+
+        public IEnumerator InitializeLoader()
+        {
+            yield return null;
+            InitializeLoaderSync();
+        }
+
+        public void StartSubsystems() => running = isInitializationComplete && activeLoader != null;
+        public void StopSubsystems() => running = false;
+
+        public void DeinitializeLoader()
+        {
+            running = false;
+            activeLoader = null;
+            isInitializationComplete = false;
+        }
+    }
+
+    public class XRGeneralSettings : ScriptableObject
+    {
+        internal static XRGeneralSettings s_Instance;
+        private XRManagerSettings m_Manager;
+
+        public static XRGeneralSettings Instance
+        {
+            get
+            {
+                if (s_Instance == null)
+                {
+                    s_Instance = CreateInstance<XRGeneralSettings>();
+                }
+                return s_Instance;
+            }
+        }
+
+        public bool InitManagerOnStart { get; set; }
+
+        public XRManagerSettings Manager
+        {
+            get
+            {
+                if (m_Manager == null)
+                {
+                    m_Manager = CreateInstance<XRManagerSettings>();
+                }
+                return m_Manager;
+            }
+            set => m_Manager = value;
+        }
+    }
+}
+
+namespace UnityEngine.Video
+{
+    public sealed class VideoClip : Object { }
+
+    public sealed class VideoPlayer : Behaviour
+    {
+        public string url { get; set; }
+        public VideoClip clip { get; set; }
+        public float playbackSpeed { get; set; } = 1f;
+        public bool isLooping { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool isPlaying { get; private set; }
+        public bool isPaused { get; private set; }
+        public double time { get; set; }
+
+        public void Play()
+        {
+            isPlaying = true;
+            isPaused = false;
+        }
+
+        public void Pause()
+        {
+            isPlaying = false;
+            isPaused = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+            isPaused = false;
+            time = 0;
+        }
+    }
+}
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName) => CustomEvent(customEventName, null);
+
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            var data = eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData);
+            StandIn.Host.AnalyticsEvents.Add((customEventName, data));
+            return AnalyticsResult.Ok;
+        }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) => this.oldName = oldName;
+        public string oldName { get; }
+    }
+}
