@@ -66,7 +66,7 @@ namespace Example
                 ("Layered4DoubleSided", NewMaterial("Layered4", Color.white)), ("Transparent", NewMaterial("Transparent", Color.clear)),
                 ("ErrorMaterial", NewMaterial("Error", Color.magenta)), ("ErrorModelMaterial", NewMaterial("ErrorModel", Color.magenta)),
                 ("PlanarReflectionMaterial", NewMaterial("PlanarReflection", Color.white)),
-                ("ErrorTexture", Texture2D.whiteTexture), ("DefaultNormalMap", Texture2D.normalTexture));
+                ("ErrorTexture", new Texture2D(2, 2)), ("DefaultNormalMap", new Texture2D(2, 2)));
             var settings = ScriptableObject.CreateInstance<Settings>();
             Set(settings, ("RowInYellowWindowMaxCount", 100), ("TileInRowMaxCount", 200), ("LoadObjects", true), ("LoadTiles", true),
                 ("LoadLights", true), ("LoadDirectionalLights", true), ("LoadReflections", true), ("BuildWalls", true),

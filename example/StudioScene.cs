@@ -91,41 +91,28 @@ namespace Example
         // [Serializable] classes created.
         static void Defaults(object o, int depth = 0)
         {
-            var engine = typeof(Object).Assembly;
-            for (var t = o.GetType(); t != null && t.Assembly != engine && t != typeof(object); t = t.BaseType)
+            for (var t = o.GetType(); t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         continue;
                     var ft = f.FieldType;
                     var v = f.GetValue(o);
-                    if (v == null && depth < 7)
+                    if (v == null)
                     {
-                        if (ft == typeof(string))
-                            v = "";
-                        else if (ft.IsArray && ft.GetArrayRank() == 1)
-                            v = Array.CreateInstance(ft.GetElementType(), 0);
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || ft.IsClass && !ft.IsAbstract
-                            && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false)
-                            && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
-                            v = Activator.CreateInstance(ft);
-                        if (v != null)
-                            f.SetValue(o, v);
+                        v = ft == typeof(string) ? "" : ft.IsArray && ft.GetArrayRank() == 1 ? Array.CreateInstance(ft.GetElementType(), 0)
+                            : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || Plain(ft) && ft.GetConstructor(Type.EmptyTypes) != null && depth < 7
+                            ? Activator.CreateInstance(ft) : null;
+                        f.SetValue(o, v);
                     }
-                    if (v is IList list && !(v is Array a && a.Length == 0))
-                        foreach (var item in list)
-                            Nested(item, depth);
-                    else
-                        Nested(v, depth);
+                    foreach (var item in v is IList list ? list.Cast<object>() : new[] { v })
+                        if (item != null && Plain(item.GetType()) && depth < 7)
+                            Defaults(item, depth + 1);
                 }
         }
 
-        static void Nested(object v, int depth)
-        {
-            if (v != null && !(v is Object) && !(v is string) && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false)
-                && v.GetType().Assembly != typeof(Object).Assembly && v.GetType().Assembly != typeof(object).Assembly && depth < 7)
-                Defaults(v, depth + 1);
-        }
+        static bool Plain(Type t) => t.IsClass && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+            && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Object).Assembly && !typeof(Object).IsAssignableFrom(t);
 
         // One canvas layer: the full-size image under its render canvas and the preview with its move/resize/order handles.
         static Vs_Editor.vs_Layer Layer(Transform original, Transform preview, bool text, int id, Sprite sprite = null)
@@ -337,26 +324,30 @@ namespace Example
             Fill(ads, m.sideAdPanel.transform, true, "ThumbParent");
             ads.ThumbPrefab = slot;
             Fill(buy, m.optionsPanel.transform, true, "buymug");
-            Set(buy, ("buyMugSprite", buy.buymug.image), ("BuyApp_Image", new[] { Ui<Image>("Banner", m.BuyPro.transform), Ui<Image>("Banner", m.sideAdPanel.transform) }),
+            Set(buy, ("buyMugSprite", buy.buymug.image),
+                ("BuyApp_Image", new[] { Ui<Image>("Banner", m.BuyPro.transform), Ui<Image>("Banner", m.sideAdPanel.transform) }),
                 ("BuyApp_Price", new[] { Ui<Text>("Price", m.BuyPro.transform), Ui<Text>("Price", m.sideAdPanel.transform) }),
                 ("BuyApp_Info", new[] { Ui<Text>("Info", m.BuyPro.transform), Ui<Text>("Info", m.sideAdPanel.transform) }));
             var newsPanel = Ui("NewsPanel", canvas, false);
             var cell = Prefab("NewsItemCell");
             Add<NewsItemCell>(cell, ("NewsText", Ui<Text>("Text", cell.transform)), ("Date", Ui<Text>("Date", cell.transform)),
                 ("NewsVisitButton", Ui<Button>("Visit", cell.transform)), ("PreviewImage", Ui<Image>("Preview", cell.transform)));
-            Set(news, ("NotificationDot", Ui("NotificationDot", canvas, false)), ("mNewsCellTemplate", cell), ("mNewsSpawnLocation", Ui("Content", newsPanel.transform).transform));
+            Set(news, ("NotificationDot", Ui("NotificationDot", canvas, false)), ("mNewsCellTemplate", cell),
+                ("mNewsSpawnLocation", Ui("Content", newsPanel.transform).transform));
             var tooltip = Ui("ToolTip", canvas, false);
             Set(services.GetComponent<ToolTipManager>(), ("ToolTipObject", tooltip), ("ToolTip_Text", Ui<Text>("Text", tooltip.transform)));
 
             // Quote/invoice form: every IFormElement input (company C1-C4, customer A1-A6, product P1-P9, currency, logo).
             var form = Ui("PdfForm", canvas);
-            foreach (var id in new[] { "C", "A", "P" }.SelectMany(p => Enumerable.Range(1, p == "C" ? 4 : p == "A" ? 6 : 9).Select(i => p + i)).Concat(new[] { "Curr", "logo" }))
+            var ids = Enumerable.Range(1, 4).Select(i => "C" + i).Concat(Enumerable.Range(1, 6).Select(i => "A" + i)).Concat(Enumerable.Range(1, 9).Select(i => "P" + i));
+            foreach (var id in ids.Concat(new[] { "Curr", "logo" }))
                 Set(Ui<InputField>(id, form.transform).gameObject.AddComponent<IFormElement>(), ("ID", id), ("Save", id.StartsWith("C") || id == "logo"));
             form.AddComponent<Vs_PdfCreator>();
 
             var roots = new[] { canvasGo, cameras, props, renderCanvas, control.gameObject, settingsGo, cells, launcher.gameObject, editor.gameObject,
                 m.gameObject, services, eventSystem, products };
-            foreach (var mb in roots.Concat(new[] { button, slot, cell, editor.ImageLayer_Temp, editor.TextLayer_Temp }).SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)))
+            var prefabs = new[] { button, slot, cell, editor.ImageLayer_Temp, editor.TextLayer_Temp };
+            foreach (var mb in roots.Concat(prefabs).SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)))
                 Defaults(mb);
             s.panels = new[] { m.splashPanel, m.optionsPanel, m.sideAdPanel, m.withoutTshirt, m.withTshirt, m.cup2ColorPanel, m.Mug_Wine_Choose_Panel, m.PoloSelection,
                 m.diffVersionPanel, m.progressPanel, m.BuyPro, m.ExitBox, ads.ExitAds, control.NotRegistered, control.Registered, control.BuyButton,
@@ -370,20 +361,18 @@ namespace Example
         {
             var m = Manager;
             var e = Editor;
-            w.WriteLine("Licence: " + Control.RetriveData() + " (" + (Control.Registered.activeSelf ? "Registered " + Control.RegNumber.text : "NotRegistered") + " panel), ads "
-                + (m.ads ? "on" : "off") + ", GIF quota " + PlayerPrefs.GetInt("OBVOLIA") + ", editor quota " + m.EditorLimit + ", " + Control.Mac_Address_Holder[0].text);
-            w.WriteLine("Language: " + (PlayerPrefs.GetInt("lang") == 0 ? "English" : "German") + " (dropdown " + m.langDropDown.value + ", '" + m.ResetText.text + "', '"
-                + m.ImageText.text + "', '" + m.ImageTextFront.text + "')");
-            w.WriteLine("Splash: " + (m.splashPanel.activeSelf ? "shown, countdown '" + m.coutDown.text + "', skip " + (m.skip.interactable ? "enabled" : "disabled") : "hidden"));
-            w.WriteLine("Items: " + string.Join(", ", Launcher.MugListMain.Select(i => i.Item_Number + " " + i.Item_Name + (i.Item_Button != null ? " (button)" : "")))
-                + "; selected " + m.cupIndex + " " + (m.mugObject != null ? m.mugObject.name : "none") + ", spinning " + m.bRotate + ", speed step " + m.speedSlider.value
-                + ", shown: " + string.Join(", ", m.ITEM_COLLECTION.Where(i => i.activeSelf).Select(i => i.name)));
+            var res = Settings.resolutiondropdown;
+            w.WriteLine($"Licence: {Control.RetriveData()}, {(Control.Registered.activeSelf ? "Registered" : "NotRegistered")} panel, ads {(m.ads ? "on" : "off")}, "
+                + $"GIF quota {PlayerPrefs.GetInt("OBVOLIA")}, editor quota {m.EditorLimit}, {Control.Mac_Address_Holder[0].text}");
+            w.WriteLine($"Language: {m.langDropDown.options[m.langDropDown.value].text} ('{m.ResetText.text}', '{m.ImageText.text}', '{m.ImageTextFront.text}')");
+            w.WriteLine("Splash: " + (m.splashPanel.activeSelf ? $"shown, countdown '{m.coutDown.text}', skip {(m.skip.interactable ? "enabled" : "disabled")}" : "hidden"));
+            w.WriteLine($"Items: {string.Join(", ", Launcher.MugListMain.Select(i => i.Item_Number + " " + i.Item_Name + (i.Item_Button != null ? " (button)" : "")))}; "
+                + $"selected {m.cupIndex} {(m.mugObject != null ? m.mugObject.name : "none")}, spinning {m.bRotate}, speed step {m.speedSlider.value}");
             w.WriteLine("Active panels: " + string.Join(", ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
-            w.WriteLine("Canvas editor: " + e.Canvas_Size_Orignal.x + "x" + e.Canvas_Size_Orignal.y + " px, render textures " + e.Front_RT.width + "x" + e.Front_RT.height
-                + ", " + e.AllLayers.Count + " layers, " + e.SystemFonts.Length + " fonts, front texture " + (m.texture2D != null ? m.texture2D.width + "x" + m.texture2D.height : "none"));
-            w.WriteLine("Settings: " + Settings.resolutiondropdown.options.Count + " resolutions (" + Settings.resolutiondropdown.options.ElementAtOrDefault(Settings.resolutiondropdown.value)?.text
-                + "), " + Positions.mugPositionCointainer.mugPositionBases.Count + " rotation profiles, freeze " + Manager.Freeze + "; news items "
-                + News.LocalDB.ADS_APP.Count + ", buy URL '" + Buy.BuyApp_URL + "'");
+            w.WriteLine($"Canvas editor: {e.Canvas_Size_Orignal.x}x{e.Canvas_Size_Orignal.y} px, render textures {e.Front_RT.width}x{e.Front_RT.height}, "
+                + $"{e.AllLayers.Count} layers, {e.SystemFonts.Length} fonts");
+            w.WriteLine($"Settings: {res.options.Count} resolutions ({res.options.ElementAtOrDefault(res.value)?.text}), "
+                + $"{Positions.mugPositionCointainer.mugPositionBases.Count} rotation profiles, freeze {Manager.Freeze}; news items {News.LocalDB.ADS_APP.Count}");
         }
     }
 }

@@ -9,14 +9,14 @@ namespace Lighting
     public class GizmosDrawer : MonoBehaviour
     {
         public static List<(Vector3, Color)> PointsToDraw = new List<(Vector3, Color)>();
-        public float Radius = 0.05f;
+        public float Size = 0.1f;
 
         private void OnDrawGizmos()
         {
             foreach (var (point, color) in PointsToDraw)
             {
                 Gizmos.color = color;
-                Gizmos.DrawSphere(point, Radius);
+                Gizmos.DrawCube(point, Vector3.one * Size);
             }
         }
     }

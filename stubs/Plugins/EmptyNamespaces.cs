@@ -6,6 +6,6 @@ namespace Garlarel.TileGenerator { }
 namespace Garlarel.ContourManipulation { }
 namespace Garlarel.RoomBuilderModule.Selection { }
 namespace MeshCore { }
-namespace CameraScripts.AnimatedMonitors { }
+namespace Garlarel.MeshBuilding { }
 namespace PlanarReflections { }
 namespace DummiesMan { }

@@ -63,7 +63,7 @@ namespace Garlarel.Utils
         /// The eight corners; each comment gives the corner as bits in xyz order, where 1 takes max
         /// on that axis.
         /// </summary>
-        public static IEnumerable<Vector3> GetCorners(Bounds bounds)
+        public static IEnumerable<Vector3> GetCorners(this Bounds bounds)
         {
             yield return bounds.min; // 0
             yield return bounds.min.With(z: bounds.max.z); // 0b001

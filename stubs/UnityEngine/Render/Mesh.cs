@@ -94,12 +94,6 @@ namespace UnityEngine
             var a = _uvs[channel] ?? new Vector2[0];
             if (SetChannel(ref a, uvs, "uv")) _uvs[channel] = a;
         }
-        public void SetUVs(int channel, List<Vector3> uvs)
-        {
-            var a = uvs == null ? null : new Vector2[uvs.Count];
-            for (int i = 0; a != null && i < a.Length; i++) a[i] = new Vector2(uvs[i].x, uvs[i].y);
-            SetUVs(channel, a);
-        }
 
         public int subMeshCount
         {

@@ -20,7 +20,6 @@ namespace UnityEngine
                 Math.Abs(c0.z) * e.x + Math.Abs(c1.z) * e.y + Math.Abs(c2.z) * e.z);
             return new Bounds(Point(m, b.center), ext * 2f);
         }
-        public static bool Alive(Component c) => c != null && c.gameObject != null;
     }
 
     public sealed class MeshFilter : Component

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: textures with real pixel stores (bottom-left origin), sprites, image files and Graphics.
+// Stand-in for the Unity engine: textures with real pixel stores (bottom-left origin), sprites, image files and Graphics.DrawMesh.
 using System;
 using System.IO;
 using UnityEngine.Experimental.Rendering;
@@ -103,26 +103,19 @@ namespace UnityEngine
         {
             _format = textureFormat;
             pixels = new PixelBuffer(width, height, IsHdr(textureFormat));
-            mipmapCount = mipChain ? MipCount(width, height) : 1;
         }
-        public Texture2D(int width, int height, GraphicsFormat format, TextureCreationFlags flags)
-            : this(width, height, format, (flags & TextureCreationFlags.MipChain) != 0 ? MipCount(width, height) : 1, flags) { }
         public Texture2D(int width, int height, GraphicsFormat format, int mipCount, TextureCreationFlags flags)
         {
             _format = IsHdr(format) ? TextureFormat.RGBAHalf : format.ToString().Contains("DXT5") ? TextureFormat.DXT5 : format.ToString().Contains("DXT1") ? TextureFormat.DXT1 : format.ToString().Contains("BC7") ? TextureFormat.BC7 : TextureFormat.RGBA32;
             pixels = new PixelBuffer(width, height, IsHdr(format));
-            mipmapCount = Math.Max(1, Math.Min(mipCount, MipCount(width, height)));
         }
-        private static int MipCount(int w, int h) => 1 + (int)Math.Floor(Math.Log2(Math.Max(1, Math.Max(w, h))));
 
         public TextureFormat format => _format;
-        public int mipmapCount { get; private set; }
 
         internal void Reset(int w, int h, TextureFormat fmt)
         {
             _format = fmt;
             pixels = new PixelBuffer(w, h, IsHdr(fmt));
-            if (mipmapCount > 1) mipmapCount = MipCount(w, h);
         }
         public bool Reinitialize(int width, int height) { Reset(width, height, _format); return true; }
 
@@ -149,13 +142,6 @@ namespace UnityEngine
             if (x >= 0 && y >= 0 && x < width && y < height) pixels.Set(x, y, color);
         }
         public Color[] GetPixels() => pixels.GetAll();
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var r = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = pixels.Get(x + i, y + j);
-            return r;
-        }
         public void SetPixels(Color[] colors) => SetPixels(0, 0, width, height, colors);
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
@@ -184,22 +170,13 @@ namespace UnityEngine
             src.CopyTo(pixels, (int)source.x, (int)source.y, (int)source.width, (int)source.height, destX, destY);
         }
 
-        private int BytesPerPixel => _format == TextureFormat.RGB24 ? 3 : _format == TextureFormat.Alpha8 || _format == TextureFormat.R8 ? 1 :
-            _format == TextureFormat.RGBAFloat ? 16 : _format == TextureFormat.RFloat ? 4 : 4;
         public byte[] GetRawTextureData()
         {
-            int bpp = BytesPerPixel, n = width * height;
+            int bpp = _format == TextureFormat.RGB24 ? 3 : _format == TextureFormat.Alpha8 || _format == TextureFormat.R8 ? 1 : 4, n = width * height;
             var r = new byte[n * bpp];
             for (int i = 0; i < n; i++)
             {
                 var c = pixels.Get32(i);
-                if (_format == TextureFormat.RGBAFloat || _format == TextureFormat.RFloat)
-                {
-                    var f = pixels.Get(i);
-                    var vals = _format == TextureFormat.RFloat ? new[] { f.r } : new[] { f.r, f.g, f.b, f.a };
-                    for (int k = 0; k < vals.Length; k++) BitConverter.TryWriteBytes(new Span<byte>(r, i * bpp + k * 4, 4), vals[k]);
-                    continue;
-                }
                 byte[] px = _format switch
                 {
                     TextureFormat.RGB24 => new[] { c.r, c.g, c.b },
@@ -212,26 +189,6 @@ namespace UnityEngine
                 Array.Copy(px, 0, r, i * bpp, bpp);
             }
             return r;
-        }
-        public void LoadRawTextureData(byte[] data)
-        {
-            int bpp = BytesPerPixel, n = width * height;
-            if (data == null || data.Length < n * bpp) throw new ArgumentException("LoadRawTextureData: not enough data provided (will result in overread).");
-            for (int i = 0; i < n; i++)
-            {
-                int o = i * bpp;
-                if (_format == TextureFormat.RGBAFloat) { pixels.Set(i, new Color(BitConverter.ToSingle(data, o), BitConverter.ToSingle(data, o + 4), BitConverter.ToSingle(data, o + 8), BitConverter.ToSingle(data, o + 12))); continue; }
-                if (_format == TextureFormat.RFloat) { pixels.Set(i, new Color(BitConverter.ToSingle(data, o), 0, 0, 1)); continue; }
-                pixels.Set32(i, _format switch
-                {
-                    TextureFormat.RGB24 => new Color32(data[o], data[o + 1], data[o + 2], 255),
-                    TextureFormat.Alpha8 => new Color32(255, 255, 255, data[o]),
-                    TextureFormat.R8 => new Color32(data[o], 0, 0, 255),
-                    TextureFormat.ARGB32 => new Color32(data[o + 1], data[o + 2], data[o + 3], data[o]),
-                    TextureFormat.BGRA32 => new Color32(data[o + 2], data[o + 1], data[o], data[o + 3]),
-                    _ => new Color32(data[o], data[o + 1], data[o + 2], data[o + 3])
-                });
-            }
         }
     }
 
@@ -339,16 +296,5 @@ namespace UnityEngine
     public static class Graphics
     {
         public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
-        public static void Blit(Texture source, RenderTexture dest) => Blit(source, dest, (Material)null);
-        public static void Blit(Texture source, RenderTexture dest, Material mat)
-        {
-            var dst = dest != null ? dest.pixels : null;
-            if (source == null || dst == null) return;
-            var src = source.pixels;
-            for (int y = 0; y < dst.height; y++)
-                for (int x = 0; x < dst.width; x++)
-                    dst.Set(x, y, src.width == 0 || src.height == 0 ? new Color(0, 0, 0, 0) : src.Get(x * src.width / dst.width, y * src.height / dst.height));
-        }
     }
 }
