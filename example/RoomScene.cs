@@ -23,7 +23,7 @@ namespace Example
 {
     // The room designer's scene as the host builds it: the loader object with its loaders, the settings,
     // the progress UI, the camera, the TCP command server and the command-line loader.
-    public class RoomScene
+    public partial class RoomScene
     {
         // The binary formats' inspector values (see README.md).
         public const string SceneContainerKey = "scene";
@@ -148,7 +148,15 @@ namespace Example
 
             foreach (var go in new[] { settingsObject, cameraHolder, loaderObject, demoButton, ui, progress, bar, floorText, highlighters, vr, network })
                 go.SetActive(true);
+            scene.WireBuildMode();
+            scene.WireViewAndObjects();
+            scene.WireTilesAndLights();
             return scene;
         }
+
+        // Each part of the scene's UI is wired in its own file, after the objects above are active.
+        partial void WireBuildMode();
+        partial void WireViewAndObjects();
+        partial void WireTilesAndLights();
     }
 }
