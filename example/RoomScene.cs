@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using CameraScripts;
 using Garlarel;
 using Garlarel.CameraScripts;
 using Garlarel.Core;
 using Garlarel.DataManagement;
 using Garlarel.LightManagement;
+using Garlarel.Preview;
 using Garlarel.Network;
 using Garlarel.SceneLoading;
 using Garlarel.SceneManagement;
@@ -40,6 +43,8 @@ namespace Example
         public TCPCommandHandler CommandHandler;
         public Camera Camera;
         public GameObject Progress;
+        public PanelListView PanelList;
+        public HDRISky Sky;
 
         public static Material NewMaterial(string name, Color color)
         {
@@ -50,6 +55,7 @@ namespace Example
 
         public static RoomScene Build(int tcpPort = 8800)
         {
+            ResetStatics();
             var scene = new RoomScene();
             GraphicsSettings.renderPipelineAsset = ScriptableObject.CreateInstance<HDRenderPipelineAsset>();
             StandIn.Host.NameLayer(5, "UI");
@@ -114,8 +120,11 @@ namespace Example
                 ("ReflectionLoader", reflectionLoader), ("Settings", settings), ("SceneContainerKey", SceneContainerKey),
                 ("ObjectsStorage", storage));
             var profile = ScriptableObject.CreateInstance<VolumeProfile>();
-            profile.components.Add(ScriptableObject.CreateInstance<HDRISky>());
+            var sky = ScriptableObject.CreateInstance<HDRISky>();
+            sky.name = "HDRISky";
+            profile.components.Add(sky);
             Add<CubemapLoader>(loaderObject, ("Vol", profile));
+            scene.Sky = sky;
             Add<LightManager>(loaderObject);
             var demoButton = Obj("DemoButton");
             demoButton.AddComponent<Button>();
@@ -139,6 +148,17 @@ namespace Example
             var highlighters = Obj("Highlighters");
             Add<CapsuleHighlighter>(highlighters, ("Material", NewMaterial("Highlight", Color.yellow)));
 
+            RegisterObjectPrefabs();
+            var panelList = Obj("PanelList", ui.transform);
+            var itemTemplate = Obj("Item", panelList.transform);
+            Add<Image>(Obj("Image", itemTemplate.transform)).gameObject.SetActive(true);
+            var previewObject = Obj("PreviewCamera");
+            previewObject.AddComponent<Camera>();
+            previewObject.AddComponent<Light>();
+            Add<PreviewCache>(previewObject, ("CacheSizeLimit", 64));
+            scene.PanelList = Add<PanelListView>(panelList, ("Content", Obj("Content", panelList.transform)), ("ItemTemplate", itemTemplate),
+                ("PreviewGenerator", Add<PreviewGenerator>(previewObject)), ("SceneLoader", ceramicSceneLoader), ("WindowLoader", windowLoader));
+            scene.PanelList.Content.SetActive(true);
             var vr = Obj("VR");
             Add<VRModeSwticher>(vr, ("VRPlayerPrefab", Obj("VRPlayer")));
 
@@ -146,12 +166,49 @@ namespace Example
             scene.CommandHandler = Add<TCPCommandHandler>(network, ("SceneLoader", scene.SceneLoader), ("Port", tcpPort));
             Add<LoadingTypeManager>(network, ("_commandHandler", scene.CommandHandler));
 
-            foreach (var go in new[] { settingsObject, cameraHolder, loaderObject, demoButton, ui, progress, bar, floorText, highlighters, vr, network })
+            foreach (var go in new[] { settingsObject, cameraHolder, loaderObject, demoButton, ui, progress, bar, floorText, highlighters, panelList, previewObject, vr, network })
                 go.SetActive(true);
             scene.WireBuildMode();
             scene.WireViewAndObjects();
             scene.WireTilesAndLights();
             return scene;
+        }
+
+        // A fresh player: no static event has subscribers yet and the loaded-scene registries are empty.
+        static void ResetStatics()
+        {
+            foreach (var type in typeof(SceneLoader).Assembly.GetTypes())
+                if (!type.ContainsGenericParameters)
+                    foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+                            field.SetValue(null, null);
+            foreach (var field in typeof(GuidDictionary).GetFields())
+                ((System.Collections.IDictionary)field.GetValue(null)).Clear();
+            LoadedSceneData.Clear();
+            WallLockedDictionary.Locks.Clear();
+            WallMethodDictionary.Methods.Clear();
+            (SceneLoader.Scene, SceneLoader.LoadedBuilding, SceneLoader.SceneOffset) = (null, null, Vector3.zero);
+        }
+
+        // "ObjMove": the distance arrows and fields drawn around an object on its surface, loaded by name.
+        static void RegisterObjectPrefabs()
+        {
+            var arrows = Obj("ObjMove");
+            arrows.AddComponent<RectTransform>();
+            var fields = new List<(string, object)>();
+            foreach (var side in new[] { "Left", "Right", "Down", "Up" })
+            {
+                var arrow = Obj(side, arrows.transform);
+                fields.Add((side + "Arrow", arrow.AddComponent<RectTransform>()));
+                var field = Obj(side + "Field", arrow.transform);
+                field.AddComponent<RectTransform>();
+                fields.Add((side + "Field", field.AddComponent<InputField>()));
+                arrow.SetActive(true);
+                field.SetActive(true);
+            }
+            Add<ObjectInputFieldHandler>(arrows, fields.ToArray());
+            arrows.SetActive(true);
+            StandIn.Host.RegisterPrefab(arrows.name, arrows);
         }
 
         // Each part of the scene's UI is wired in its own file, after the objects above are active.

@@ -17,7 +17,7 @@ namespace Example
 {
     // The product-mockup studio's scene as the host builds it: the licence, settings, item catalogue (a mug and a
     // two-sided shirt), canvas editor, manager, ads/buy/news services and the PDF form, activated in script order.
-    public class StudioScene
+    public partial class StudioScene
     {
         public Manager Manager;
         public vs_Control Control;

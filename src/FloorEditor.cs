@@ -164,6 +164,7 @@ public class FloorEditor
                 CanvasSizesManager.UpdateWallDisplaying(wall.Source);
                 MeshFactory.Wall3D.UpdateMesh(wall.Source, out var mesh);
             }
+            room.Ground.UpdateWallHiding();
         }
     }
 }

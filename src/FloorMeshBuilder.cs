@@ -11,6 +11,8 @@ public class FloorMeshBuilder
         { 
             MeshFactory.Wall2D.UpdateMesh(wall, out var mesh);
         }
+        foreach (var corner in floor.CornerCollection.WallCorners)
+            MeshFactory.Corner.UpdateMesh(corner, out _);
     }
 
     public void BuildRooms(Garlarel.Floor floor)
@@ -32,8 +34,7 @@ public class FloorMeshBuilder
     }
 
     /// <summary>
-    /// Destroys the old preview mesh and builds a new one. oldWall must not be null, because its
-    /// Floor is read after the null check.
+    /// Destroys the old preview mesh and builds a new one.
     /// </summary>
     public Wall RecreatePreviewWall(Garlarel.WallCorner start, Garlarel.WallCorner end, Wall oldWall)
     {
@@ -41,7 +42,7 @@ public class FloorMeshBuilder
         {
             UnityEngine.Object.Destroy(oldWall.Mesh.gameObject);
         }
-        var previewWall = new Wall(start, end, Garlarel.WallThicknessSetter.LeftThickness, Garlarel.WallThicknessSetter.RightThickness, oldWall.Floor);
+        var previewWall = new Wall(start, end, Garlarel.WallThicknessSetter.LeftThickness, Garlarel.WallThicknessSetter.RightThickness, oldWall?.Floor);
         MeshFactory.Wall2D.UpdateMesh(previewWall, out _);
         previewWall.Mesh.gameObject.name = "PREVIEW";
         return previewWall;

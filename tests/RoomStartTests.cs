@@ -1,11 +1,17 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using CameraScripts;
 using Example;
+using Garlarel.CameraScripts;
 using Newtonsoft.Json.Linq;
 using StandIn;
+using UnityEngine;
+using UnityEngine.XR;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Tests
 {
@@ -46,6 +52,67 @@ namespace Tests
         {
             for (int n = 0; n < buffer.Length;)
                 n += stream.Read(buffer, n, buffer.Length - n);
+        }
+
+        private static NetworkStream Connect(TcpClient client, int port)
+        {
+            var connect = client.ConnectAsync(IPAddress.Loopback, port);
+            Host.RunUntil(() => connect.IsCompleted, 2000);
+            var stream = client.GetStream();
+            Assert.Equal("Server sends hello", (string)Receive(stream)["greetings"]);
+            return stream;
+        }
+
+        private static string Reply(NetworkStream stream)
+        {
+            Host.RunUntil(() => stream.DataAvailable, 30000);
+            var reply = Receive(stream);
+            return reply["replyCode"] + " " + reply["replyText"];
+        }
+
+        private static string LoadCommand(string jscene) =>
+            new JObject { ["command"] = "load_scene", ["jscene"] = jscene, ["resource_path"] = Path.ChangeExtension(jscene, null) }.ToString();
+
+        [Fact]
+        public void LoadSceneAnswersOkRefusesASecondLoadThenFinishesInTheRoomWithVr()
+        {
+            var jscene = SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName);
+            var port = FreePort();
+            RoomScene.Build(port);
+            Host.Step(2);
+            using var client = new TcpClient();
+            var stream = Connect(client, port);
+            Send(stream, 1, LoadCommand(jscene));
+            Send(stream, 2, LoadCommand(jscene));
+            Assert.Equal("0 ok", Reply(stream));
+            Assert.Equal("-1 Previous scene not finished", Reply(stream));
+            Assert.Equal("0 finished loading", Reply(stream));
+            Assert.True(VRModeSwticher.VREnabled && XRSettings.enabled);
+            var observer = Object.FindObjectOfType<RoomObserver>().transform.position;
+            Assert.True(Mathf.Abs(observer.x) < 1.9f && Mathf.Abs(observer.z) < 1.4f);
+
+            Send(stream, 3, "{\"command\":\"disconnect\"}");
+            Host.RunUntil(() => !client.Connected || stream.Read(new byte[1], 0, 1) == 0, 200);
+            using var second = new TcpClient();
+            Send(Connect(second, port), 4, "{\"command\":\"close_app\"}");
+            Assert.True(Host.RunUntil(() => Host.HasQuit, 500) || Host.HasQuit);
+        }
+
+        [Fact]
+        public void FailedLoadDoesNotBlockTheNextOne()
+        {
+            var jscene = SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName);
+            var port = FreePort();
+            RoomScene.Build(port);
+            Host.Step(2);
+            using var client = new TcpClient();
+            var stream = Connect(client, port);
+            Send(stream, 1, LoadCommand(jscene + ".missing"));
+            Assert.Equal("0 ok", Reply(stream));
+            Host.Step(50);
+            Send(stream, 2, LoadCommand(jscene));
+            Assert.Equal("0 ok", Reply(stream));
+            Assert.Equal("0 finished loading", Reply(stream));
         }
 
         [Fact]

@@ -40,15 +40,18 @@ namespace FloorEditing
         }
 
         /// <summary>
-        /// The start and end of each wall face in contour order, without repeated points.
+        /// The start and end of each wall face (as OrientedWall gives them) in contour order, without
+        /// repeated points.
         /// </summary>
         private static List<Vector3> GetPoints(RoomContour room)
         {
             var points = new List<Vector3>();
             foreach (var wall in room.Walls)
             {
-                AddPoint(points, wall.StartPoint);
-                AddPoint(points, wall.EndPoint);
+                // Fresh floor points, as the cached ones may have been shifted by a mesh build.
+                var floorPoints = WallPointsGenerator.GeneratePoints(wall.Source);
+                AddPoint(points, wall.Codirectional ? floorPoints[2] : floorPoints[5]);
+                AddPoint(points, wall.Codirectional ? floorPoints[4] : floorPoints[1]);
             }
             if (points.Count > 1 && Vector3.Distance(points[0], points[points.Count - 1]) < 0.0001f)
             {

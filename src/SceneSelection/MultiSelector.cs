@@ -14,14 +14,12 @@ namespace SceneSelection
             // new pick remains.
             if (Input.GetKey(KeyCode.LeftControl))
             {
-                // LocalSelected still holds the previous pick here, since the base class assigns
-                // it after this call.
-                Selected.Add(LocalSelected);
+                Selected.Add(data);
                 return;
             }
 
             LocalDeselect();
-            Selected.Add(LocalSelected);
+            Selected.Add(data);
         }
 
         protected override void LocalDeselect()

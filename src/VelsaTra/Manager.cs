@@ -309,15 +309,14 @@ namespace VelsaTra
             string mainAdURL = null;
             string bannerAdImage = null;
             int num = PlayerPrefs.GetInt("lang");
-            // German ad lookups are used without the null checks the English branch has.
             if (num == 1)
             {
                 this.ADS_APPSide = AdsInformation.Instance.GetAds(AdsInformation.adType.Side, AdsInformation.lang.de);
-                sideAdImage = this.ADS_APPSide.ad_image;
-                sideAdURL = this.ADS_APPSide.ad_url;
+                sideAdImage = this.ADS_APPSide?.ad_image;
+                sideAdURL = this.ADS_APPSide?.ad_url;
                 this.ADS_APPSplash = AdsInformation.Instance.GetAds(AdsInformation.adType.Splash, AdsInformation.lang.de);
-                mainAdImage = this.ADS_APPSplash.ad_image;
-                mainAdURL = this.ADS_APPSplash.ad_url;
+                mainAdImage = this.ADS_APPSplash?.ad_image;
+                mainAdURL = this.ADS_APPSplash?.ad_url;
                 this.ADS_APPBanner = AdsInformation.Instance.GetAds(AdsInformation.adType.Banner, AdsInformation.lang.de);
                 if (this.ADS_APPBanner != null)
                 {

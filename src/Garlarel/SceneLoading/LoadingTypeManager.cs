@@ -19,8 +19,8 @@ namespace Garlarel.SceneLoading
 			if (args.Length == 2)
 			{
 				// The folder name is the path with its extension stripped; for example a/b.jscene
-				// gives a/b. (.NET keeps the trailing dot.)
-				string folder = Path.ChangeExtension(args[1], "");
+				// gives a/b.
+				string folder = Path.ChangeExtension(args[1], null);
 
 				if (Path.GetExtension(args[1]).ToLower() == ".jscene" && 
 					Directory.Exists(folder) && 

@@ -12,6 +12,7 @@ namespace StandIn
         private static RuntimePlatform? platform;
 
         public static readonly List<string> OpenedUrls = new List<string>();
+        public static readonly Dictionary<string, string> HostMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public static readonly List<(LogType Type, string Message)> Logs = new List<(LogType, string)>();
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -65,6 +66,8 @@ namespace StandIn
                 Logs.Clear();
             lock (OpenedUrls)
                 OpenedUrls.Clear();
+            lock (HostMap)
+                HostMap.Clear();
             Screen.Reset();
             Cursor.visible = true;
             Cursor.lockState = CursorLockMode.None;

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -43,6 +44,8 @@ namespace UnityEngine
         internal static Uri Map(Uri uri, out bool allowed)
         {
             string map = Environment.GetEnvironmentVariable("STANDIN_HOSTS") ?? "";
+            lock (StandIn.Host.HostMap)
+                map = string.Join(",", StandIn.Host.HostMap.Select(h => h.Key + "=" + h.Value).Append(map));
             foreach (string entry in map.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
             {
                 int eq = entry.IndexOf('=');

@@ -61,11 +61,17 @@ namespace Garlarel.SceneManagement.Loading
         }
 
         /// <summary>
-        /// A call made while another load is running returns at once and does nothing. IsLoading is
-        /// only cleared on success or on a scene parse error. Any other exception leaves it set and
-        /// blocks later loads.
+        /// A call made while another load is running returns at once and does nothing. A failed
+        /// load clears IsLoading, so later loads are not refused.
         /// </summary>
         public async Task LoadAsync(string scenePath, string resourcePath,
+            IDataProvider dataProvider, ProgressNotifier progressNotifier = null)
+        {
+            try { await LoadSceneAsync(scenePath, resourcePath, dataProvider, progressNotifier); }
+            catch { IsLoading = false; throw; }
+        }
+
+        private async Task LoadSceneAsync(string scenePath, string resourcePath,
             IDataProvider dataProvider, ProgressNotifier progressNotifier = null)
         {
             if (IsLoading)

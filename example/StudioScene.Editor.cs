@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+using VelsaTra;
+
+namespace Example
+{
+    // The studio scene's artwork, canvas-editor, print and export controls (the handlers the scene wires by hand).
+    public partial class StudioScene
+    {
+        public Button ImportFront, ImportBack, ResetArtwork, EnterEditor, AddText, DeleteLayer, ToFront, ToBack, Fit, FitProportional, Apply, Discard, Close,
+            ExportCanvas, PrintButton, OpenData;
+        public Dropdown PaperSize, View;
+        public Toggle Landscape, Mirror;
+
+        public StudioScene Editing()
+        {
+            if (ImportFront != null)
+                return this;
+            Manager m = Manager;
+            var e = Editor;
+            var options = m.optionsPanel.transform;
+            var panel = e.Can_Editor_Panel.transform;
+            ImportFront = Wire("ImportFront", options, m.OpenFile);
+            ImportBack = Wire("ImportBack", options, m.OpenFile1);
+            ResetArtwork = Wire("ResetArtwork", options, m.ResetImage);
+            EnterEditor = Wire("EnterEditor", options, e.ActionEnterEditorIF);
+            OpenData = Wire("OpenData", options, e.OpenPersistantData);
+            PaperSize = Ui<Dropdown>("PaperSize", panel);
+            PaperSize.AddOptions(new System.Collections.Generic.List<string> { "A4", "A3", "B4", "B5", "Letter", "Legal", "Tabloid" });
+            PaperSize.onValueChanged.AddListener(e.ResizeDropdown);
+            e.Size_X.onEndEdit.AddListener(e.SizeChangeX);
+            e.Size_Y.onEndEdit.AddListener(e.SizeChangeY);
+            Landscape = Ui<Toggle>("Landscape", panel);
+            Landscape.onValueChanged.AddListener(e.CanvasOriantation);
+            View = Ui<Dropdown>("View", panel);
+            View.AddOptions(new System.Collections.Generic.List<string> { "Front", "Back" });
+            View.onValueChanged.AddListener(e.SelectView);
+            AddText = Wire("AddText", panel, e.AddTextLayer);
+            DeleteLayer = Wire("DeleteLayer", panel, () => e.Action_Delete());
+            ToFront = Wire("ToFront", panel, () => e.LayerOrderBackFront(true));
+            ToBack = Wire("ToBack", panel, () => e.LayerOrderBackFront(false));
+            Fit = Wire("Fit", panel, e.SetMax);
+            FitProportional = Wire("FitProportional", panel, e.SetMaxPropotional);
+            e.FontList.onValueChanged.AddListener(e.ChangeTextFont);
+            e.FontStyle_Bold.onValueChanged.AddListener(_ => e.ChangeTextstyle());
+            e.FontStyle_Italic.onValueChanged.AddListener(_ => e.ChangeTextstyle());
+            e.Font_S.onValueChanged.AddListener(_ => e.ChangeFontSize());
+            e.Font_Size_IF.onEndEdit.AddListener(e.ChangeFontSize);
+            Apply = Wire("Apply", panel, e.Action_ExitEditor);
+            Discard = Wire("Discard", panel, e.Action_ExitEditor_Without_Saving);
+            Close = Wire("Close", panel, e.Action_Exit);
+            foreach (var b in new[] { Apply, Discard, Close })
+                b.onClick.AddListener(() => e.Can_Editor_Panel.SetActive(false));
+            ExportCanvas = Wire("ExportCanvas", panel, e.SaveCanvas);
+            Mirror = Ui<Toggle>("Mirror", panel);
+            Mirror.onValueChanged.AddListener(e.ChangeMirror);
+            PrintButton = Wire("Print", panel, e.StartPrint);
+            return this;
+        }
+    }
+}

@@ -1,0 +1,198 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Example;
+using Garlarel;
+using SizeDrawing;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class BuildModeTests : IDisposable
+    {
+        readonly RoomScene scene;
+
+        public BuildModeTests()
+        {
+            // A fresh program start: the statics that the build-mode classes keep are cleared, as a new process would have them.
+            foreach (var type in new[] { typeof(SceneLoader), typeof(BuildModeToggle), typeof(SizeDrawController), typeof(SizeDrawRender),
+                typeof(FloorMeshBuilder), typeof(CornerEditToggle), typeof(CornerSelector), typeof(CornerMouseMover), typeof(WallMouseMover),
+                typeof(SceneSelection.SelectRaycaster), typeof(SceneSelection.WallSelector), typeof(Garlarel.RoomBuilderModule.CornerRemover),
+                typeof(ArrowInputFieldHandler), typeof(SceneSelection.BaseSelector<SceneSelection.CornerSelectable>),
+                typeof(SceneSelection.BaseSelector<SceneSelection.WallSelectable>) })
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsLiteral && !f.IsInitOnly && f.FieldType != typeof(string))
+                        f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            scene = RoomScene.Build(RoomStartTests.FreePort());
+            scene.Camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+            Host.Step(2);
+        }
+
+        public void Dispose() { System.IO.File.AppendAllLines("/tmp/h4log.txt", Host.Logs.Select(l => l.ToString())); Host.Reset(); }
+
+        Floor Floor => SceneLoader.LoadedBuilding.FloorsBuilder.CurrentFloor;
+
+        void MouseAt(float x, float z) => Host.MousePosition = scene.Camera.WorldToScreenPoint(new Vector3(x, Floor.PlaneHeight, z));
+
+        void Click(float x, float z)
+        {
+            MouseAt(x, z);
+            Host.Press(KeyCode.Mouse0);
+            Host.Step(2);
+        }
+
+        void StartDrawing()
+        {
+            scene.BuildToggle.isOn = true;
+            Host.Step(2);
+            scene.MouseDrawButton.onClick.Invoke();
+            Host.Step(2);
+        }
+
+        Vector3 Preview => SceneLoader.LoadedBuilding.FloorsBuilder.PreviewWall.EndCorner.Position;
+
+        static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, $"{expected} != {actual}");
+
+        void DrawSquare(float side)
+        {
+            StartDrawing();
+            foreach (var (x, z) in new[] { (0f, 0f), (side, 0f), (side, side), (0f, side), (0f, 0f) })
+                Click(x, z);
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+        }
+
+        [Fact]
+        public void BuildModeTogglesPlanViewAndStartsAnEmptyBuilding()
+        {
+            scene.BuildToggle.isOn = true;
+            Host.Step();
+            Assert.True(BuildModeToggle.PlanViewMode);
+            Assert.Single(SceneLoader.LoadedBuilding.Floors);
+            Assert.Equal(2.75f, Floor.Height);
+            DrawSquare(4);
+            scene.BuildToggle.isOn = false;
+            Host.Step();
+            Assert.False(BuildModeToggle.PlanViewMode);
+            Assert.Equal(4, SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls.Count);
+        }
+
+        [Fact]
+        public void MouseClicksDrawFourWallsThatCloseIntoARoom()
+        {
+            DrawSquare(4);
+            Assert.Equal(4, Floor.Walls.Count);
+            Assert.Equal(4, Floor.CornerCollection.WallCorners.Count);
+            var room = Assert.Single(Floor.Rooms, r => !r.Ground.Clockwise);
+            var size = room.Ground.Surface.Mesh.mesh.bounds.size;
+            Assert.Equal((3.8f, 3.8f), (MathF.Round(size.x, 3), MathF.Round(size.z, 3)));
+            Assert.Null(SceneLoader.LoadedBuilding.FloorsBuilder.PreviewWall);
+        }
+    
+        [Fact]
+        public void PreviewFollowsTheMouseAndSnapsToGridAxesAndCorners()
+        {
+            StartDrawing();
+            scene.GridSnap.isOn = true;
+            Click(0.1f, 0.2f);
+            MouseAt(2.2f, 0.9f);
+            Host.Step();
+            Near(new Vector3(2, 0, 1), Preview);
+            scene.GridSnap.isOn = false;
+            scene.OrthoSnap.isOn = true;
+            MouseAt(2.3f, 0.05f);
+            Host.Step();
+            Near(new Vector3(2.3f, 0, 0), Preview);
+            Click(2.3f, 0.05f);
+            Click(0.004f, 0.003f);
+            Assert.Equal(2, Floor.CornerCollection.WallCorners.Count);
+            Assert.Equal(0.2f, Floor.Walls[0].WallPoints.LeftOffset + Floor.Walls[0].WallPoints.RightOffset, 3);
+        }
+
+        [Fact]
+        public void TypedDistanceAndAngleByTheCursorSetTheNextPoint()
+        {
+            StartDrawing();
+            Click(0, 0);
+            MouseAt(1, 1);
+            Host.Press(KeyCode.Alpha3);
+            Host.Type("3");
+            Host.Step(3);
+            Host.TypeInto(scene.DynamicD, "000");
+            Host.Press(KeyCode.A);
+            Host.Step(3);
+            scene.DynamicA.text = "90";
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            var wall = Assert.Single(Floor.Walls);
+            Near(new Vector3(3, 0, 0), wall.EndCorner.Position);
+        }
+
+        [Fact]
+        public void TypedXAndYInThePanelSetPoints()
+        {
+            scene.BuildToggle.isOn = true;
+            Host.Step(2);
+            Host.TypeInto(scene.FieldX, "1000");
+            Host.TypeInto(scene.FieldY, "0");
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            Host.TypeInto(scene.FieldX, "0");
+            Host.TypeInto(scene.FieldY, "2500");
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            var wall = Assert.Single(Floor.Walls);
+            Near(new Vector3(1, 0, 2.5f), wall.EndCorner.Position);
+        }
+    
+        WallCorner CornerAt(float x, float z) => Floor.CornerCollection.WallCorners.Single(c => Vector3.Distance(c.Position, new Vector3(x, 0, z)) < 1e-3f);
+
+        [Fact]
+        public void CornerEditModeSelectsCornersAndLeftCtrlAddsToTheSelection()
+        {
+            DrawSquare(4);
+            scene.CornerEdit.isOn = true;
+            Click(0, 0);
+            Assert.Same(CornerAt(0, 0), CornerSelector.LocalSelected.Corner);
+            Assert.NotNull(CornerAt(0, 0).Mesh.transform.Find("Cube highlighter"));
+            Host.KeyDown(KeyCode.LeftControl);
+            Click(4, 4);
+            Assert.Equal(new[] { CornerAt(0, 0), CornerAt(4, 4) }, scene.CornerSelector.Selected.Select(c => c.Corner));
+        }
+
+        [Fact]
+        public void DraggedCornerMovesWithTheMouseAndTheRoomFollows()
+        {
+            DrawSquare(4);
+            var ended = 0;
+            CornerMouseMover.OnEndEdit += () => ended++;
+            scene.CornerEdit.isOn = true;
+            var corner = CornerAt(4, 0);
+            MouseAt(4, 0);
+            Host.KeyDown(KeyCode.Mouse0);
+            Host.Step();
+            MouseAt(5, -1);
+            Host.Step(2);
+            Host.KeyUp(KeyCode.Mouse0);
+            Host.Step();
+            Near(new Vector3(5, 0, -1), corner.Position);
+            Assert.Equal(1, ended);
+            Assert.True(Floor.Rooms.Single(r => !r.Ground.Clockwise).Ground.Surface.Mesh.mesh.bounds.size.x > 4.5f);
+        }
+
+        [Fact]
+        public void DeleteInCornerModeRemovesTheCornerAndItsWalls()
+        {
+            DrawSquare(4);
+            scene.CornerEdit.isOn = true;
+            Click(4, 0);
+            Host.Press(KeyCode.Delete);
+            Host.Step(2);
+            Assert.Equal(2, Floor.Walls.Count);
+            Assert.Equal(3, Floor.CornerCollection.WallCorners.Count);
+            Assert.DoesNotContain(Floor.Rooms, r => !r.Ground.Clockwise);
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using Garlarel;
+using Garlarel.DataManagement;
+using Garlarel.WallBuilding;
+using StandIn;
+using UnityEngine;
+using UnityEngine.Rendering.HighDefinition;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    public class RoomLoadingTests : IDisposable
+    {
+        public void Dispose() => Host.Reset();
+
+        // Builds the room scene and loads a scene file through SceneLoader.RunAsync, as Demo and LoadHandler do.
+        public static RoomScene Load(string jscene)
+        {
+            var scene = RoomScene.Build(RoomStartTests.FreePort());
+            Host.Step(2);
+            scene.SceneLoader.PathToJson = jscene;
+            scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(jscene, null);
+            var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
+            Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000);
+            return scene;
+        }
+
+        private static string Folder() => Directory.CreateTempSubdirectory("room").FullName;
+
+        [Fact]
+        public void SampleSceneIsBuilt()
+        {
+            var scene = Load(SampleScene.Write(Folder()));
+            var floor = SceneLoader.LoadedBuilding.Floors.Single();
+            Assert.Single(SceneLoader.LoadedBuilding.FloorEditors);
+            Assert.Equal(4, floor.Walls.Count);
+            Assert.Single(floor.Walls.SelectMany(w => w.Doorways));
+            Assert.Equal(4f, Vector3.Distance(floor.Walls[0].StartCorner.Position, floor.Walls[0].EndCorner.Position), 3);
+            Assert.Equal(3.8f, floor.Walls[0].Front.Mesh.sharedMesh.bounds.size.x, 3);
+            var room = floor.Rooms.Single(r => !r.Ground.Clockwise);
+            Assert.Equal(SampleScene.FloorGuid, room.Ground.Surface.Guid);
+            var ground = room.Ground.Surface.Mesh.sharedMesh.bounds.size;
+            Assert.Equal(3.8f * 2.8f, ground.x * ground.z, 3);
+            var cube = GuidDictionary.LoadedObjects[SampleScene.ObjectGuid].GetComponentInChildren<MeshFilter>().sharedMesh;
+            Assert.Equal(new Bounds(new Vector3(0, 0.25f, 0), Vector3.one * 0.5f), cube.bounds);
+            var lamp = LoadedSceneData.Lights.Single().Item1;
+            Assert.Equal(Mathf.Sqrt(12.5f), lamp.range, 3);
+            Assert.Single(Object.FindObjectsOfType<ReflectionProbe>());
+            Assert.Equal(4, scene.Sky.hdriSky.value.width);
+            Assert.Single(GuidDictionary.LoadedSets[SampleScene.ObjectGuid]);
+        }
+
+        [Fact]
+        public void PostBuildPassCutsTilesAtTheYellowWindowEdge()
+        {
+            var scene = Load(SampleScene.Write(Folder()));
+            var blackWindow = Object.FindObjectsOfType<BlackWindow>().Single();
+            Assert.Equal(3.8f, blackWindow.GetComponent<MeshFilter>().sharedMesh.bounds.size.x, 3);
+            var yellow = Object.FindObjectsOfType<YellowWindow>().Single();
+            Assert.Equal(16, yellow.GetComponentsInChildren<Tile>().Length);
+            var cut = TileCutter.CutTilesOfWindow(yellow).Cast<CuttedTile>().Single(t => t.Tile.transform.parent.GetComponent<Row>() != null
+                && t.Tile.transform.localPosition.x > 2f);
+            Assert.Equal(0.2f, cut.Polygon.CalculateLocalBounds(0).size.x, 3);
+            var combined = yellow.transform.Find("CombinedMesh").GetComponent<MeshFilter>().sharedMesh;
+            Assert.Equal(64, combined.vertexCount);
+            Assert.Equal(2f, combined.bounds.max.x, 3);
+            Assert.NotNull(Object.FindObjectsOfType<Painter>().Single().transform.Find("CombinedMesh"));
+            Assert.False(scene.Progress.activeSelf);
+            Assert.Equal(1, scene.PanelList.Content.transform.childCount);
+        }
+    
+        [Theory]
+        [InlineData("broken", "Scene parse error. Bad character on line 3")]
+        [InlineData("renamed", "Scene container has wrong name. Expected: scene.")]
+        public void SceneFileErrorIsReportedAndStopsTheLoad(string fault, string message)
+        {
+            var path = SampleScene.Write(Folder());
+            var lines = File.ReadAllLines(path);
+            if (fault == "broken")
+                lines[2] = lines[2].Replace(":", "");
+            else
+                lines[1] = lines[1].Replace("\"scene\"", "\"room\"");
+            File.WriteAllLines(path, lines);
+            var scene = Load(path);
+            var error = Host.Logs.Single(l => l.Type == LogType.Error && l.Message.Contains(message)).Message;
+            Assert.EndsWith(lines[fault == "broken" ? 2 : 0], error);
+            Assert.Null(SceneLoader.LoadedBuilding);
+            Assert.False(scene.CeramicSceneLoader.IsLoading);
+        }
+    }
+}

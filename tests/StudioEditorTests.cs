@@ -1,0 +1,216 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using SFB;
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Tests
+{
+    public class StudioEditorTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "h8_" + Guid.NewGuid().ToString("N"));
+
+        public StudioEditorTests()
+        {
+            Directory.CreateDirectory(dir);
+            Host.PersistentDataPath = dir;
+            StandaloneFileBrowser.HostOpenAnswers.Clear();
+            StandaloneFileBrowser.HostSaveAnswers.Clear();
+        }
+
+        public void Dispose()
+        {
+            Host.Reset();
+            Host.PersistentDataPath = Host.StreamingAssetsPath = null;
+            Directory.Delete(dir, true);
+        }
+
+        string Png(string name, int w, int h, Color c)
+        {
+            var t = new Texture2D(w, h, TextureFormat.RGBA32, false);
+            t.SetPixels(Enumerable.Repeat(c, w * h).ToArray());
+            var path = Path.Combine(dir, name);
+            File.WriteAllBytes(path, t.EncodeToPNG());
+            return path;
+        }
+
+        StudioScene Start()
+        {
+            var s = StudioScene.Build().Editing();
+            Host.Step(3);
+            return s;
+        }
+
+        [Fact]
+        public void ImportingFrontAndBackPutsTheImagesOnTheProduct()
+        {
+            var s = Start();
+            StandaloneFileBrowser.HostOpenAnswers.Enqueue(new[] { Png("front.png", 4096, 1000, Color.red) });
+            s.ImportFront.onClick.Invoke();
+            Host.Step(2);
+            var front = s.Editor.AllLayers.First(l => l.LayerID == 101);
+            Assert.Equal(new Vector2(2048, 500), new Vector2(front.Layer_Orignal_Image.img.sprite.texture.width, front.Layer_Orignal_Image.img.sprite.texture.height));
+            Assert.Same(s.Manager.texture2D, s.Manager.cupMaterial.GetTexture("_BaseColorMap"));
+            Assert.Equal(1160, s.Manager.texture2D.width);
+            StandaloneFileBrowser.HostOpenAnswers.Enqueue(new[] { Png("back.png", 1000, 1740, Color.blue) });
+            s.ImportBack.onClick.Invoke();
+            Host.Step(2);
+            var back = s.Editor.AllLayers.First(l => l.LayerID == 201).Layer_Orignal_Image.img.sprite.texture;
+            Assert.Equal((500, 870), (back.width, back.height));
+            Assert.Same(s.Manager._BackTex2d, s.Manager.Tsirt2Material.GetTexture("_BaseColorMap"));
+            s.ResetArtwork.onClick.Invoke();
+            Assert.All(s.Editor.AllLayers, l => Assert.False(l.Layer_Preview_Image.activeSelf));
+            Assert.Same(s.Manager.FullBlack1, s.Editor.AllLayers[2].Layer_Orignal_Image.img.sprite);
+        }
+
+        [Fact]
+        public void EditorEntriesSpendTheDailyQuotaThenOfferPro()
+        {
+            PlayerPrefs.SetString("PlayDate", Convert.ToString(DateTime.Now));
+            PlayerPrefs.SetInt("EDL", 1);
+            var s = Start();
+            s.EnterEditor.onClick.Invoke();
+            Assert.True(s.Editor.Can_Editor_Panel.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt("EDL"));
+            Assert.Equal(new Vector2(22f, 7f) * s.Editor.Dpi_settings / 2.54f, s.Editor.Canvas_Size_Orignal);
+            s.PaperSize.value = 1;
+            Assert.Equal(((int)(29.7f * 300 / 2.54f), (int)(42f * 300 / 2.54f)), (s.Editor.Front_RT.width, s.Editor.Front_RT.height));
+            s.Landscape.isOn = true;
+            Assert.Equal((int)(29.7f * 300 / 2.54f), s.Editor.Front_RT.height);
+            Host.TypeInto(s.Editor.Size_X, "50");
+            Host.Submit(s.Editor.Size_X);
+            Assert.Equal(45 * s.Editor.Dpi_settings / 2.54f, s.Editor.Canvas_Size_Orignal.x, 2);
+            s.Close.onClick.Invoke();
+            s.EnterEditor.onClick.Invoke();
+            Assert.False(s.Editor.Can_Editor_Panel.activeSelf);
+            Assert.True(s.Manager.BuyPro.activeSelf);
+        }
+
+        [Fact]
+        public void LayersAreAddedMovedResizedOrderedAndDeleted()
+        {
+            var s = Start();
+            var e = s.Editor;
+            s.EnterEditor.onClick.Invoke();
+            StandaloneFileBrowser.HostOpenAnswers.Enqueue(new[] { Png("art.png", 400, 200, Color.green) });
+            s.ImportFront.onClick.Invoke();
+            Host.Step(2);
+            Assert.Equal(4, e.AllLayers.Count);
+            var layer = e.AllLayers[3];
+            Assert.Equal(e.SelectedLayerID, layer.LayerID);
+            Assert.Same(e.P1_FR_PR, layer.Layer_Preview_Image.transform.parent);
+            var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(30, 20) };
+            var move = layer.Layer_Preview_Image.GetComponent<MovableImage>();
+            move.OnBeginDrag(drag);
+            move.OnDrag(drag);
+            move.OnEndDrag(drag);
+            var scale = e.P1_FR_OR.GetComponent<RectTransform>().sizeDelta.x / e.P1_FR_PR.GetComponent<RectTransform>().sizeDelta.x;
+            Assert.Equal(30 * scale, layer.Layer_Orignal_Image.m_transform.anchoredPosition.x, 1);
+            var corner = layer.Layer_Preview_Image.GetComponent<ResizableImage>();
+            var before = corner.m_transform.sizeDelta;
+            corner.OnBeginDrag(drag);
+            corner.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(-40, 0) });
+            corner.OnEndDrag(drag);
+            Assert.Equal((int)before.x - 40, corner.m_transform.sizeDelta.x);
+            Assert.Equal(((int)before.x - 40) * scale, layer.Layer_Orignal_Image.m_transform.sizeDelta.x, 1);
+            s.AddText.onClick.Invoke();
+            Host.Step(1);
+            var text = e.AllLayers[4];
+            Assert.True(text.isTextLayer);
+            var index = text.Layer_Preview_Image.transform.GetSiblingIndex();
+            e.SelectLayer(text.LayerID);
+            s.ToBack.onClick.Invoke();
+            Assert.Equal(index - 1, text.Layer_Preview_Image.transform.GetSiblingIndex());
+            s.DeleteLayer.onClick.Invoke();
+            Host.Step(1);
+            Assert.Equal(4, e.AllLayers.Count);
+            Assert.True(text.Layer_Preview_Image == null);
+            e.SelectLayer(layer.LayerID);
+            s.Fit.onClick.Invoke();
+            Assert.Equal(e.P1_FR_PR.GetComponent<RectTransform>().sizeDelta, corner.m_transform.sizeDelta);
+        }
+
+        [Fact]
+        public void TextStyleReachesTheFullSizeText()
+        {
+            var s = Start();
+            var e = s.Editor;
+            s.EnterEditor.onClick.Invoke();
+            s.AddText.onClick.Invoke();
+            Host.Step(1);
+            var text = e.AllLayers.Last().Layer_Orignal_Image.Orignal_Text;
+            e.FontList.value = e.SystemFonts.Length - 1;
+            Assert.Equal(e.SystemFonts.Last(), text.font.name);
+            e.FontStyle_Bold.isOn = e.FontStyle_Italic.isOn = true;
+            Assert.Equal(FontStyle.BoldAndItalic, text.fontStyle);
+            e.Font_S.value = 80;
+            Assert.Equal(("80", 80), (e.Font_Size_IF.text, text.fontSize));
+            Host.TypeInto(e.Font_Size_IF, "12");
+            Host.Submit(e.Font_Size_IF);
+            Assert.Equal(12, text.fontSize);
+        }
+
+        [Fact]
+        public void ApplyingTheEditorWritesBothSidesAndDropsUserLayers()
+        {
+            var s = Start();
+            s.EnterEditor.onClick.Invoke();
+            s.AddText.onClick.Invoke();
+            Host.Step(1);
+            s.Apply.onClick.Invoke();
+            Host.Step(40);
+            Assert.True(File.Exists(Path.Combine(dir, "Image1.png")) && File.Exists(Path.Combine(dir, "Image2.png")));
+            Assert.Equal(3, s.Editor.AllLayers.Count);
+            var front = s.Editor.AllLayers[0];
+            Assert.True(front.Layer_Preview_Image.activeSelf);
+            Assert.Equal(s.Manager.texture2D.width, front.Layer_Orignal_Image.img.sprite.texture.width);
+        }
+
+        [Fact]
+        public void FreeCopyCannotExportTheCanvas()
+        {
+            var s = Start();
+            s.EnterEditor.onClick.Invoke();
+            var target = Path.Combine(dir, "canvas.png");
+            StandaloneFileBrowser.HostSaveAnswers.Enqueue(target);
+            s.ExportCanvas.onClick.Invoke();
+            Host.RunUntil(() => s.Manager.BuyPro.activeSelf, 200);
+            Assert.True(s.Manager.BuyPro.activeSelf);
+            Assert.False(File.Exists(target));
+        }
+
+        [Fact]
+        public void PrintSpendsTheQuotaMirrorsAndCallsTheHelper()
+        {
+            var assets = Path.Combine(dir, "StreamingAssets");
+            var helper = Path.Combine(assets, "ZenvilioPrint", "Windows", "ZenvilioPrint.exe");
+            Directory.CreateDirectory(Path.GetDirectoryName(helper));
+            File.Copy(Path.Combine(Root(), "stubs", "PrintHelper", "ZenvilioPrint.exe"), helper);
+            Host.StreamingAssetsPath = assets;
+            PlayerPrefs.SetInt("LTM_Print", 1);
+            var s = Start();
+            s.EnterEditor.onClick.Invoke();
+            var tex = s.Manager.texture2D;
+            for (var y = 0; y < tex.height; y++)
+                tex.SetPixel(0, y, Color.white);
+            s.Mirror.isOn = true;
+            s.PrintButton.onClick.Invoke();
+            Assert.Equal(0, PlayerPrefs.GetInt("LTM_Print"));
+            var record = Path.Combine(Path.GetDirectoryName(helper), "printed.txt");
+            Host.RunUntil(() => File.Exists(record), 500);
+            var jpg = Path.Combine(dir, "vprinter.jpg");
+            Assert.Equal(jpg + "|22|7", File.ReadAllText(record).Trim());
+            var printed = new Texture2D(2, 2);
+            printed.LoadImage(File.ReadAllBytes(jpg));
+            Assert.True(printed.GetPixel(printed.width - 1, 5).r > 0.8f && printed.GetPixel(0, 5).r < 0.2f);
+            s.PrintButton.onClick.Invoke();
+            Assert.True(s.Manager.BuyPro.activeSelf);
+        }
+
+        static string Root([System.Runtime.CompilerServices.CallerFilePath] string here = "") => Path.GetDirectoryName(Path.GetDirectoryName(here));
+    }
+}
