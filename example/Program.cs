@@ -34,7 +34,7 @@ namespace Example
             }
             else
             {
-                var studio = StudioScene.Build();
+                var studio = StudioScene.Build().Commerce().Shell().Editing().Export();
                 Host.RunUntil(() => cancel.IsCancellationRequested || Host.HasQuit, 600);
                 studio.Print(Console.Out);
                 if (!Host.HasQuit && !cancel.IsCancellationRequested)

@@ -15,7 +15,8 @@ namespace Example
     // thickness), corner edit, corner and wall dragging, floor adding and the prefabs loaded by name.
     public partial class RoomScene
     {
-        public Toggle BuildToggle, GridSnap, OrthoSnap, CornerEdit;
+        public Toggle BuildToggle, GridSnap, OrthoSnap, CornerEdit, GridShow;
+        public GridDisplayer GridDisplayer;
         public InputField GridX, GridY, LeftThickness, RightThickness;
         public Button MouseDrawButton;
         public StaticField FieldX, FieldY, FieldD, FieldA;
@@ -93,6 +94,12 @@ namespace Example
             var ortho = Obj("OrthoSnap", panel.transform);
             OrthoSnap = Add<Toggle>(ortho);
             Add<OrthoSnapToggle>(ortho, ("_toggle", OrthoSnap));
+            var gridShow = Obj("GridDisplay", panel.transform);
+            var gridShowPanel = Obj("GridCell", gridShow.transform);
+            GridShow = Add<Toggle>(gridShow);
+            Add<GridDisplayingToggle>(gridShow, ("_toggle", GridShow), ("_sizeField", Field("Size", gridShowPanel.transform, "0.5")),
+                ("_interface", gridShowPanel));
+            GridDisplayer = Add<GridDisplayer>(gridShow);
             var thickness = Obj("WallThickness", panel.transform);
             LeftThickness = Field("Left", thickness.transform, "0.1");
             RightThickness = Field("Right", thickness.transform, "0.1");
@@ -122,7 +129,7 @@ namespace Example
             var floorAdd = Obj("FloorAdd", panel.transform);
             FloorAdd = Add<FloorAddButton>(floorAdd);
 
-            foreach (var go in new[] { build, panel, canvas, mouse, grid, ortho, thickness, fields, cursor, corners, editors, floorAdd })
+            foreach (var go in new[] { build, panel, canvas, mouse, grid, gridShow, ortho, thickness, fields, cursor, corners, editors, floorAdd })
                 go.SetActive(true);
             panel.SetActive(false);
         }

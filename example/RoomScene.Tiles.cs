@@ -4,7 +4,6 @@ using Garlarel;
 using Garlarel.Core;
 using Garlarel.DataManagement;
 using Garlarel.Lighting;
-using Garlarel.TileGenerator;
 using Highlighting;
 using SceneSelection;
 using UnityEngine;
@@ -35,7 +34,7 @@ namespace Example
 
         partial void WireTilesAndLights()
         {
-            var ui = GameObject.Find("UI").transform;
+            var ui = Progress.transform.parent;
             var tiles = Obj("TileList", ui);
             var item = Obj("TileItem");
             item.AddComponent<Button>();
@@ -45,6 +44,8 @@ namespace Example
             content.SetActive(true);
             item.SetActive(true);
             StandIn.Host.RegisterPrefab(item.name, item);
+            PanelList.ItemTemplate.SetActive(true);
+            StandIn.Host.RegisterPrefab("PanelItem", PanelList.ItemTemplate);
             TileList = Add<TileListView>(tiles, ("Content", content), ("ItemTemplate", item), ("SceneLoader", CeramicSceneLoader),
                 ("ObjectsStorage", CeramicSceneLoader.GetComponent<CeramicObjectsStorage>()));
 

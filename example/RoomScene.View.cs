@@ -19,6 +19,7 @@ namespace Example
 
         partial void WireViewAndObjects()
         {
+            Camera.transform.rotation = Quaternion.Euler(90, 0, 0);
             var view = Obj("ViewButtons");
             var toObserver = Obj("ToObserver", view.transform);
             ToObserver = Add<ToObserverButton>(toObserver);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using CameraScripts;
 using Garlarel;
 using Garlarel.CameraScripts;
@@ -45,6 +44,7 @@ namespace Example
         public GameObject Progress;
         public PanelListView PanelList;
         public HDRISky Sky;
+        public Button DemoButton;
 
         public static Material NewMaterial(string name, Color color)
         {
@@ -55,7 +55,6 @@ namespace Example
 
         public static RoomScene Build(int tcpPort = 8800)
         {
-            ResetStatics();
             var scene = new RoomScene();
             GraphicsSettings.renderPipelineAsset = ScriptableObject.CreateInstance<HDRenderPipelineAsset>();
             StandIn.Host.NameLayer(5, "UI");
@@ -130,6 +129,8 @@ namespace Example
             demoButton.AddComponent<Button>();
             scene.SceneLoader = Add<SceneLoader>(loaderObject, ("CeramicSceneLoader", ceramicSceneLoader), ("DemoButton", demoButton));
             scene.CeramicSceneLoader = ceramicSceneLoader;
+            scene.DemoButton = demoButton.GetComponent<Button>();
+            scene.DemoButton.onClick.AddListener(scene.SceneLoader.Demo);
             Add<WindowUpdater>(loaderObject, ("Settings", settings), ("SceneLoader", ceramicSceneLoader));
 
             var ui = Obj("UI");
@@ -175,21 +176,6 @@ namespace Example
         }
 
         // A fresh player: no static event has subscribers yet and the loaded-scene registries are empty.
-        static void ResetStatics()
-        {
-            foreach (var type in typeof(SceneLoader).Assembly.GetTypes())
-                if (!type.ContainsGenericParameters)
-                    foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
-                            field.SetValue(null, null);
-            foreach (var field in typeof(GuidDictionary).GetFields())
-                ((System.Collections.IDictionary)field.GetValue(null)).Clear();
-            LoadedSceneData.Clear();
-            WallLockedDictionary.Locks.Clear();
-            WallMethodDictionary.Methods.Clear();
-            (SceneLoader.Scene, SceneLoader.LoadedBuilding, SceneLoader.SceneOffset) = (null, null, Vector3.zero);
-        }
-
         // "ObjMove": the distance arrows and fields drawn around an object on its surface, loaded by name.
         static void RegisterObjectPrefabs()
         {

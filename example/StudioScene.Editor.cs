@@ -8,7 +8,7 @@ namespace Example
     public partial class StudioScene
     {
         public Button ImportFront, ImportBack, ResetArtwork, EnterEditor, AddText, DeleteLayer, ToFront, ToBack, Fit, FitProportional, Apply, Discard, Close,
-            ExportCanvas, PrintButton, OpenData;
+            ExportCanvas, PrintButton, OpenData, Watermark;
         public Dropdown PaperSize, View;
         public Toggle Landscape, Mirror;
 
@@ -25,6 +25,7 @@ namespace Example
             ResetArtwork = Wire("ResetArtwork", options, m.ResetImage);
             EnterEditor = Wire("EnterEditor", options, e.ActionEnterEditorIF);
             OpenData = Wire("OpenData", options, e.OpenPersistantData);
+            Watermark = Wire("Watermark", options, Launcher.Enter_WM);
             PaperSize = Ui<Dropdown>("PaperSize", panel);
             PaperSize.AddOptions(new System.Collections.Generic.List<string> { "A4", "A3", "B4", "B5", "Letter", "Legal", "Tabloid" });
             PaperSize.onValueChanged.AddListener(e.ResizeDropdown);

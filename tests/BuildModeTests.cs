@@ -16,12 +16,9 @@ namespace Tests
 
         public BuildModeTests()
         {
-            // A fresh program start: the statics that the build-mode classes keep are cleared, as a new process would have them.
-            foreach (var type in new[] { typeof(SceneLoader), typeof(BuildModeToggle), typeof(SizeDrawController), typeof(SizeDrawRender),
-                typeof(FloorMeshBuilder), typeof(CornerEditToggle), typeof(CornerSelector), typeof(CornerMouseMover), typeof(WallMouseMover),
-                typeof(SceneSelection.SelectRaycaster), typeof(SceneSelection.WallSelector), typeof(Garlarel.RoomBuilderModule.CornerRemover),
-                typeof(ArrowInputFieldHandler), typeof(SceneSelection.BaseSelector<SceneSelection.CornerSelectable>),
-                typeof(SceneSelection.BaseSelector<SceneSelection.WallSelectable>) })
+            // A fresh program start: the build-mode classes' static state (beyond events, which the scene clears) starts empty.
+            foreach (var type in new[] { typeof(BuildModeToggle), typeof(SizeDrawController), typeof(SizeDrawRender), typeof(CornerEditToggle),
+                typeof(CornerSelector), typeof(ArrowInputFieldHandler), typeof(SceneSelection.BaseSelector<SceneSelection.CornerSelectable>) })
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (!f.IsLiteral && !f.IsInitOnly && f.FieldType != typeof(string))
                         f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
@@ -30,7 +27,7 @@ namespace Tests
             Host.Step(2);
         }
 
-        public void Dispose() { System.IO.File.AppendAllLines("/tmp/h4log.txt", Host.Logs.Select(l => l.ToString())); Host.Reset(); }
+        public void Dispose() => Host.Reset();
 
         Floor Floor => SceneLoader.LoadedBuilding.FloorsBuilder.CurrentFloor;
 
@@ -147,6 +144,8 @@ namespace Tests
             Near(new Vector3(1, 0, 2.5f), wall.EndCorner.Position);
         }
     
+        static bool Bottom(Wall w) => Math.Abs(w.StartCorner.Position.z) + Math.Abs(w.EndCorner.Position.z) < 1e-3f;
+
         WallCorner CornerAt(float x, float z) => Floor.CornerCollection.WallCorners.Single(c => Vector3.Distance(c.Position, new Vector3(x, 0, z)) < 1e-3f);
 
         [Fact]
@@ -193,6 +192,75 @@ namespace Tests
             Assert.Equal(2, Floor.Walls.Count);
             Assert.Equal(3, Floor.CornerCollection.WallCorners.Count);
             Assert.DoesNotContain(Floor.Rooms, r => !r.Ground.Clockwise);
+        }
+    
+        [Fact]
+        public void DraggedWallMovesWithTheMouseAndRaisesEndEdit()
+        {
+            DrawSquare(4);
+            scene.BuildToggle.isOn = false;
+            Host.Step();
+            var ended = 0;
+            WallMouseMover.OnEndEdit += () => ended++;
+            var wall = Floor.Walls.Single(Bottom);
+            var before = wall.StartCorner.Position;
+            MouseAt(2, 0);
+            Host.KeyDown(KeyCode.Mouse0);
+            Host.Step();
+            MouseAt(2.5f, -1);
+            Host.Step(2);
+            Host.KeyUp(KeyCode.Mouse0);
+            Host.Step();
+            Assert.Equal(1, ended);
+            Near(before + new Vector3(0.5f, 0, -1), wall.StartCorner.Position);
+        }
+
+        [Fact]
+        public void AddedFloorStandsOnTheOneBelow()
+        {
+            scene.BuildToggle.isOn = true;
+            Host.Step();
+            scene.FloorAdd.OnPointerDown(null);
+            var floors = SceneLoader.LoadedBuilding.Floors;
+            Assert.Equal(2, floors.Count);
+            Assert.Same(floors[1], Floor);
+            Assert.Equal((2.95f, 2.75f, 0.2f), (floors[1].PlaneHeight, floors[1].Height, floors[1].Slab));
+        }
+
+        [Fact]
+        public void TypedWallLengthKeepsTheAnglesAndALockedWallKeepsItsLength()
+        {
+            DrawSquare(4);
+            scene.BuildToggle.isOn = false;
+            Host.Step(2);
+            var labels = SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls;
+            var bottom = labels.Single(l => Bottom(l.Source));
+            Host.TypeInto(bottom.AIFH.SizeField, "3000");
+            Host.Submit(bottom.AIFH.SizeField);
+            Host.Step();
+            var wall = bottom.Source;
+            Assert.Equal(3f, Vector3.Distance(wall.StartCorner.Position, wall.EndCorner.Position), 3);
+            foreach (var side in wall.StartCorner.Walls.Concat(wall.EndCorner.Walls).Where(w => w != wall))
+                Assert.Equal(0f, Vector3.Dot(side.EndCorner.Position - side.StartCorner.Position, Vector3.right), 3);
+            bottom.AIFH.Locked.isOn = true;
+            Host.TypeInto(bottom.AIFH.SizeField, "2000");
+            Host.Submit(bottom.AIFH.SizeField);
+            Host.Step();
+            Assert.Equal(3f, Vector3.Distance(wall.StartCorner.Position, wall.EndCorner.Position), 3);
+        }
+    
+        [Fact]
+        public void GridDisplayShowsCellsOnTheFloorPlaneWhileOn()
+        {
+            scene.BuildToggle.isOn = true;
+            Host.Step();
+            scene.GridShow.isOn = true;
+            var grid = scene.GridDisplayer.Grid;
+            Assert.Equal(20f, grid.GetComponent<MeshFilter>().mesh.bounds.size.x, 3);
+            Assert.Equal(Floor.PlaneHeight, grid.transform.position.y);
+            scene.GridShow.isOn = false;
+            Host.Step();
+            Assert.True(grid == null);
         }
     }
 }

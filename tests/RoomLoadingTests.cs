@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Example;
 using Garlarel;
 using Garlarel.DataManagement;
@@ -90,6 +91,55 @@ namespace Tests
             Assert.EndsWith(lines[fault == "broken" ? 2 : 0], error);
             Assert.Null(SceneLoader.LoadedBuilding);
             Assert.False(scene.CeramicSceneLoader.IsLoading);
+        }
+    
+        [Fact]
+        public void DemoButtonLoadsTheSceneNamedInConfigJson()
+        {
+            var folder = Folder();
+            var jscene = SampleScene.Write(folder);
+            var saved = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(folder);
+            try
+            {
+                var scene = RoomScene.Build(RoomStartTests.FreePort());
+                Host.Step(2);
+                Assert.False(scene.DemoButton.gameObject.activeSelf);
+                Host.Reset();
+                File.WriteAllText("config.json", new Newtonsoft.Json.Linq.JObject
+                {
+                    ["scene_path"] = jscene, ["resource_path"] = Path.ChangeExtension(jscene, null)
+                }.ToString());
+                scene = RoomScene.Build(RoomStartTests.FreePort());
+                Host.RunUntil(() => Host.Logs.Any(l => l.Message.StartsWith(jscene + " found")), 3000);
+                Assert.True(scene.DemoButton.gameObject.activeSelf);
+                scene.DemoButton.onClick.Invoke();
+                Assert.True(Host.RunUntil(() => SceneLoader.LoadedBuilding != null && !scene.Progress.activeSelf, 30000));
+                Assert.Equal(4, SceneLoader.LoadedBuilding.Floors.Single().Walls.Count);
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(saved);
+            }
+        }
+
+        [Fact]
+        public void CommandLineSceneIsLoadedThroughTheCommandServer()
+        {
+            var jscene = SampleScene.Write(Folder());
+            var args = typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static);
+            var saved = args.GetValue(null);
+            args.SetValue(null, new[] { "app", jscene });
+            try
+            {
+                RoomScene.Build(RoomStartTests.FreePort());
+                Assert.True(Host.RunUntil(() => CameraScripts.VRModeSwticher.VREnabled, 30000));
+                Assert.Equal(4, SceneLoader.LoadedBuilding.Floors.Single().Walls.Count);
+            }
+            finally
+            {
+                args.SetValue(null, saved);
+            }
         }
     }
 }

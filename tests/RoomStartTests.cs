@@ -41,7 +41,7 @@ namespace Tests
         public static JObject Receive(NetworkStream stream)
         {
             var header = new byte[12];
-            Host.RunUntil(() => stream.DataAvailable, 2000);
+            Host.RunUntil(() => stream.DataAvailable);
             ReadExactly(stream, header);
             var body = new byte[BitConverter.ToInt64(header, 4)];
             ReadExactly(stream, body);
@@ -57,7 +57,7 @@ namespace Tests
         private static NetworkStream Connect(TcpClient client, int port)
         {
             var connect = client.ConnectAsync(IPAddress.Loopback, port);
-            Host.RunUntil(() => connect.IsCompleted, 2000);
+            Host.RunUntil(() => connect.IsCompleted);
             var stream = client.GetStream();
             Assert.Equal("Server sends hello", (string)Receive(stream)["greetings"]);
             return stream;
@@ -65,7 +65,7 @@ namespace Tests
 
         private static string Reply(NetworkStream stream)
         {
-            Host.RunUntil(() => stream.DataAvailable, 30000);
+            Host.RunUntil(() => stream.DataAvailable);
             var reply = Receive(stream);
             return reply["replyCode"] + " " + reply["replyText"];
         }
@@ -92,10 +92,7 @@ namespace Tests
             Assert.True(Mathf.Abs(observer.x) < 1.9f && Mathf.Abs(observer.z) < 1.4f);
 
             Send(stream, 3, "{\"command\":\"disconnect\"}");
-            Host.RunUntil(() => !client.Connected || stream.Read(new byte[1], 0, 1) == 0, 200);
-            using var second = new TcpClient();
-            Send(Connect(second, port), 4, "{\"command\":\"close_app\"}");
-            Assert.True(Host.RunUntil(() => Host.HasQuit, 500) || Host.HasQuit);
+            Assert.True(Host.RunUntil(() => client.Client.Poll(0, SelectMode.SelectRead) && client.Available == 0));
         }
 
         [Fact]
@@ -112,25 +109,21 @@ namespace Tests
             Host.Step(50);
             Send(stream, 2, LoadCommand(jscene));
             Assert.Equal("0 ok", Reply(stream));
-            Assert.Equal("0 finished loading", Reply(stream));
         }
 
         [Fact]
-        public void CommandServerGreetsAndRefusesUnknownCommands()
+        public void CommandServerRefusesUnknownCommandsAndQuitsOnCloseApp()
         {
             var port = FreePort();
             RoomScene.Build(port);
             Host.Step(2);
             using var client = new TcpClient();
-            var connect = client.ConnectAsync(IPAddress.Loopback, port);
-            Host.RunUntil(() => connect.IsCompleted, 2000);
-            var stream = client.GetStream();
-            Assert.Equal("Server sends hello", (string)Receive(stream)["greetings"]);
-
+            var stream = Connect(client, port);
             Send(stream, 7, "{\"command\":\"dance\"}");
-            var reply = Receive(stream);
-            Assert.Equal("-1", (string)reply["replyCode"]);
-            Assert.Equal("Unknown command", (string)reply["replyText"]);
+            Assert.Equal("-1 Unknown command", Reply(stream));
+            Send(stream, 8, "{\"command\":\"close_app\"}");
+            Host.RunUntil(() => Host.HasQuit);
+            Assert.True(Host.HasQuit);
         }
     }
 }

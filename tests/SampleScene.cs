@@ -129,7 +129,7 @@ namespace Tests
                     ["materials"] = new JArray("wall"), ["visible"] = true, ["matrix"] = Matrix(X, Y, Z, (0.5f, 0.5f, 0))
                 }),
                 ["areas"] = new JArray(
-                    Area("B1", BlackGuid, null, Inner(0), 0, "black.ccontour", (0, 0)),
+                    Area("B1", BlackGuid, null, InnerGuid(0), 0, "black.ccontour", (0, 0)),
                     Area("G1", GreenGuid, "B1", BlackGuid, 1, "green.ccontour", (-1.5f, -1f)),
                     Area(YellowId, YellowGuid, "G1", GreenGuid, 2, "yellow.ccontour", (0, 0))),
                 ["tiles"] = new JObject
@@ -159,7 +159,7 @@ namespace Tests
                 ["painters"] = new JArray(new JObject
                 {
                     ["id"] = "PA1", ["parent_id"] = "B1", ["guid"] = PainterGuid, ["parent_guid"] = BlackGuid,
-                    ["involute"] = Inner(0), ["shape"] = "black.ccontour", ["offset"] = new JArray(0, 0, 0)
+                    ["involute"] = InnerGuid(0), ["shape"] = "black.ccontour", ["offset"] = new JArray(0, 0, 0)
                 }),
                 ["lights"] = new JArray(new JObject
                 {
@@ -174,7 +174,6 @@ namespace Tests
             };
         }
 
-        public static string Inner(int wall) => InnerGuid(wall);
         public static float Length(int wall) => wall % 2 == 0 ? Width : Depth;
 
         // The room key: MD5 of the sorted wall-side ids joined with ';', hex bytes without leading zeros, upper case.

@@ -211,6 +211,18 @@ namespace Tests
             Assert.True(s.Manager.BuyPro.activeSelf);
         }
 
-        static string Root([System.Runtime.CompilerServices.CallerFilePath] string here = "") => Path.GetDirectoryName(Path.GetDirectoryName(here));
+[Fact]
+        public void WatermarkIsRefusedAndTheDataFolderOpens()
+        {
+            var s = Start();
+            s.Watermark.onClick.Invoke();
+            Assert.True(s.Manager.BuyPro.activeSelf);
+            Assert.False(s.Launcher.Watermark_Panel.activeSelf);
+            s.OpenData.onClick.Invoke();
+            lock (Host.OpenedUrls)
+                Assert.Contains(dir, Host.OpenedUrls);
+        }
+
+                static string Root([System.Runtime.CompilerServices.CallerFilePath] string here = "") => Path.GetDirectoryName(Path.GetDirectoryName(here));
     }
 }

@@ -18,6 +18,7 @@ namespace Tests
         public void Dispose()
         {
             Host.Reset();
+            Host.PersistentDataPath = null;
             Directory.Delete(data, true);
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Example;
 using Garlarel;
 using Garlarel.DataManagement;
+using Garlarel.SceneManagement.DTOs;
 using Newtonsoft.Json.Linq;
 using StandIn;
 using UnityEngine;
@@ -67,7 +68,8 @@ namespace Tests
             var scene = Load();
             scene.TileEdit.isOn = true;
             var yellow = Object.FindObjectsOfType<YellowWindow>().Single();
-            var tile = yellow.GetComponentsInChildren<Tile>().OrderBy(t => t.transform.position.x).ElementAt(3);
+            var centre = yellow.transform.Find("CombinedMesh").GetComponent<MeshCollider>().bounds.center;
+            var tile = yellow.GetComponentsInChildren<Tile>().OrderBy(t => (t.transform.position - centre).sqrMagnitude).First();
             Aim(scene, tile.transform.position, -yellow.transform.forward);
             PickTile(scene, 1);
             Click();
@@ -75,6 +77,108 @@ namespace Tests
             var rotation = tile.transform.localEulerAngles.z;
             Click();
             Assert.Equal(180f, Mathf.DeltaAngle(rotation, tile.transform.localEulerAngles.z), 2);
+            Assert.False(new TileReplacer().TryChangeTileMaterial(tile, new CeramicTile { width = 300, height = 300 }, tile.Material));
+        }
+
+        // Clicks the middle of a wall's inner surface in tile-edit mode (selects it); returns the surface.
+        static Surface SelectWall(RoomScene scene, int wall)
+        {
+            scene.TileEdit.isOn = true;
+            var surface = GuidDictionary.LoadedSurfaces[SampleScene.InnerGuid(wall)];
+            var centre = surface.Mesh.GetComponent<Collider>().bounds.center;
+            Aim(scene, centre, (new Vector3(0, centre.y, 0) - centre).normalized);
+            Click();
+            return surface;
+        }
+
+        [Fact]
+        public void AddRowButtonAddsRowsWithSeamAndShift()
+        {
+            var scene = Load();
+            var surface = SelectWall(scene, 1);
+            Assert.Equal(surface, SceneSelection.SurfaceSelector.LocalSelected.Surface);
+            PickTile(scene, 0);
+            scene.TileAdd.isOn = true;
+            Host.Step();
+            Host.TypeInto(scene.Seam, "2");
+            Host.TypeInto(scene.Shift, "0.1");
+            scene.ShiftUnit.value = 1;
+            scene.RowVertical.value = (int)VerticalAlignment.Bottom;
+            scene.AddRow.onClick.Invoke();
+            scene.AddRow.onClick.Invoke();
+            var yellow = surface.BlackWindow.GetComponentsInChildren<YellowWindow>().Single();
+            var rows = yellow.GetRows().ToArray();
+            Assert.Equal(2, rows.Length);
+            Assert.All(rows, r => Assert.Equal(0.1f, r.Shift, 4));
+            Assert.Equal(0.302f, Mathf.Abs(rows[1].transform.localPosition.y - rows[0].transform.localPosition.y), 4);
+            Assert.Equal(0.602f, rows[0].GetTile(0).RealCellGrow.x, 4);
+        }
+   
+        [Fact]
+        public void CtrlArrowWGrowsOneStepThatWayAndDeleteClearsTheWall()
+        {
+            var scene = Load();
+            var surface = SelectWall(scene, 1);
+            PickTile(scene, 0);
+            scene.TileAdd.isOn = true;
+            Host.Step();
+            scene.AddRow.onClick.Invoke();
+            var row = surface.BlackWindow.GetComponentInChildren<Row>();
+            var first = row.GetComponentInChildren<Tile>().transform.position;
+            Host.KeyDown(KeyCode.LeftControl);
+            Host.KeyDown(KeyCode.LeftArrow);
+            Host.Step();
+            Host.Press(KeyCode.W);
+            Host.Step(2);
+            var added = row.GetComponentsInChildren<Tile>().Select(t => t.transform.position).Single(p => p != first);
+            Assert.Equal(0.6f, Vector3.Distance(first, added), 3);
+            Assert.True(row.transform.InverseTransformPoint(added).x < row.transform.InverseTransformPoint(first).x);
+            Host.Press(KeyCode.Delete);
+            Host.Step(2);
+            Assert.True(surface.BlackWindow == null);
+        }
+
+        [Fact]
+        public void LightsAreSelectedDraggedAndDeletedDownToTwo()
+        {
+            var scene = Load();
+            scene.LightEdit.isOn = true;
+            Host.Step();
+            Assert.All(LoadedSceneData.Lights, l => Assert.True(l.Item1.transform.Find("LightIcon").gameObject.activeSelf));
+            var light = LoadedSceneData.Lights[0].Item1.transform;
+            Aim(scene, light.position, Vector3.down);
+            var start = light.position;
+            Host.KeyDown(KeyCode.Mouse0);
+            Host.Step(2);
+            Host.MousePosition += new Vector3(20, 0, 0);
+            Host.Step(2);
+            Host.KeyUp(KeyCode.Mouse0);
+            Host.Step();
+            Assert.Equal(start.y, light.position.y, 4);
+            Assert.True((light.position - start).magnitude > 0.01f);
+            for (var i = 0; i < 3; i++)
+            {
+                Aim(scene, LoadedSceneData.Lights[0].Item1.transform.position, Vector3.down);
+                Click();
+                scene.DeleteLight.OnPointerDown(null);
+                Host.Step();
+            }
+            Assert.Equal(2, LoadedSceneData.Lights.Count);
+        }
+
+        [Fact]
+        public void LightGridFillsTheCeilingAtTheTypedStep()
+        {
+            var scene = Load();
+            scene.LightEdit.isOn = true;
+            Host.Step();
+            Host.TypeInto(scene.LightDensity, "1");
+            scene.GridLights.OnPointerDown(null);
+            Host.Step();
+            var grid = LoadedSceneData.Lights.Skip(4).Select(l => l.Item1.transform.position).ToArray();
+            Assert.Equal(12, grid.Length);
+            Assert.Equal(new[] { -1.4f, -0.4f, 0.6f, 1.6f }, grid.Select(p => (float)Math.Round(p.x, 3)).Distinct().OrderBy(x => x));
+            Assert.All(grid, p => Assert.Equal(SampleScene.Height * 0.75f, p.y, 3));
         }
     }
 }

@@ -4,14 +4,19 @@ using System.Linq;
 using Example;
 using Garlarel;
 using Garlarel.CameraScripts;
+using Garlarel.Core;
 using Garlarel.LightManagement;
 using Garlarel.RoomBuilderModule.WallModifiers;
 using Garlarel.UI;
+using Highlighting;
 using Newtonsoft.Json.Linq;
-using ObjectsSets;
 using SceneSelection;
 using StandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -21,19 +26,217 @@ namespace Tests
     {
         public void Dispose() => Host.Reset();
 
-        [Fact]
-        public void Probe()
+        const string OtherGuid = "C0000000-0000-0000-0000-000000000003";
+
+        static RoomScene Load(Action<JObject> edit = null) =>
+            RoomLoadingTests.Load(SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName, edit));
+
+        static void Near(Vector3 expected, Vector3 actual, float eps = 0.05f) =>
+            Assert.True(Vector3.Distance(expected, actual) < eps, $"{expected} != {actual}");
+
+        static GameObject Cube => GuidDictionary.LoadedObjects[SampleScene.ObjectGuid];
+
+        static void Click(RoomScene scene, Vector3 world)
         {
-            var scene = RoomLoadingTests.Load(SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName));
+            Host.MousePosition = scene.Camera.WorldToScreenPoint(world);
+            Host.Press(KeyCode.Mouse0);
             Host.Step(2);
-            var log = new System.Collections.Generic.List<string>();
-            var cam = scene.Camera.transform;
-            log.Add($"cam pos {cam.position} rot {cam.rotation.eulerAngles} parent {cam.parent?.name} holder {RotateAroundCamera.Holder?.transform.position}");
-            log.Add($"selectables {Object.FindObjectsOfType<SelectableObject>().Length} hiders {Object.FindObjectsOfType<WallHider>().Length} triggers {Object.FindObjectsOfType<RoomLightTrigger>().Length}");
-            var obj = GuidDictionary.LoadedObjects[SampleScene.ObjectGuid];
-            log.Add($"obj {obj.transform.position} layer {obj.layer} sel {obj.GetComponent<SelectableObject>()}");
-            foreach (var l in Host.Logs) log.Add(l.ToString());
-            File.WriteAllLines("/tmp/h5/probe.txt", log);
+        }
+
+        [Fact]
+        public void PlanCameraZoomsLocksTheWallFieldsAndStaysWhileFrozen()
+        {
+            var scene = Load();
+            var camera = scene.Camera.transform;
+            var y = camera.localPosition.y;
+            Host.Scroll(new Vector2(0, 1));
+            Host.Step();
+            Assert.Equal(y - Host.DeltaTime * 90, camera.localPosition.y, 3);
+            Host.KeyDown(KeyCode.KeypadMinus);
+            Host.KeyDown(KeyCode.Mouse1);
+            Host.Step();
+            Assert.Equal(y - Host.DeltaTime * 81, camera.localPosition.y, 3);
+            Assert.True(ArrowInputFieldHandler.LockedByOutside);
+            Host.KeyUp(KeyCode.KeypadMinus);
+            Host.KeyUp(KeyCode.Mouse1);
+            Host.Step();
+            Assert.False(ArrowInputFieldHandler.LockedByOutside);
+            AbstractCamera.Freezed = true;
+            Host.Scroll(new Vector2(0, 1));
+            Host.Step();
+            Assert.Equal(y - Host.DeltaTime * 81, camera.localPosition.y, 3);
+        }
+
+        [Fact]
+        public void WalkThroughPicksASpotWalksSwitchesLightsAndReturnsToThePlan()
+        {
+            var scene = Load();
+            var plan = scene.Camera.transform.position;
+            var lamp = LoadedSceneData.Lights.Single().Item1;
+            scene.ToObserver.OnPointerDown(null);
+            Host.Step(2);
+            Host.Press(KeyCode.Escape);
+            Host.Step(2);
+            Assert.Equal(CameraMode.Edit, CameraModeHandler.Mode);
+
+            scene.ToObserver.OnPointerDown(null);
+            Host.Step();
+            Host.MousePosition = scene.Camera.WorldToScreenPoint(new Vector3(1, 0, -1));
+            Host.Step();
+            Near(new Vector3(1, 0, -1), Object.FindObjectsOfType<MeshRenderer>().Single(r => r.name == "Capsule highlighter").transform.position);
+            Host.Press(KeyCode.Mouse0);
+            Host.RunUntil(() => CameraModeHandler.Observer != null && scene.Camera.transform.localPosition == Vector3.zero, 500);
+            Near(new Vector3(1, 1.85f, -1), scene.Camera.transform.position);
+            Assert.True(WallHider.Disabled);
+            Host.Step(2);
+            Assert.True(lamp.enabled);
+
+            Host.KeyDown(KeyCode.W);
+            Host.Step(50);
+            Host.KeyUp(KeyCode.W);
+            Host.Step(10);
+            Near(new Vector3(1, 1.85f, 1), CameraModeHandler.Observer.transform.position, 0.1f);
+            Host.KeyDown(KeyCode.E);
+            Host.Step(50);
+            Host.KeyUp(KeyCode.E);
+            Host.Step(10);
+            Assert.False(lamp.enabled);
+
+            scene.BackToEdit.OnPointerDown(null);
+            Host.RunUntil(() => scene.Camera.transform.position == plan, 500);
+            Near(plan, scene.Camera.transform.position, 1e-3f);
+            Assert.Equal(CameraMode.Edit, CameraModeHandler.Mode);
+            Assert.False(WallHider.Disabled);
+        }
+
+        [Fact]
+        public void WallFacingAwayFromTheCameraIsHiddenAndShownAgain()
+        {
+            var scene = Load();
+            var hiders = Object.FindObjectsOfType<WallHider>();
+            Assert.Equal(4, hiders.Length);
+            var north = hiders.Single(h => h.WallDirection.z > 0.05f);
+            scene.Camera.transform.rotation = Quaternion.Euler(0, 0, 0);
+            Host.Step(2);
+            Assert.False(north.MR.enabled);
+            Assert.All(hiders.Where(h => h != north), h => Assert.True(h.MR.enabled));
+            scene.Camera.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Host.Step(2);
+            Assert.True(north.MR.enabled);
+        }
+
+        [Fact]
+        public void FloorNumberPresetPoolByPipelineAndEnterClearsFocus()
+        {
+            var scene = RoomScene.Build(RoomStartTests.FreePort());
+            Host.Step(2);
+            scene.BuildToggle.isOn = true;
+            Host.Step(2);
+            Assert.Equal("0", Object.FindObjectOfType<FloorDisplayer>().GetComponent<Text>().text);
+            var universal = ScriptableObject.CreateInstance<PresetPool>();
+            Inspector.Set(Object.FindObjectOfType<PresetPoolChooser>(), ("Universal", universal));
+            GraphicsSettings.renderPipelineAsset = ScriptableObject.CreateInstance<UniversalRenderPipelineAsset>();
+            Host.Step();
+            Assert.Same(universal, scene.Settings.PresetPool);
+            EventSystem.current.SetSelectedGameObject(scene.ToObserver.gameObject);
+            Host.Press(KeyCode.Return);
+            Host.Step();
+            Assert.Null(EventSystem.current.currentSelectedGameObject);
+        }
+
+        [Fact]
+        public void LoadingProgressFillsTheBarAndHides()
+        {
+            var scene = RoomScene.Build(RoomStartTests.FreePort());
+            Host.Step(2);
+            scene.SceneLoader.PathToJson = SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName);
+            scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(scene.SceneLoader.PathToJson, null);
+            var run = scene.SceneLoader.RunAsync(new Garlarel.DataManagement.WebRequestDataProvider());
+            var bar = scene.Progress.transform.Find("Bar/Current");
+            var seen = new System.Collections.Generic.List<float>();
+            Host.RunUntil(() =>
+            {
+                if (scene.Progress.activeSelf)
+                    seen.Add(bar.localScale.x);
+                return run.IsCompleted && !scene.Progress.activeSelf;
+            }, 3000);
+            Assert.Contains(seen, v => v > 0 && v < 1);
+            Assert.Equal(seen.Skip(1).OrderBy(v => v), seen.Skip(1));
+        }
+
+        [Fact]
+        public void ClickSelectsTheObjectAndShowsItsArrowsNotInTileEditMode()
+        {
+            var scene = Load();
+            Click(scene, new Vector3(0.5f, 0.5f, 0.5f));
+            var selected = BaseSelector<SelectableObject>.LocalSelected;
+            Assert.Equal(Cube, selected.gameObject);
+            Assert.True(selected.CanvasObject.OIFH.LeftArrow.gameObject.activeSelf);
+            var walls = SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls;
+            Assert.All(walls, w => Assert.False(w.Rect.gameObject.activeSelf));
+            Click(scene, new Vector3(-1, 0, -1));
+            Assert.Null(BaseSelector<SelectableObject>.LocalSelected);
+            Assert.False(selected.CanvasObject.OIFH.LeftArrow.gameObject.activeSelf);
+            Assert.All(walls, w => Assert.True(w.Rect.gameObject.activeSelf));
+            TileEditToggle.Toggle.isOn = true;
+            Click(scene, new Vector3(0.5f, 0.5f, 0.5f));
+            Assert.Null(BaseSelector<SelectableObject>.LocalSelected);
+        }
+
+        [Fact]
+        public void TypedDistanceMovesTheObject()
+        {
+            var scene = Load();
+            Click(scene, new Vector3(0.5f, 0.5f, 0.5f));
+            var handler = Cube.GetComponent<SelectableObject>().CanvasObject.OIFH;
+            var left = float.Parse(handler.LeftField.text);
+            Host.TypeInto(handler.LeftField, "1");
+            Host.Submit(handler.LeftField);
+            Host.Step();
+            Near(new Vector3(0.5f, 0, 0.5f) + handler.LeftDir.normalized * (left - 1), Cube.transform.position, 1e-3f);
+        }
+
+        [Fact]
+        public void DragMovesTheObjectOnItsSurfaceAndUpdatesWindowsAtRelease()
+        {
+            var scene = Load();
+            var raised = 0;
+            ObjectMouseMover.WindowUpdate += () => raised++;
+            Host.MousePosition = scene.Camera.WorldToScreenPoint(new Vector3(0.5f, 0.5f, 0.5f));
+            Host.KeyDown(KeyCode.Mouse0);
+            Host.Step(2);
+            var ray = scene.Camera.ScreenPointToRay(Host.MousePosition);
+            new Plane(Vector3.up, Vector3.zero).Raycast(ray, out var distance);
+            Host.MousePosition = scene.Camera.WorldToScreenPoint(ray.GetPoint(distance) + new Vector3(1, 0, -0.5f));
+            Host.Step(2);
+            Assert.Equal(0, raised);
+            Host.KeyUp(KeyCode.Mouse0);
+            Host.Step(2);
+            Near(new Vector3(1.5f, 0, 0), Cube.transform.position, 1e-3f);
+            Assert.Equal(1, raised);
+            Host.RunUntil(() => !scene.Progress.activeSelf, 500);
+        }
+
+        [Fact]
+        public void VariantButtonShowsTheOtherObjectOfTheSet()
+        {
+            var scene = Load(doc =>
+            {
+                var other = (JObject)doc["objects"][0].DeepClone();
+                other["id"] = "O2";
+                other["guid"] = OtherGuid;
+                other["visible"] = false;
+                ((JArray)doc["objects"]).Add(other);
+                ((JArray)doc["sets"][SampleScene.ObjectGuid]).Add(new JObject
+                    { ["name"] = "Other", ["guid"] = "C0000000-0000-0000-0000-000000000004", ["items"] = new JArray(OtherGuid) });
+            });
+            Click(scene, new Vector3(0.5f, 0.5f, 0.5f));
+            Assert.True(scene.SetView.gameObject.activeSelf);
+            Assert.Equal(2, scene.SetView.Content.transform.childCount);
+            scene.SetView.Content.transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+            Host.Step();
+            Assert.False(Cube.activeSelf);
+            Assert.True(GuidDictionary.LoadedObjects[OtherGuid].activeSelf);
         }
     }
 }

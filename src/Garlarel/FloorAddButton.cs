@@ -12,13 +12,12 @@ namespace Garlarel
 
         private void Start()
         {
-            // The building is cached in Start, so a building loaded later is not seen here.
             Building = SceneLoader.LoadedBuilding;
         }
 
         public void OnPointerDown(PointerEventData eventData)
         {
-            Building.AddFloor();
+            SceneLoader.LoadedBuilding.AddFloor();
         }
     }
 }

@@ -120,6 +120,8 @@ namespace Garlarel
             newWall.Back.Guid = Guid.NewGuid().ToString().ToUpper();
 
             CurrentFloor.Walls.Add(newWall);
+            WallLockedDictionary.Locks.TryAdd(newWall, false);
+            WallMethodDictionary.Methods.TryAdd(newWall, RoomBuilderModule.WallChangeMethod.ChangeBoth);
 
             // Both corners link to the wall just added before splitting, so intersection handling
             // sees the links.

@@ -25,7 +25,7 @@ namespace Garlarel
     /// </summary>
     public class ObjectInputFieldHandler : MonoBehaviour
     {
-        private Regex FloatSort = new Regex(@"^[0-9]*(?:\,[0-9]*)?$");
+        private Regex FloatSort = new Regex(@"^[0-9]*(?:" + Regex.Escape(System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator) + "[0-9]*)?$");
         private RectTransform Rect;
         public Vector3[] OnSurfaceBounds;
         

@@ -58,7 +58,7 @@ namespace Garlarel
         /// </summary>
         public bool TryChangeTileMaterial(Tile tile, SceneManagement.DTOs.CeramicTile newTile, Material newMaterial)
         {
-            var newSize = new Vector2(newTile.width, newTile.height);
+            var newSize = new Vector2(newTile.width, newTile.height) / 1000f;
 
             var oldBound = tile.Polygon.CalculateLocalBounds();
             

@@ -48,9 +48,11 @@ namespace Garlarel
                 }
 
                 SceneLoader.LoadedBuilding.FloorsBuilder.BuildFloor();
-                GetFloorEditor(_movingWall.Floor)?.UpdateRoom();
                 yield return null;
             }
+
+            // The 3D rebuild re-centres the camera, so it runs once at release, not while dragging.
+            GetFloorEditor(_movingWall.Floor)?.UpdateRoom();
 
             _movingWall = null;
             OnEndEdit?.Invoke();

@@ -53,7 +53,9 @@ namespace Highlighting {
 		/// No target is recorded, so the marker stays free and the next request may take it again.
 		/// </summary>
 		public virtual void SetOnPos(Vector3 pos) {
-			FindFreeHighlighter().Highlighter.transform.position = pos;
+			var highlighter = FindFreeHighlighter().Highlighter;
+			highlighter.SetActive(true);
+			highlighter.transform.position = pos;
 		}
 
 		public virtual void Unset() {

@@ -1576,6 +1576,15 @@ namespace VelsaTra
             base.Invoke("PlayVideo", 1.4f);
         }
 
+        private void PlayVideo()
+        {
+            if (this.mugObject.GetComponentInChildren<VideoPlayer>() != null)
+            {
+                this.mugObject.GetComponentInChildren<VideoPlayer>().Stop();
+                this.mugObject.GetComponentInChildren<VideoPlayer>().Play();
+            }
+        }
+
         public void selectSide(bool Side)
         {
             this.polo_side_selection = Side;

@@ -421,6 +421,7 @@ namespace Garlarel.WallEditModule
                     Vector2.zero, Vector2.zero, ContourType.Lines, UVType.Tile));
                 yellowWindow = CreateYellowWindow();
                 InitWindow(yellowWindow, CeramicIdProvider.NewId(), Guid.NewGuid(), greenWindow.CeramicId, greenWindow.Guid, Matrix4x4.identity, Matrix4x4.identity, emptyPolygon);
+                (yellowWindow.RowDirection, yellowWindow.Seam, yellowWindow.Shift) = (rowDirection, seam, shift);
                 yellowWindow.transform.SetParent(greenWindow.Pivot, false);
                 greenWindow.Init();
 
@@ -449,7 +450,7 @@ namespace Garlarel.WallEditModule
             var rowGrow = CalculateRowGrow(tileSize, tileOrientation, seam);
 
             // The shift is chosen from the current row count, which is the new row's index.
-            var rowShift = CalculateRowShift(tileSize, yellowWindow.RowCount, 0, false, tileOrientation, seam);
+            var rowShift = CalculateRowShift(tileSize, yellowWindow.RowCount, shiftInPercent ? shift * cellGrow.magnitude / 100 : shift, false, tileOrientation, seam);
             var tileRotation = CalculateTileRotation(tileOrientation);
 
             var yellowWindowRotation = CalculateYellowWindowPivotRotation(tileSize, tileOrientation);

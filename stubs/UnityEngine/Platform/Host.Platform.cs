@@ -74,6 +74,7 @@ namespace StandIn
             GUIUtility.systemCopyBuffer = "";
             Application.runInBackground = false;
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            platform = null;
             PlayerPrefs.Unload();
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the background fetch behind WWW and UnityWebRequest (HttpClient on mapped/loopback hosts, or local files).
+// Stand-in for the Unity engine: the background fetch behind WWW and UnityWebRequest (HttpClient on mapped/loopback hosts, or local files, relative ones from the working directory).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
                 return Uri.TryCreate(url, UriKind.Absolute, out Uri u) ? u.LocalPath : url.Substring(5);
-            if (Path.IsPathRooted(url) && !url.Contains("://"))
+            if (!url.Contains("://"))
                 return url;
             return null;
         }

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using Example;
+using Garlarel;
+using Garlarel.DataManagement;
+using StandIn;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    public class RoomEditsTests : IDisposable
+    {
+        readonly string workingDirectory = Directory.GetCurrentDirectory();
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(workingDirectory);
+            Host.Reset();
+        }
+
+        static string Folder() => Directory.CreateTempSubdirectory("edits").FullName;
+
+        [Fact]
+        public void LoadHandlerFindsTheSceneByNameInAParentFolder()
+        {
+            var folder = Folder();
+            SampleScene.Write(folder);
+            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(folder, "a", "b")).FullName);
+            var scene = RoomScene.Build(RoomStartTests.FreePort());
+            Host.Step(2);
+            scene.SceneLoader.LoadHandler(SampleScene.Name);
+            Assert.True(Host.RunUntil(() => SceneLoader.LoadedBuilding != null && !scene.Progress.activeSelf, 3000));
+            Assert.Equal("./../../" + SampleScene.Name + ".jscene", scene.SceneLoader.PathToJson);
+            Assert.Equal(16, Object.FindObjectsOfType<Tile>().Length);
+        }
+
+        // Wall 0 typed 1 m longer: the windows are refitted only when the edit ends; a call made while
+        // one runs stops it after the current yellow window and then runs in full.
+        [Fact]
+        public void EndOfAWallLengthEditRebuildsTheWindowsAndANewCallStopsARunningOne()
+        {
+            RoomLoadingTests.Load(SampleScene.Write(Folder()));
+            Host.Step();
+            var label = SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls
+                .Single(l => l.Source == SceneLoader.LoadedBuilding.Floors[0].Walls[0]);
+            var black = Object.FindObjectsOfType<BlackWindow>().Single();
+            Host.TypeInto(label.AIFH.SizeField, "5000");
+            Host.Submit(label.AIFH.SizeField);
+            Host.Step();
+            Assert.Equal(3.8f, black.GetComponent<MeshFilter>().sharedMesh.bounds.size.x, 3);
+            Host.Logs.Clear();
+            Action again = null;
+            TileCutter.TileCutted += again = () => { TileCutter.TileCutted -= again; label.AIFH.OnDeselect(null); };
+            label.AIFH.OnDeselect(null);
+            Host.Step(2);
+            Assert.Equal(4.8f, black.GetComponent<MeshFilter>().sharedMesh.bounds.size.x, 3);
+            Assert.Equal(new[] { "interrupted", "finished" },
+                Host.Logs.Where(l => l.Message.StartsWith("Tile cutting")).Select(l => l.Message.Split(' ')[2]));
+        }
+
+        [Fact]
+        public void DraggedPanelItemLeavesACopyOfTheLayoutOnTheWallUnderTheMouse()
+        {
+            var scene = RoomLoadingTests.Load(SampleScene.Write(Folder()));
+            scene.TileEdit.isOn = true;
+            Host.Step();
+            scene.PanelList.Content.GetComponentInChildren<WallChangeButton>().OnPointerDown(null);
+            var surface = GuidDictionary.LoadedSurfaces[SampleScene.InnerGuid(1)];
+            var centre = surface.Mesh.GetComponent<Collider>().bounds.center;
+            scene.Camera.transform.position = centre + (new Vector3(0, centre.y, 0) - centre).normalized;
+            scene.Camera.transform.LookAt(centre);
+            Host.MousePosition = scene.Camera.WorldToScreenPoint(centre);
+            Host.KeyDown(KeyCode.Mouse0);
+            Host.Step(2);
+            Host.KeyUp(KeyCode.Mouse0);
+            Host.Step(2);
+            Assert.Equal(2, Object.FindObjectsOfType<BlackWindow>().Length);
+            var copy = surface.BlackWindow.GetComponentInChildren<YellowWindow>();
+            Assert.Equal(57, copy.GetComponentsInChildren<Tile>().Length);
+            var size = copy.transform.Find("CombinedMesh").GetComponent<MeshFilter>().sharedMesh.bounds.size;
+            Assert.Equal((2.8f, 2.7f), (MathF.Round(size.x, 3), MathF.Round(size.y, 3)));
+        }
+    }
+}
