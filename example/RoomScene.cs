@@ -167,7 +167,7 @@ namespace Example
             scene.CommandHandler = Add<TCPCommandHandler>(network, ("SceneLoader", scene.SceneLoader), ("Port", tcpPort));
             Add<LoadingTypeManager>(network, ("_commandHandler", scene.CommandHandler));
 
-            foreach (var go in new[] { settingsObject, cameraHolder, loaderObject, demoButton, ui, progress, bar, floorText, highlighters, panelList, previewObject, vr, network })
+            foreach (var go in new[] { settingsObject, cameraHolder, loaderObject, cubemapCamera, demoButton, ui, progress, bar, floorText, highlighters, panelList, previewObject, vr, network })
                 go.SetActive(true);
             scene.WireBuildMode();
             scene.WireViewAndObjects();

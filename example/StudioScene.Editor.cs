@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using VelsaTra;
@@ -11,6 +13,17 @@ namespace Example
             ExportCanvas, PrintButton, OpenData, Watermark;
         public Dropdown PaperSize, View;
         public Toggle Landscape, Mirror;
+        public Button[] TextColors;
+
+        // A layer's resize/rotate handles (one image per ScaleDirection), the pointer mark and the text field's label, as the layer prefabs hold them.
+        static void Handles(OBVOLIA_Transform_Control control)
+        {
+            foreach (OBVOLIA_Transform_Control.ScaleDirection d in Enum.GetValues(typeof(OBVOLIA_Transform_Control.ScaleDirection)))
+                control.ALLControls.Add(new OBVOLIA_Transform_Control.Tcontrols { ButtonName = d, Button_object = Ui<Image>(d.ToString(), control.transform) });
+            control.My_Pointer = Ui("Pointer", control.transform).transform;
+            if (control.resizableimage.GetComponent<MovableImage>().InputField is InputField field)
+                Inspector.Set(field, ("m_TextComponent", control.resizableimage.PreviewText));
+        }
 
         public StudioScene Editing()
         {
@@ -47,6 +60,7 @@ namespace Example
             e.FontStyle_Italic.onValueChanged.AddListener(_ => e.ChangeTextstyle());
             e.Font_S.onValueChanged.AddListener(_ => e.ChangeFontSize());
             e.Font_Size_IF.onEndEdit.AddListener(e.ChangeFontSize);
+            TextColors = new[] { "#000000", "#FF8000" }.Select(h => Wire("TextColor" + h, panel, () => e.TextColorChange(h))).ToArray();
             Apply = Wire("Apply", panel, e.Action_ExitEditor);
             Discard = Wire("Discard", panel, e.Action_ExitEditor_Without_Saving);
             Close = Wire("Close", panel, e.Action_Exit);

@@ -131,7 +131,7 @@ namespace Example
             var resize = Add<ResizableImage>(p, ("m_transform", p.transform), ("PreviewText", pt), ("LayerID", id));
             Add<MovableImage>(p, ("m_transform", p.transform), ("LayerID", id), ("isText", text), ("InputField", text ? pt.gameObject.AddComponent<InputField>() : null));
             Add<vs_LayerOrders>(p, ("OrignalLayer", o));
-            Add<OBVOLIA_Transform_Control>(handles, ("resizableimage", resize));
+            Handles(Add<OBVOLIA_Transform_Control>(handles, ("resizableimage", resize)));
             return new Vs_Editor.vs_Layer { LayerID = id, ViewID = id == 201 ? 1 : 0, isTextLayer = text, Layer_Orignal_Image = move, Layer_Preview_Image = p,
                 Layer_Origal_Img_Gameobject = o, OBVOLIA_Transform = handles, Active = true };
         }

@@ -6,6 +6,7 @@ using Garlarel;
 using Garlarel.DataManagement;
 using StandIn;
 using UnityEngine;
+using UnityEngine.Rendering;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -82,6 +83,46 @@ namespace Tests
             Assert.Equal(57, copy.GetComponentsInChildren<Tile>().Length);
             var size = copy.transform.Find("CombinedMesh").GetComponent<MeshFilter>().sharedMesh.bounds.size;
             Assert.Equal((2.8f, 2.7f), (MathF.Round(size.x, 3), MathF.Round(size.y, 3)));
+        }
+
+        // A built-in-pipeline project (no pipeline asset, no multi-material layering): each room gets a
+        // ReflectionUpdater whose probe is rendered again at the end of an object drag, a wall drag and a length edit.
+        [Fact]
+        public void ReflectionProbeIsRenderedAgainAfterEachKindOfEdit()
+        {
+            var scene = RoomScene.Build(RoomStartTests.FreePort());
+            GraphicsSettings.renderPipelineAsset = null;
+            Inspector.Set(scene.Settings, ("HandleMultiMaterials", false));
+            Host.Step(2);
+            scene.SceneLoader.PathToJson = SampleScene.Write(Folder());
+            scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(scene.SceneLoader.PathToJson, null);
+            var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
+            Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000);
+            var probe = Object.FindObjectsOfType<ReflectionUpdater>().Single().GetComponent<ReflectionProbe>();
+            void Drag(Vector3 from, Vector3 by)
+            {
+                probe.customBakedTexture = null;
+                Host.MousePosition = scene.Camera.WorldToScreenPoint(from);
+                Host.KeyDown(KeyCode.Mouse0);
+                Host.Step(2);
+                Host.MousePosition = scene.Camera.WorldToScreenPoint(from + by);
+                Host.Step(2);
+                Host.KeyUp(KeyCode.Mouse0);
+                Host.Step(2);
+                Assert.NotNull(probe.customBakedTexture);
+            }
+            Drag(new Vector3(0.5f, 0.5f, 0.5f), new Vector3(1, 0, 0));
+            Assert.NotEqual(0.5f, GuidDictionary.LoadedObjects[SampleScene.ObjectGuid].transform.position.x);
+            var walls = SceneLoader.LoadedBuilding.Floors[0].Walls;
+            Drag((walls[2].StartCorner.Position + walls[2].EndCorner.Position) / 2 + Vector3.up * SampleScene.Height, new Vector3(0, 0, 0.5f));
+            Assert.True(walls[2].StartCorner.Position.z > 1.5f);
+            probe.customBakedTexture = null;
+            var label = SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls.Single(l => l.Source == walls[0]);
+            Host.TypeInto(label.AIFH.SizeField, "5000");
+            Host.Submit(label.AIFH.SizeField);
+            Host.Step();
+            label.AIFH.OnDeselect(null);
+            Assert.NotNull(probe.customBakedTexture);
         }
     }
 }

@@ -211,6 +211,84 @@ namespace Tests
             Assert.True(s.Manager.BuyPro.activeSelf);
         }
 
+
+        [Fact]
+        public void HandlesResizeFromACornerKeepingTheRatioAndRotateTheLayer()
+        {
+            var s = Start();
+            var e = s.Editor;
+            s.EnterEditor.onClick.Invoke();
+            StandaloneFileBrowser.HostOpenAnswers.Enqueue(new[] { Png("art.png", 400, 200, Color.green) });
+            s.ImportFront.onClick.Invoke();
+            Host.Step(2);
+            var layer = e.AllLayers[3];
+            var handles = layer.OBVOLIA_Transform.GetComponent<OBVOLIA_Transform_Control>();
+            var preview = handles.resizableimage.m_transform;
+            var width = preview.sizeDelta.x + 40;
+            handles.OnMouseEnter((int)OBVOLIA_Transform_Control.ScaleDirection.BottomRight);
+            handles.OnBeginDrag(new PointerEventData(EventSystem.current) { position = new Vector2(100, 100) });
+            handles.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(40, -10) });
+            handles.OnDragEnd(null);
+            Assert.Equal(new Vector2(width, width / 2), preview.sizeDelta);
+            var scale = e.P1_FR_OR.GetComponent<RectTransform>().sizeDelta.x / e.P1_FR_PR.GetComponent<RectTransform>().sizeDelta.x;
+            Assert.Equal(width * scale, layer.Layer_Orignal_Image.m_transform.sizeDelta.x, 1);
+            handles.OnRotationMouseEnter((int)OBVOLIA_Transform_Control.ScaleDirection.RotationTopRight);
+            var turn = new PointerEventData(EventSystem.current) { position = preview.position + new Vector3(100, 0) };
+            handles.OnRotationBeingDrag(turn);
+            handles.OnRotationDrag(turn);
+            handles.OnRotationDragEnd(turn);
+            var z = layer.Layer_Orignal_Image.m_transform.rotation.eulerAngles.z;
+            Assert.InRange(z, 315f, 359f);
+            Assert.Equal(preview.rotation.eulerAngles.z, z, 3);
+        }
+
+        [Fact]
+        public void TextLayerTakesTypedTextAColourAndStaysPutInEditMode()
+        {
+            var s = Start();
+            var e = s.Editor;
+            s.EnterEditor.onClick.Invoke();
+            s.AddText.onClick.Invoke();
+            Host.Step(1);
+            var layer = e.AllLayers.Last();
+            var move = layer.Layer_Preview_Image.GetComponent<MovableImage>();
+            var text = layer.Layer_Orignal_Image.Orignal_Text;
+            s.TextColors[1].onClick.Invoke();
+            Assert.Equal((Color)new Color32(255, 128, 0, 255), text.color);
+            Assert.Equal(text.color, e.FontColor_Display.color);
+            move.ChangeMode();
+            Assert.True(move.InputField.interactable);
+            Host.TypeInto(move.InputField, "Hello");
+            Host.Submit(move.InputField);
+            layer.Layer_Preview_Image.GetComponent<ResizableImage>().ChangeText();
+            Assert.Equal("Hello", text.text);
+            var at = move.m_transform.anchoredPosition;
+            var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(30, 20) };
+            move.OnDrag(drag);
+            Assert.Equal(at, move.m_transform.anchoredPosition);
+            move.ChangeMode();
+            move.OnDrag(drag);
+            Assert.Equal(at + drag.delta, move.m_transform.anchoredPosition);
+        }
+
+        // Discard and Close leave without writing the sides and drop the user layers, as Apply does after writing.
+        [Fact]
+        public void DiscardAndCloseLeaveWithoutWritingAndDropUserLayers()
+        {
+            var s = Start();
+            foreach (var leave in new[] { s.Discard, s.Close })
+            {
+                s.EnterEditor.onClick.Invoke();
+                s.AddText.onClick.Invoke();
+                Host.Step(1);
+                leave.onClick.Invoke();
+                Host.Step(40);
+                Assert.False(s.Editor.Can_Editor_Panel.activeSelf);
+                Assert.Equal(3, s.Editor.AllLayers.Count);
+                Assert.False(File.Exists(Path.Combine(dir, "Image1.png")));
+            }
+        }
+
 [Fact]
         public void WatermarkIsRefusedAndTheDataFolderOpens()
         {

@@ -101,6 +101,15 @@ namespace Tests
             Host.KeyUp(KeyCode.E);
             Host.Step(10);
             Assert.False(lamp.enabled);
+            var look = CameraModeHandler.Observer.transform.rotation.eulerAngles;
+            Host.KeyDown(KeyCode.Mouse1);
+            Host.MouseAxis(5, -2);
+            Host.Step();
+            Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+            Near(look + new Vector3(12, 30, 0), CameraModeHandler.Observer.transform.rotation.eulerAngles);
+            Host.KeyUp(KeyCode.Mouse1);
+            Host.Step();
+            Assert.Equal(CursorLockMode.None, Cursor.lockState);
 
             scene.BackToEdit.OnPointerDown(null);
             Host.RunUntil(() => scene.Camera.transform.position == plan, 500);
@@ -132,7 +141,12 @@ namespace Tests
             Host.Step(2);
             scene.BuildToggle.isOn = true;
             Host.Step(2);
-            Assert.Equal("0", Object.FindObjectOfType<FloorDisplayer>().GetComponent<Text>().text);
+            var floorText = Object.FindObjectOfType<FloorDisplayer>().GetComponent<Text>();
+            Assert.Equal("0", floorText.text);
+            scene.FloorAdd.OnPointerDown(null);
+            Assert.Equal(("1", 1), (floorText.text, FloorDisplayer.CurrFloor));
+            SceneLoader.LoadedBuilding.ChangeFloor(true);
+            Assert.Equal(("0", 0), (floorText.text, FloorDisplayer.CurrFloor));
             var universal = ScriptableObject.CreateInstance<PresetPool>();
             Inspector.Set(Object.FindObjectOfType<PresetPoolChooser>(), ("Universal", universal));
             GraphicsSettings.renderPipelineAsset = ScriptableObject.CreateInstance<UniversalRenderPipelineAsset>();
@@ -145,7 +159,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LoadingProgressFillsTheBarAndHides()
+        public void LoadingProgressFillsTheBarAndHidesAndAnEditsProgressIsDropped()
         {
             var scene = RoomScene.Build(RoomStartTests.FreePort());
             Host.Step(2);
@@ -162,6 +176,19 @@ namespace Tests
             }, 3000);
             Assert.Contains(seen, v => v > 0 && v < 1);
             Assert.Equal(seen.Skip(1).OrderBy(v => v), seen.Skip(1));
+            // An edit's rebuild runs within the frame of its end: its reports reach the controller, and the
+            // Hide that follows drops them, so the panel stays shut.
+            Host.Step();
+            var label = SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls[0];
+            Host.TypeInto(label.AIFH.SizeField, "5000");
+            Host.Submit(label.AIFH.SizeField);
+            Host.Step();
+            label.AIFH.OnDeselect(null);
+            var report = (ProgressInfo)typeof(UIController).GetField("_newInfo", System.Reflection.BindingFlags.NonPublic
+                | System.Reflection.BindingFlags.Instance).GetValue(UIController.Instance);
+            Assert.StartsWith("Updating tiles", report.Status);
+            Host.Step(2);
+            Assert.False(scene.Progress.activeSelf);
         }
 
         [Fact]

@@ -23,8 +23,6 @@ namespace ClipperLib
         public bool Equals(IntPoint other) => X == other.X && Y == other.Y;
         public override bool Equals(object obj) => obj is IntPoint p && Equals(p);
         public override int GetHashCode() => System.HashCode.Combine(X, Y);
-        public static bool operator ==(IntPoint a, IntPoint b) => a.Equals(b);
-        public static bool operator !=(IntPoint a, IntPoint b) => !a.Equals(b);
     }
 
     public class PolyNode

@@ -10,40 +10,6 @@ public struct HSBColor
     public float b;
     public float a;
 
-    public HSBColor(float h, float s, float b, float a = 1f)
-    {
-        this.h = h;
-        this.s = s;
-        this.b = b;
-        this.a = a;
-    }
-
-    public HSBColor(Color col)
-    {
-        this = FromColor(col);
-    }
-
-    public static HSBColor FromColor(Color color)
-    {
-        var max = Math.Max(color.r, Math.Max(color.g, color.b));
-        var min = Math.Min(color.r, Math.Min(color.g, color.b));
-        var delta = max - min;
-        float hue = 0;
-        if (delta > 0)
-        {
-            if (max == color.r)
-                hue = (color.g - color.b) / delta;
-            else if (max == color.g)
-                hue = 2 + (color.b - color.r) / delta;
-            else
-                hue = 4 + (color.r - color.g) / delta;
-            hue /= 6;
-            if (hue < 0)
-                hue += 1;
-        }
-        return new HSBColor(hue, max > 0 ? delta / max : 0, max, color.a);
-    }
-
     public Color ToColor()
     {
         if (s <= 0)

@@ -43,7 +43,6 @@ namespace ProceduralToolkit.LibTessDotNet
         private readonly List<ContourVertex[]> contours = new List<ContourVertex[]>();
 
         public ContourVertex[] Vertices { get; private set; }
-        public int VertexCount => Vertices == null ? 0 : Vertices.Length;
         public int[] Elements { get; private set; }
         public int ElementCount { get; private set; }
 

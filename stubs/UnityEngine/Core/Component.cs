@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Component, Behaviour, MonoBehaviour and ScriptableObject.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using StandIn;
 
 namespace UnityEngine
@@ -38,15 +37,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
 
-        public Component GetComponent(Type type) => go.GetComponent(type);
-
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
-
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
 
@@ -54,15 +45,7 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>(false);
 
-        public T GetComponentInParent<T>(bool includeInactive) => go.GetComponentInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-
         public void BroadcastMessage(string methodName, object parameter) => go.BroadcastMessage(methodName, parameter);
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => go.BroadcastMessage(methodName, parameter, options);
     }
 
     public partial class Behaviour : Component
@@ -90,7 +73,7 @@ namespace UnityEngine
 
     public partial class MonoBehaviour : Behaviour
     {
-        internal bool awoken, onEnableCalled, started, startQueued;
+        internal bool awoken, onEnableCalled, started;
 
         internal override void OnEnabledChanged()
         {
@@ -117,31 +100,11 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = Host.FindMethod(GetType(), methodName, null);
-            if (m == null || m.GetParameters().Length != 0 || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            var routine = (IEnumerator)m.Invoke(this, null);
-            return Host.StartCoroutine(this, routine, methodName);
-        }
-
         public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
-
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.root == routine);
-
-        public void StopCoroutine(string methodName) => Host.StopCoroutines(this, c => c.methodName == methodName);
 
         public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
 
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
-
-        public void CancelInvoke() => Host.CancelInvokes(this, null);
-
-        public void CancelInvoke(string methodName) => Host.CancelInvokes(this, methodName);
     }
 
     public partial class ScriptableObject : Object

@@ -20,12 +20,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(typeof(Transform), name)
-        {
-            foreach (var type in components)
-                AddComponent(type);
-        }
-
         internal GameObject(Type transformType, string name)
         {
             this.name = name;
@@ -207,8 +201,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {

@@ -27,8 +27,6 @@ namespace UnityEngine
         public Type m_Type0 = requiredComponent, m_Type1 = requiredComponent2, m_Type2 = requiredComponent3;
     }
 
-    public sealed class DisallowMultipleComponent : Attribute;
-
     public sealed class ExecuteAlways : Attribute;
 
     public sealed class ExecuteInEditMode : Attribute;
@@ -47,24 +45,7 @@ namespace UnityEngine
 
     public class TooltipAttribute(string tooltip) : PropertyAttribute;
 
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string menuName { get; set; }
-        public string fileName { get; set; }
-        public int order { get; set; }
-    }
+    public sealed class CreateAssetMenuAttribute : Attribute;
 
     public sealed class ColorUsageAttribute(bool showAlpha, bool hdr = false, float minBrightness = 0f, float maxBrightness = 8f, float minExposureValue = 0.125f, float maxExposureValue = 3f) : PropertyAttribute;
-
-    public sealed class MultilineAttribute(int lines = 3) : PropertyAttribute;
-
-    public sealed class TextAreaAttribute(int minLines = 3, int maxLines = 3) : PropertyAttribute;
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute(float height = 8f) : PropertyAttribute;
-
-    public sealed class MinAttribute(float min) : PropertyAttribute;
-
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu(string itemName) : Attribute;
 }

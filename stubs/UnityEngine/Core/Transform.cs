@@ -136,8 +136,6 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
-        public Vector3 InverseTransformDirection(Vector3 direction) => Inverse(rotation) * direction;
-
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
         public void Rotate(Vector3 eulers, Space relativeTo)
@@ -305,10 +303,6 @@ namespace UnityEngine
         public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => localPosition = new Vector3(value.x, value.y, lp.z); }
 
         public Vector3 anchoredPosition3D { get => lp; set => localPosition = value; }
-
-        public Vector2 offsetMin { get; set; }
-
-        public Vector2 offsetMax { get; set; }
 
         public Rect rect => new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
     }

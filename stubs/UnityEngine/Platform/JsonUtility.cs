@@ -23,13 +23,6 @@ namespace UnityEngine
             return ReadObject(ParseRoot(json), type, target);
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json))
-                return;
-            ReadObject(ParseRoot(json), objectToOverwrite.GetType(), objectToOverwrite);
-        }
-
         public static string ToJson(object obj) => ToJson(obj, false);
 
         public static string ToJson(object obj, bool prettyPrint)

@@ -69,25 +69,15 @@ namespace UnityEngine
 
         public static int GetInt(string key) => Get(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
 
         public static bool HasKey(string key)
         {
             lock (sync)
                 return Store().ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (sync)
-                if (Store().Remove(key))
-                    Write();
         }
 
         public static void DeleteAll()

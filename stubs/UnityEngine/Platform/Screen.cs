@@ -53,12 +53,6 @@ namespace UnityEngine
             set => mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
         }
 
-        public static FullScreenMode fullScreenMode
-        {
-            get => mode;
-            set => mode = value;
-        }
-
         public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen, 0);
 
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)

@@ -6,7 +6,6 @@ namespace UnityEngine
         internal static float elapsed, unscaledElapsed, levelElapsed;
 
         public static float time => elapsed;
-        public static float unscaledTime => unscaledElapsed;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.Networking requests over the background fetch, completed from the frame loop.
 using System;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -31,7 +30,6 @@ namespace UnityEngine.Networking
         public string url { get; set; }
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
-        public bool isDone => result != null;
         public bool isNetworkError => result != null && result.networkError;
         public bool isHttpError => result != null && !result.networkError && result.code >= 400;
         public string error => result?.error;
@@ -70,8 +68,6 @@ namespace UnityEngine.Networking
         private byte[] received;
 
         public byte[] data => received;
-        public string text => received == null ? null : Encoding.UTF8.GetString(received);
-        public bool isDone => received != null;
         internal void Receive(byte[] bytes) => received = bytes;
         public void Dispose() { }
     }

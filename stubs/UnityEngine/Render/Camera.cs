@@ -34,10 +34,8 @@ namespace UnityEngine
 
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
@@ -59,7 +57,6 @@ namespace UnityEngine
             get => _aspect > 0f ? _aspect : pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f;
             set => _aspect = value;
         }
-        public void ResetAspect() => _aspect = -1f;
 
         private void Basis(out Vector3 pos, out Vector3 right, out Vector3 up, out Vector3 fwd)
         {
@@ -68,32 +65,6 @@ namespace UnityEngine
             right = rot * new Vector3(1, 0, 0); up = rot * new Vector3(0, 1, 0); fwd = rot * new Vector3(0, 0, 1);
         }
         private float TanHalf => (float)Math.Tan(fieldOfView * 0.5 * Math.PI / 180.0);
-
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                Basis(out var p, out var r, out var u, out var f);
-                return new Matrix4x4(new Vector4(r.x, u.x, -f.x, 0), new Vector4(r.y, u.y, -f.y, 0), new Vector4(r.z, u.z, -f.z, 0),
-                    new Vector4(-Vector3.Dot(r, p), -Vector3.Dot(u, p), Vector3.Dot(f, p), 1));
-            }
-        }
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                float n = nearClipPlane, fa = farClipPlane, a = aspect;
-                if (orthographic)
-                {
-                    float s = orthographicSize;
-                    return new Matrix4x4(new Vector4(1f / (s * a), 0, 0, 0), new Vector4(0, 1f / s, 0, 0),
-                        new Vector4(0, 0, -2f / (fa - n), 0), new Vector4(0, 0, -(fa + n) / (fa - n), 1));
-                }
-                float t = 1f / TanHalf;
-                return new Matrix4x4(new Vector4(t / a, 0, 0, 0), new Vector4(0, t, 0, 0),
-                    new Vector4(0, 0, -(fa + n) / (fa - n), -1), new Vector4(0, 0, -2f * fa * n / (fa - n), 0));
-            }
-        }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {

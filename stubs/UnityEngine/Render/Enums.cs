@@ -45,7 +45,6 @@ namespace UnityEngine.Rendering
     public enum ReflectionProbeMode { Baked = 0, Realtime = 1, Custom = 2 }
     public enum ReflectionProbeRefreshMode { OnAwake = 0, EveryFrame = 1, ViaScripting = 2 }
     public enum ReflectionProbeTimeSlicingMode { AllFacesAtOnce = 0, IndividualFaces = 1, NoTimeSlicing = 2 }
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
 }
 
 namespace UnityEngine.Experimental.Rendering

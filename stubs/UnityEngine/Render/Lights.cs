@@ -39,8 +39,6 @@ namespace UnityEngine
 
         public static Font CreateDynamicFontFromOSFont(string fontname, int size) =>
             new Font(fontname) { fontNames = new[] { fontname } };
-        public static Font CreateDynamicFontFromOSFont(string[] fontnames, int size) =>
-            new Font(fontnames != null && fontnames.Length > 0 ? fontnames[0] : "") { fontNames = fontnames ?? new string[0] };
 
         public static string[] GetOSInstalledFontNames()
         {

@@ -97,7 +97,5 @@ namespace UnityEngine
         private Vector4 ST(string name) => _st.TryGetValue(name, out var v) ? v : new Vector4(1, 1, 0, 0);
         public void SetTextureScale(string name, Vector2 value) { var v = ST(name); _st[name] = new Vector4(value.x, value.y, v.z, v.w); }
         public void SetTextureOffset(string name, Vector2 value) { var v = ST(name); _st[name] = new Vector4(v.x, v.y, value.x, value.y); }
-        public Vector2 GetTextureScale(string name) { var v = ST(name); return new Vector2(v.x, v.y); }
-        public Vector2 GetTextureOffset(string name) { var v = ST(name); return new Vector2(v.z, v.w); }
     }
 }

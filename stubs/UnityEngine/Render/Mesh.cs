@@ -86,7 +86,6 @@ namespace UnityEngine
         public void SetVertices(List<Vector3> inVertices) => vertices = inVertices?.ToArray();
         public void SetVertices(Vector3[] inVertices) => vertices = inVertices;
         public void SetNormals(List<Vector3> inNormals) => normals = inNormals?.ToArray();
-        public void SetNormals(Vector3[] inNormals) => normals = inNormals;
         public void SetUVs(int channel, List<Vector2> uvs) => SetUVs(channel, uvs?.ToArray());
         public void SetUVs(int channel, Vector2[] uvs)
         {
@@ -129,8 +128,6 @@ namespace UnityEngine
             SetIndices(triangles, 0, triangles?.Count ?? 0, MeshTopology.Triangles, submesh, calculateBounds, baseVertex);
         public void SetIndices(int[] indices, MeshTopology topology, int submesh, bool calculateBounds = true, int baseVertex = 0) =>
             SetIndices(indices, 0, indices?.Length ?? 0, topology, submesh, calculateBounds, baseVertex);
-        public void SetIndices(List<int> indices, MeshTopology topology, int submesh, bool calculateBounds = true, int baseVertex = 0) =>
-            SetIndices(indices, 0, indices?.Count ?? 0, topology, submesh, calculateBounds, baseVertex);
         public void SetIndices(List<int> indices, int indicesStart, int indicesLength, MeshTopology topology, int submesh, bool calculateBounds = true, int baseVertex = 0) =>
             SetIndices(indices?.ToArray(), indicesStart, indicesLength, topology, submesh, calculateBounds, baseVertex);
         public void SetIndices(int[] indices, int indicesStart, int indicesLength, MeshTopology topology, int submesh, bool calculateBounds = true, int baseVertex = 0)

@@ -118,14 +118,6 @@ namespace UnityEngine
                 _positions = a;
             }
         }
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index < 0 || index >= _positions.Length) return;
-            var a = (Vector3[])_positions.Clone();
-            a[index] = position;
-            _positions = a;
-        }
-        public Vector3 GetPosition(int index) => _positions[index];
         public void SetPositions(Vector3[] positions)
         {
             var a = (Vector3[])_positions.Clone();

@@ -149,12 +149,6 @@ namespace UnityEngine
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++) pixels.Set(x + i, y + j, colors[j * blockWidth + i]);
         }
-        public Color32[] GetPixels32()
-        {
-            var r = new Color32[width * height];
-            for (int i = 0; i < r.Length; i++) r[i] = pixels.Get32(i);
-            return r;
-        }
         public void SetPixels32(Color32[] colors)
         {
             if (colors == null || colors.Length < width * height) throw new ArgumentException("Array size must be at least width*height");
@@ -209,7 +203,6 @@ namespace UnityEngine
             if (colors == null || colors.Length < f.width * f.height) throw new ArgumentException("Array size must be at least width*height");
             for (int i = 0; i < f.width * f.height; i++) f.Set(i, colors[i]);
         }
-        public Color[] GetPixels(CubemapFace face, int miplevel = 0) => faces[(int)face].GetAll();
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
     }
 
@@ -227,10 +220,6 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public int antiAliasing { get; set; } = 1;
-        private bool _created;
-        public bool Create() { _created = true; return true; }
-        public void Release() { _created = false; pixels.Fill(new Color(0, 0, 0, 0)); }
-        public bool IsCreated() => _created;
     }
 
     public sealed class Sprite : Object

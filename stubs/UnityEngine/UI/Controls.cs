@@ -292,36 +292,10 @@ namespace UnityEngine.UI
         public bool onFocusSelectAll { get; set; } = true;
         public bool isFocused => m_AllowInput;
 
-        public Text textComponent
-        {
-            get => m_TextComponent;
-            set
-            {
-                m_TextComponent = value;
-                UpdateLabel();
-            }
-        }
-
-        public Graphic placeholder
-        {
-            get => m_Placeholder;
-            set
-            {
-                m_Placeholder = value;
-                UpdateLabel();
-            }
-        }
-
         public string text
         {
             get => m_Text;
             set => SetText(value, true);
-        }
-
-        public int caretPosition
-        {
-            get => m_Focus;
-            set => m_Anchor = m_Focus = Math.Clamp(value, 0, m_Text.Length);
         }
 
         public void SetTextWithoutNotify(string input) => SetText(input, false);
@@ -498,13 +472,6 @@ namespace UnityEngine.UI
         {
             public OptionData() { }
             public OptionData(string text) => this.text = text;
-            public OptionData(Sprite image) => this.image = image;
-
-            public OptionData(string text, Sprite image)
-            {
-                this.text = text;
-                this.image = image;
-            }
 
             public string text { get; set; }
             public Sprite image { get; set; }
@@ -536,8 +503,6 @@ namespace UnityEngine.UI
             get => m_Value;
             set => Set(value, true);
         }
-
-        public void SetValueWithoutNotify(int input) => Set(input, false);
 
         private void Set(int input, bool sendCallback)
         {
@@ -579,7 +544,6 @@ namespace UnityEngine.UI
         }
 
         public void AddOptions(List<string> options) => AddOptions(options.Select(s => new OptionData(s)).ToList());
-        public void AddOptions(List<Sprite> options) => AddOptions(options.Select(s => new OptionData(s)).ToList());
 
         public void ClearOptions()
         {
@@ -614,16 +578,6 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue
-        {
-            get => m_MinValue;
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value, true);
-            }
-        }
-
         public float maxValue
         {
             get => m_MaxValue;
@@ -650,8 +604,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
-
         protected virtual void Set(float input, bool sendCallback = true)
         {
             var v = Math.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
@@ -677,18 +629,14 @@ namespace UnityEngine.UI
         public class ScrollEvent : UnityEvent<float> { }
 
         private float m_Value;
-        private float m_Size = 0.2f;
 
         public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-        public float size { get => m_Size; set => m_Size = Math.Clamp(value, 0f, 1f); }
 
         public float value
         {
             get => m_Value;
             set => Set(value, true);
         }
-
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
         private void Set(float input, bool sendCallback)
         {
@@ -707,41 +655,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-
-        private Vector2 m_Position = new Vector2(0f, 1f);
-
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-
-        public Vector2 normalizedPosition
-        {
-            get => m_Position;
-            set
-            {
-                if (value.x == m_Position.x && value.y == m_Position.y)
-                {
-                    return;
-                }
-                m_Position = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get => m_Position.x;
-            set => normalizedPosition = new Vector2(value, m_Position.y);
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get => m_Position.y;
-            set => normalizedPosition = new Vector2(m_Position.x, value);
-        }
     }
 }

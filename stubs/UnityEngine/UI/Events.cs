@@ -6,7 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -25,11 +24,6 @@ namespace UnityEngine.Events
             {
                 listeners.Add(call);
             }
-        }
-
-        protected void RemoveDelegate(Delegate call)
-        {
-            listeners.RemoveAll(d => d.Equals(call));
         }
 
         protected void InvokeEach<TDelegate>(Action<TDelegate> call) where TDelegate : Delegate
@@ -52,7 +46,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => AddDelegate(call);
-        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
         public void Invoke() => InvokeEach<UnityAction>(a => a());
     }
 
@@ -60,15 +53,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
         public void Invoke(T0 arg0) => InvokeEach<UnityAction<T0>>(a => a(arg0));
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
-        public void Invoke(T0 arg0, T1 arg1) => InvokeEach<UnityAction<T0, T1>>(a => a(arg0, arg1));
     }
 }

@@ -12,33 +12,12 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Vector4 tangent;
         public Color32 color;
-        public Vector4 uv0;
-        public Vector4 uv1;
-        public Vector4 uv2;
-        public Vector4 uv3;
-
-        public static UIVertex simpleVert = new UIVertex
-        {
-            position = Vector3.zero,
-            normal = new Vector3(0f, 0f, -1f),
-            tangent = new Vector4(1f, 0f, 0f, -1f),
-            color = new Color32(255, 255, 255, 255),
-            uv0 = Vector4.zero,
-            uv1 = Vector4.zero,
-            uv2 = Vector4.zero,
-            uv3 = Vector4.zero,
-        };
     }
 }
 
@@ -49,39 +28,25 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public virtual bool raycastTarget { get; set; } = true;
-        public virtual Material material { get; set; }
         public RectTransform rectTransform => transform as RectTransform ?? gameObject.AddComponent<RectTransform>();
-        public virtual void SetAllDirty() { }
-        public virtual void SetLayoutDirty() { }
         public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-        public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
-
-        private Sprite m_OverrideSprite;
         private float m_FillAmount = 1f;
 
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get => m_OverrideSprite == null ? sprite : m_OverrideSprite; set => m_OverrideSprite = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Math.Clamp(value, 0f, 1f); }
         public bool preserveAspect { get; set; }
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
     }
 
     public class RawImage : MaskableGraphic
     {
-        public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
     }
 
     public class Text : MaskableGraphic
@@ -112,7 +77,6 @@ namespace UnityEngine.UI
         private readonly List<int> m_Indices = new List<int>();
 
         public int currentVertCount => m_Verts.Count;
-        public int currentIndexCount => m_Indices.Count;
 
         public void Clear()
         {
@@ -122,23 +86,6 @@ namespace UnityEngine.UI
 
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = m_Verts[i];
         public void SetUIVertex(UIVertex vertex, int i) => m_Verts[i] = vertex;
-        public void AddVert(UIVertex v) => m_Verts.Add(v);
-
-        public void AddVert(Vector3 position, Color32 color, Vector4 uv0)
-        {
-            var v = UIVertex.simpleVert;
-            v.position = position;
-            v.color = color;
-            v.uv0 = uv0;
-            m_Verts.Add(v);
-        }
-
-        public void AddTriangle(int idx0, int idx1, int idx2)
-        {
-            m_Indices.Add(idx0);
-            m_Indices.Add(idx1);
-            m_Indices.Add(idx2);
-        }
 
         public void Dispose() => Clear();
     }
@@ -146,7 +93,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public bool ignoreReversedGraphics { get; set; } = true;
     }
 }
 
@@ -157,8 +103,6 @@ namespace TMPro
         private string m_text = string.Empty;
 
         public virtual string text { get => m_text; set => m_text = value ?? string.Empty; }
-
-        public float fontSize { get; set; } = 36f;
     }
 
     public class TextMeshProUGUI : TMP_Text { }

@@ -8,8 +8,6 @@ namespace UnityEngine.XR
     public static class XRSettings
     {
         public static bool enabled { get; set; }
-        public static string loadedDeviceName => isDeviceActive ? "StandIn" : string.Empty;
-        public static bool isDeviceActive => Management.XRGeneralSettings.Instance.Manager.running;
     }
 }
 
@@ -69,8 +67,6 @@ namespace UnityEngine.XR.Management
             }
         }
 
-        public bool InitManagerOnStart { get; set; }
-
         public XRManagerSettings Manager
         {
             get
@@ -88,15 +84,9 @@ namespace UnityEngine.XR.Management
 
 namespace UnityEngine.Video
 {
-    public sealed class VideoClip : Object { }
-
     public sealed class VideoPlayer : Behaviour
     {
-        public string url { get; set; }
-        public VideoClip clip { get; set; }
         public float playbackSpeed { get; set; } = 1f;
-        public bool isLooping { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
         public double time { get; set; }
@@ -105,12 +95,6 @@ namespace UnityEngine.Video
         {
             isPlaying = true;
             isPaused = false;
-        }
-
-        public void Pause()
-        {
-            isPlaying = false;
-            isPaused = true;
         }
 
         public void Stop()
@@ -128,8 +112,6 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName) => CustomEvent(customEventName, null);
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             var data = eventData == null ? new Dictionary<string, object>() : new Dictionary<string, object>(eventData);
@@ -146,10 +128,5 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) => this.oldName = oldName;
-        public string oldName { get; }
-    }
+    public class FormerlySerializedAsAttribute : Attribute;
 }

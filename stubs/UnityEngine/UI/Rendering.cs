@@ -37,7 +37,6 @@ namespace UnityEngine.Rendering
         }
 
         public virtual T value { get => m_Value; set => m_Value = value; }
-        public static implicit operator T(VolumeParameter<T> prop) => prop.m_Value;
     }
 
     [Serializable]
@@ -70,7 +69,6 @@ namespace UnityEngine.Rendering
     [Serializable]
     public class VolumeComponent : ScriptableObject
     {
-        public bool active = true;
     }
 
     public sealed class VolumeProfile : ScriptableObject
@@ -100,9 +98,6 @@ namespace UnityEngine.Rendering
     {
         private VolumeProfile m_InternalProfile;
 
-        public bool isGlobal = true;
-        public float priority;
-        public float weight = 1f;
         public VolumeProfile sharedProfile;
 
         public VolumeProfile profile
@@ -114,14 +109,11 @@ namespace UnityEngine.Rendering
 
     public class CommandBuffer : IDisposable
     {
-        public string name { get; set; }
-        public void Clear() { }
         public void Dispose() { }
     }
 
     public class RTHandle
     {
-        public string name { get; internal set; }
     }
 
     public static class CoreUtils
@@ -215,7 +207,6 @@ namespace UnityEngine.Rendering.HighDefinition
     {
         public BitArray128 bitDatas;
         public void SetEnabled(FrameSettingsField field, bool value) => bitDatas[(uint)field] = value;
-        public bool IsEnabled(FrameSettingsField field) => bitDatas[(uint)field];
     }
 
     [Serializable]
@@ -236,7 +227,6 @@ namespace UnityEngine.Rendering.HighDefinition
     public class InfluenceVolume
     {
         public Vector3 boxSize = new Vector3(10f, 10f, 10f);
-        public float sphereRadius = 3f;
     }
 
     [Serializable]
@@ -351,7 +341,6 @@ namespace UnityEngine.Rendering.HighDefinition
 
     public class HDCamera
     {
-        public Camera camera { get; internal set; }
     }
 
     public abstract class CustomPostProcessVolumeComponent : VolumeComponent
@@ -365,8 +354,6 @@ namespace UnityEngine.Rendering.HighDefinition
     [Serializable]
     public sealed class Exposure : VolumeComponent, IPostProcessComponent
     {
-        public FloatParameter fixedExposure = new FloatParameter(0f);
-        public FloatParameter compensation = new FloatParameter(0f);
         public bool IsActive() => true;
     }
 
