@@ -161,7 +161,14 @@ namespace Example
                 ("PreviewGenerator", Add<PreviewGenerator>(previewObject)), ("SceneLoader", ceramicSceneLoader), ("WindowLoader", windowLoader));
             scene.PanelList.Content.SetActive(true);
             var vr = Obj("VR");
-            Add<VRModeSwticher>(vr, ("VRPlayerPrefab", Obj("VRPlayer")));
+            // The VR player prefab: a rig whose head camera becomes the main camera while VR is on.
+            var vrPlayer = new GameObject("VRPlayer");
+            StandIn.Host.RegisterPrefab("VRPlayer", vrPlayer);
+            var head = new GameObject("Head");
+            head.transform.SetParent(vrPlayer.transform, false);
+            head.tag = "MainCamera";
+            head.AddComponent<Camera>();
+            Add<VRModeSwticher>(vr, ("VRPlayerPrefab", vrPlayer));
 
             var network = Obj("Network");
             scene.CommandHandler = Add<TCPCommandHandler>(network, ("SceneLoader", scene.SceneLoader), ("Port", tcpPort));
