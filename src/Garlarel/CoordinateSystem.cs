@@ -22,8 +22,8 @@ namespace Garlarel
         }
 
         public CoordinateSystem(Vector3 center, Vector3 up, Vector3 right, Vector3 forward)
-            : this(new Matrix4x4(right.normalized, up.normalized, forward.normalized, new Vector4(center.x, center.y, center.z, 1)))
         {
+            SetMatrix(new Matrix4x4(right.normalized, up.normalized, forward.normalized, new Vector4(center.x, center.y, center.z, 1)));
         }
 
         public static CoordinateSystem FromTransform(Transform transform)

@@ -17,11 +17,7 @@ namespace Garlarel
         public Plane Plane;
         public float PlaneHeight;
 
-        public Floor() : this(2.75f, 0.2f)
-        {
-        }
-
-        public Floor(float height, float slab)
+        public Floor(float height = 2.75f, float slab = 0.2f)
         {
             Walls = new List<Wall>();
             Rooms = new List<Room>();

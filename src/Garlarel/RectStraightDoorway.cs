@@ -11,7 +11,6 @@ namespace Garlarel
     {
         public float Width;
         public float Height;
-        public string Guid;
         public float Position { get; }
         public List<DoorwaySurface> Surfaces { get; }
 
@@ -20,7 +19,6 @@ namespace Garlarel
             Width = width;
             Height = height;
             Position = position;
-            Guid = guid;
             Surfaces = new List<DoorwaySurface>();
         }
 

@@ -9,9 +9,6 @@ namespace ObjectsSets
     /// </summary>
     public class ObjectSet
     {
-        public string PlaceGuid;
-        public string Name;
-        public string Guid;
         public GameObject[] Objects;
         public bool SurfaceContainer;
         private readonly List<Surface> _surfaces = new List<Surface>();
@@ -20,9 +17,6 @@ namespace ObjectsSets
 
         public ObjectSet(string placeGuid, string name, string guid, string[] items)
         {
-            PlaceGuid = placeGuid;
-            Name = name;
-            Guid = guid;
             var objects = new List<GameObject>();
             foreach (var item in items ?? new string[0])
             {

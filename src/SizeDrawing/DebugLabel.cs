@@ -8,8 +8,6 @@ namespace SizeDrawing
         private const int MaxLines = 20;
         private static readonly Queue<string> _lines = new Queue<string>();
 
-        public static string Text => string.Join("\n", _lines);
-
         public static void AddLine(string line)
         {
             _lines.Enqueue(line);
