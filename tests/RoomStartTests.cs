@@ -70,6 +70,15 @@ namespace Tests
             return reply["replyCode"] + " " + reply["replyText"];
         }
 
+        // The room start on a free port, with this client connected to its command server.
+        private static NetworkStream StartAndConnect(TcpClient client)
+        {
+            var port = FreePort();
+            RoomScene.Build(port);
+            Host.Step(2);
+            return Connect(client, port);
+        }
+
         private static string LoadCommand(string jscene) =>
             new JObject { ["command"] = "load_scene", ["jscene"] = jscene, ["resource_path"] = Path.ChangeExtension(jscene, null) }.ToString();
 
@@ -77,11 +86,8 @@ namespace Tests
         public void LoadSceneAnswersOkRefusesASecondLoadThenFinishesInTheRoomWithVr()
         {
             var jscene = SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName);
-            var port = FreePort();
-            RoomScene.Build(port);
-            Host.Step(2);
             using var client = new TcpClient();
-            var stream = Connect(client, port);
+            var stream = StartAndConnect(client);
             Send(stream, 1, LoadCommand(jscene));
             Send(stream, 2, LoadCommand(jscene));
             Assert.Equal("0 ok", Reply(stream));
@@ -99,11 +105,8 @@ namespace Tests
         public void FailedLoadDoesNotBlockTheNextOne()
         {
             var jscene = SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName);
-            var port = FreePort();
-            RoomScene.Build(port);
-            Host.Step(2);
             using var client = new TcpClient();
-            var stream = Connect(client, port);
+            var stream = StartAndConnect(client);
             Send(stream, 1, LoadCommand(jscene + ".missing"));
             Assert.Equal("0 ok", Reply(stream));
             Host.Step(50);
@@ -114,11 +117,8 @@ namespace Tests
         [Fact]
         public void CommandServerRefusesUnknownCommandsAndQuitsOnCloseApp()
         {
-            var port = FreePort();
-            RoomScene.Build(port);
-            Host.Step(2);
             using var client = new TcpClient();
-            var stream = Connect(client, port);
+            var stream = StartAndConnect(client);
             Send(stream, 7, "{\"command\":\"dance\"}");
             Assert.Equal("-1 Unknown command", Reply(stream));
             Send(stream, 8, "{\"command\":\"close_app\"}");

@@ -38,6 +38,15 @@ namespace Tests
             return path;
         }
 
+        // Opens the editor and imports a 400×200 front image, which becomes the fourth layer.
+        void EditImportedArt(StudioScene s)
+        {
+            s.EnterEditor.onClick.Invoke();
+            StandaloneFileBrowser.HostOpenAnswers.Enqueue(new[] { Png("art.png", 400, 200, Color.green) });
+            s.ImportFront.onClick.Invoke();
+            Host.Step(2);
+        }
+
         StudioScene Start()
         {
             var s = StudioScene.Build().Editing();
@@ -95,10 +104,7 @@ namespace Tests
         {
             var s = Start();
             var e = s.Editor;
-            s.EnterEditor.onClick.Invoke();
-            StandaloneFileBrowser.HostOpenAnswers.Enqueue(new[] { Png("art.png", 400, 200, Color.green) });
-            s.ImportFront.onClick.Invoke();
-            Host.Step(2);
+            EditImportedArt(s);
             Assert.Equal(4, e.AllLayers.Count);
             var layer = e.AllLayers[3];
             Assert.Equal(e.SelectedLayerID, layer.LayerID);
@@ -217,10 +223,7 @@ namespace Tests
         {
             var s = Start();
             var e = s.Editor;
-            s.EnterEditor.onClick.Invoke();
-            StandaloneFileBrowser.HostOpenAnswers.Enqueue(new[] { Png("art.png", 400, 200, Color.green) });
-            s.ImportFront.onClick.Invoke();
-            Host.Step(2);
+            EditImportedArt(s);
             var layer = e.AllLayers[3];
             var handles = layer.OBVOLIA_Transform.GetComponent<OBVOLIA_Transform_Control>();
             var preview = handles.resizableimage.m_transform;
