@@ -37,6 +37,8 @@ namespace Example
             item.AddComponent<Button>();
             Add<Image>(Obj("Image", item.transform)).gameObject.SetActive(true);
             var content = Obj("Content", sets.transform);
+            item.SetActive(true);
+            StandIn.Host.RegisterPrefab("SetItem", item);
             SetView = Add<ObjectSetView>(sets, ("Content", content), ("ItemTemplate", item),
                 ("PreviewGenerator", Object.FindObjectOfType<PreviewGenerator>()));
             Add<ObjectSetManager>(objects, ("ObjectSetView", SetView));

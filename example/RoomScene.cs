@@ -64,6 +64,8 @@ namespace Example
             StandIn.Host.NameLayer(18, "Corner");
             StandIn.Host.NameLayer(20, "CombinedMesh");
             StandIn.Host.NameLayer(22, "Preview");
+            // The project's physics settings: the ground (19) and the room light triggers (21) do not meet.
+            StandIn.Host.IgnoreLayerCollision(19, 21);
 
             var pool = ScriptableObject.CreateInstance<PresetPool>();
             Set(pool, ("Default", NewMaterial("Default", Color.white)), ("DoubleSided", NewMaterial("DoubleSided", Color.white)),

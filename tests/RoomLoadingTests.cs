@@ -5,6 +5,7 @@ using System.Reflection;
 using Example;
 using Garlarel;
 using Garlarel.DataManagement;
+using Garlarel.LightManagement;
 using Garlarel.WallBuilding;
 using StandIn;
 using UnityEngine;
@@ -53,6 +54,20 @@ namespace Tests
             Assert.Single(Object.FindObjectsOfType<ReflectionProbe>());
             Assert.Equal(4, scene.Sky.hdriSky.value.width);
             Assert.Single(GuidDictionary.LoadedSets[SampleScene.ObjectGuid]);
+        }
+
+        [Fact]
+        public void PlanOffTheOriginKeepsWallsRoomsAndLightsOnTheirFaces()
+        {
+            Load(SampleScene.Write(Folder(), SampleScene.Shift));
+            var floor = SceneLoader.LoadedBuilding.Floors.Single();
+            var ground = floor.Rooms.Single(r => !r.Ground.Clockwise).Ground.Surface.Mesh.GetComponent<MeshRenderer>().bounds;
+            var centre = (floor.Walls[0].StartCorner.Position + floor.Walls[2].StartCorner.Position) / 2;
+            Assert.Equal(0f, Vector3.Distance(ground.center, centre), 3);
+            var trigger = Object.FindObjectOfType<RoomLightTrigger>().GetComponent<BoxCollider>().bounds;
+            var lamp = LoadedSceneData.Lights.Single().Item1;
+            Assert.True(trigger.Contains(lamp.transform.position) && trigger.Contains(ground.center + Vector3.up));
+            Assert.Equal(Mathf.Sqrt(12.5f), lamp.range, 3);
         }
 
         [Fact]
@@ -126,7 +141,7 @@ namespace Tests
         [Fact]
         public void CommandLineSceneIsLoadedThroughTheCommandServer()
         {
-            var jscene = SampleScene.Write(Folder());
+            var jscene = SampleScene.Write(Folder(), SampleScene.Shift);
             var args = typeof(Environment).GetField("s_commandLineArgs", BindingFlags.NonPublic | BindingFlags.Static);
             var saved = args.GetValue(null);
             args.SetValue(null, new[] { "app", jscene });
@@ -135,6 +150,9 @@ namespace Tests
                 RoomScene.Build(RoomStartTests.FreePort());
                 Assert.True(Host.RunUntil(() => CameraScripts.VRModeSwticher.VREnabled, 30000));
                 Assert.Equal(4, SceneLoader.LoadedBuilding.Floors.Single().Walls.Count);
+                var ground = SceneLoader.LoadedBuilding.Floors[0].Rooms.Single(r => !r.Ground.Clockwise).Ground.Surface.Mesh.GetComponent<MeshRenderer>().bounds;
+                var observer = Object.FindObjectOfType<Garlarel.CameraScripts.RoomObserver>().transform.position;
+                Assert.True(ground.Contains(new Vector3(observer.x, ground.center.y, observer.z)), $"{observer}");
             }
             finally
             {

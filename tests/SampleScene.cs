@@ -174,6 +174,25 @@ namespace Tests
             };
         }
 
+        // An edit that moves the plan off the origin by (ShiftX, ShiftY) (file axes): wall ends, surfaces, objects,
+        // lights, the room and the boxes of the plan and the room.
+        public const float ShiftX = 3f, ShiftY = 2f;
+        public static void Shift(JObject scene)
+        {
+            void Move(JToken xy)
+            {
+                xy[0] = (float)xy[0] + ShiftX;
+                xy[1] = (float)xy[1] + ShiftY;
+            }
+            var rooms = scene["plan"]["floors"][0]["rooms"].Values();
+            foreach (var end in scene["plan"]["floors"][0]["geometry"]["walls"].SelectMany(w => new[] { w["start"], w["end"] }))
+                Move(end);
+            foreach (var item in scene["surfaces"].Concat(scene["objects"]).Concat(scene["lights"]).Concat(rooms))
+                Move(item["matrix"][3]);
+            foreach (var corner in rooms.Append(scene["plan"]).SelectMany(b => new[] { b["world_aabb"]["min"], b["world_aabb"]["max"] }))
+                Move(corner);
+        }
+
         public static float Length(int wall) => wall % 2 == 0 ? Width : Depth;
 
         // The room key: MD5 of the sorted wall-side ids joined with ';', hex bytes without leading zeros, upper case.

@@ -54,9 +54,11 @@ namespace Tests
             Assert.Equal(y - Host.DeltaTime * 90, camera.localPosition.y, 3);
             Host.KeyDown(KeyCode.KeypadMinus);
             Host.KeyDown(KeyCode.Mouse1);
+            Host.MouseAxis(1, 0);
             Host.Step();
             Assert.Equal(y - Host.DeltaTime * 81, camera.localPosition.y, 3);
             Assert.True(ArrowInputFieldHandler.LockedByOutside);
+            Assert.Equal(Host.DeltaTime * 90 * 6, RotateAroundCamera.Holder.transform.eulerAngles.y, 3);
             Host.KeyUp(KeyCode.KeypadMinus);
             Host.KeyUp(KeyCode.Mouse1);
             Host.Step();
@@ -84,6 +86,7 @@ namespace Tests
             Host.MousePosition = scene.Camera.WorldToScreenPoint(new Vector3(1, 0, -1));
             Host.Step();
             Near(new Vector3(1, 0, -1), Object.FindObjectsOfType<MeshRenderer>().Single(r => r.name == "Capsule highlighter").transform.position);
+            Assert.False(lamp.enabled);
             Host.Press(KeyCode.Mouse0);
             Host.RunUntil(() => CameraModeHandler.Observer != null && scene.Camera.transform.localPosition == Vector3.zero, 500);
             Near(new Vector3(1, 1.85f, -1), scene.Camera.transform.position);
@@ -257,10 +260,13 @@ namespace Tests
                 ((JArray)doc["sets"][SampleScene.ObjectGuid]).Add(new JObject
                     { ["name"] = "Other", ["guid"] = "C0000000-0000-0000-0000-000000000004", ["items"] = new JArray(OtherGuid) });
             });
+            Assert.False(GuidDictionary.LoadedObjects[OtherGuid].activeSelf);
             Click(scene, new Vector3(0.5f, 0.5f, 0.5f));
             Assert.True(scene.SetView.gameObject.activeSelf);
             Assert.Equal(2, scene.SetView.Content.transform.childCount);
-            scene.SetView.Content.transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+            var button = scene.SetView.Content.transform.GetChild(1).GetComponent<Button>();
+            Assert.True(button.gameObject.activeInHierarchy && button.IsInteractable());
+            button.onClick.Invoke();
             Host.Step();
             Assert.False(Cube.activeSelf);
             Assert.True(GuidDictionary.LoadedObjects[OtherGuid].activeSelf);

@@ -35,11 +35,12 @@ namespace SceneLoading
             foreach (CeramicWall protoWall in floor.geometry.walls)
             {
                 // Shares corners between walls that meet at the same point, so walls are linked
-                // through common WallCorner objects.
+                // through common WallCorner objects. The ends are shifted by the scene offset, as
+                // the surfaces are.
                 var start = WallCornerFinder.HandlePosition(protoWall.start.ToUnityVector3(
-                    CoordinateSystemOrientation.ZUpRightHanded), convertRes.CornerCollection, true);
+                    CoordinateSystemOrientation.ZUpRightHanded) - SceneLoader.SceneOffset, convertRes.CornerCollection, true);
                 var end = WallCornerFinder.HandlePosition(protoWall.end.ToUnityVector3(
-                    CoordinateSystemOrientation.ZUpRightHanded), convertRes.CornerCollection, true);
+                    CoordinateSystemOrientation.ZUpRightHanded) - SceneLoader.SceneOffset, convertRes.CornerCollection, true);
 
                 float lefthand;
                 // Left offsets under 0.001 become 0.0012, but right offsets under 0.001 become 0.

@@ -42,6 +42,12 @@ namespace Garlarel.CameraScripts
                 ArrowInputFieldHandler.LockedByOutside = true;
             }
 
+            // The camera orbits while the right button is held.
+            if (Input.GetKey(KeyCode.Mouse1))
+            {
+                MouseRotation();
+            }
+
             if (PossibleToZoom)
             {
                 MouseZoom();

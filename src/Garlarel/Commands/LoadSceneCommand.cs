@@ -50,9 +50,11 @@ namespace Garlarel.Commands
             {
                 var floor = SceneLoader.LoadedBuilding.Floors[FloorDisplayer.CurrFloor];
                 
-                if (floor != null && floor.Rooms != null && floor.Rooms.Count > 0)
+                // The clockwise contour is the outside of the walls and has no floor mesh, so the
+                // first room that is not clockwise is taken.
+                if (floor != null && floor.Rooms != null && floor.Rooms.Exists(r => !r.Ground.Clockwise))
                 {
-                    var room = SceneLoader.LoadedBuilding.Floors[FloorDisplayer.CurrFloor].Rooms[0];
+                    var room = floor.Rooms.Find(r => !r.Ground.Clockwise);
 
                     // Tries the floor first, placing the camera one unit above it; if that fails,
                     // tries one unit below the ceiling.

@@ -9,8 +9,8 @@ namespace Garlarel.LightManagement
         private Light[] _lights;
 
         /// <summary>
-        /// Builds a trigger box the size of the room's world bounds, centred on the room, as a
-        /// child of parent.
+        /// Builds a trigger box the size of the room's world bounds, centred on the room (shifted by
+        /// the scene offset), as a child of parent.
         /// </summary>
         public static RoomLightTrigger Create(Transform parent, CeramicRoom room, Light[] lights)
         {
@@ -20,7 +20,7 @@ namespace Garlarel.LightManagement
             // layer collision matrix.
             go.layer = 21;
             var bounds = room.world_aabb.ToUnityBounds();
-            go.transform.position = bounds.center;
+            go.transform.position = bounds.center - SceneLoader.SceneOffset;
             var boxCollider = go.AddComponent<BoxCollider>();
             boxCollider.size = bounds.size;
             boxCollider.center = Vector3.zero;

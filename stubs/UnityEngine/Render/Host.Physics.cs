@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the host's physics step (velocity integration, trigger enter/exit) and physics reset.
+// Stand-in for the Unity engine: the host's physics step (velocity integration, trigger enter/exit), the layer collision matrix and physics reset.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,6 +8,13 @@ namespace StandIn
     public static partial class Host
     {
         private static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
+
+        // The project's layer collision matrix (its physics settings): colliders of the two layers meet in no trigger.
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            Physics.ignoreMasks[layer1] |= 1 << layer2;
+            Physics.ignoreMasks[layer2] |= 1 << layer1;
+        }
 
         static partial void StepPhysics()
         {

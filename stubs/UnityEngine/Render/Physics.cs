@@ -351,12 +351,12 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
-        private static readonly int[] ignoreMasks = new int[32];
+        internal static readonly int[] ignoreMasks = new int[32];
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool autoSimulation { get; set; } = true;
         public static bool queriesHitTriggers { get; set; } = true;
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoreMasks[layer1] & (1 << layer2)) != 0;
+        internal static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoreMasks[layer1] & (1 << layer2)) != 0;
 
         private static List<Collider> Candidates(int layerMask, QueryTriggerInteraction q)
         {

@@ -156,6 +156,7 @@ namespace Garlarel.SceneManagement.Loading
             // The transform is applied last, after children are built, so children keep their
             // local placement.
             obj.transform.SetFromMatrix(ceramicObj.matrix.ToUnityMatrix());
+            obj.SetActive(ceramicObj.visible);
             return obj;
         }
     }

@@ -354,7 +354,10 @@ namespace Garlarel.SceneManagement.Loading
                         continue;
                     }
 
-                    roomsWithBounds.Add((room, room.world_aabb.ToUnityBounds()));
+                    // The bounds are shifted by the scene offset, as the lights are.
+                    var bounds = room.world_aabb.ToUnityBounds();
+                    bounds.center -= SceneLoader.SceneOffset;
+                    roomsWithBounds.Add((room, bounds));
                     ceramicRoomToLight.Add(room, new List<Light>());
                 }
             }
