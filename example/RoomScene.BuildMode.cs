@@ -52,15 +52,15 @@ namespace Example
             var input = Ui<RectTransform>("Input", angle.transform);
             Add<Angle>(angle, ("_fillImage", fill), ("_holeImage", Ui<Image>("Hole", angle.transform)), ("_field", Ui<Text>("Text", input)),
                 ("inputField", input), ("inputFieldPivot", Ui<RectTransform>("Pivot", angle.transform)), ("TextPivot", input));
+            // The wall label: the arrow with the wall-side toggles, and under it the length field. The handler sits
+            // on the field's own object, since select and deselect reach only the selected object; its parent is
+            // the arrow, whose RectTransform the label manager knows the wall by.
             var label = Obj("ArrowEditMode");
             label.AddComponent<RectTransform>();
-            var arrow = Obj("Arrow", label.transform);
-            arrow.AddComponent<RectTransform>();
-            arrow.SetActive(true);
-            var size = Field("Size", arrow.transform, "0");
-            Add<ArrowInputFieldHandler>(arrow, ("SizeField", size), ("SizeRect", size.GetComponent<RectTransform>()),
-                ("Locked", Ui<Toggle>("Locked", arrow.transform)), ("Left", Ui<Toggle>("Left", arrow.transform)),
-                ("Right", Ui<Toggle>("Right", arrow.transform)));
+            var size = Field("Size", label.transform, "0");
+            Add<ArrowInputFieldHandler>(size.gameObject, ("SizeField", size), ("SizeRect", size.GetComponent<RectTransform>()),
+                ("Locked", Ui<Toggle>("Locked", size.transform)), ("Left", Ui<Toggle>("Left", label.transform)),
+                ("Right", Ui<Toggle>("Right", label.transform)));
             foreach (var prefab in new[] { point, line, angle, label })
             {
                 prefab.SetActive(true);

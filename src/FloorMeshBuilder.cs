@@ -28,6 +28,10 @@ public class FloorMeshBuilder
                     MeshFactory.Surface.UpdateMesh(wall.Surface, out var mesh);
                 }
 
+                // The shared factory's IsCeiling and AddHeight are left set for the ceiling by
+                // FloorEditor, so they are set for the ground before each build.
+                MeshFactory.RoomContour.IsCeiling = false;
+                MeshFactory.RoomContour.AddHeight = 0f;
                 MeshFactory.RoomContour.UpdateMesh(room.Ground, out var ceilingMesh);
             }
         }

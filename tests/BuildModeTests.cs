@@ -185,6 +185,7 @@ namespace Tests
         public void DeleteInCornerModeRemovesTheCornerAndItsWalls()
         {
             DrawSquare(4);
+            var ground = Floor.Rooms.Single(r => !r.Ground.Clockwise).Ground.Mesh.gameObject;
             scene.CornerEdit.isOn = true;
             Click(4, 0);
             Host.Press(KeyCode.Delete);
@@ -192,6 +193,20 @@ namespace Tests
             Assert.Equal(2, Floor.Walls.Count);
             Assert.Equal(3, Floor.CornerCollection.WallCorners.Count);
             Assert.DoesNotContain(Floor.Rooms, r => !r.Ground.Clockwise);
+            Assert.True(ground == null, "the room's floor is left in the scene");
+        }
+
+        // Leaving build mode builds the ceilings; the floors built when it is turned on again stay on the ground.
+        [Fact]
+        public void FloorsStayOnTheGroundWhenBuildModeIsTurnedOnAgain()
+        {
+            DrawSquare(4);
+            scene.BuildToggle.isOn = false;
+            Host.Step(2);
+            scene.BuildToggle.isOn = true;
+            Host.Step(2);
+            var room = Floor.Rooms.Single(r => !r.Ground.Clockwise);
+            Assert.Equal(Floor.PlaneHeight, room.Ground.Surface.Mesh.GetComponent<MeshCollider>().bounds.center.y, 3);
         }
     
         [Fact]

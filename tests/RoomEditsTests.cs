@@ -6,6 +6,7 @@ using Garlarel;
 using Garlarel.DataManagement;
 using StandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -38,8 +39,9 @@ namespace Tests
             Assert.Equal(16, Object.FindObjectsOfType<Tile>().Length);
         }
 
-        // Wall 0 typed 1 m longer: the windows are refitted only when the edit ends; a call made while
-        // one runs stops it after the current yellow window and then runs in full.
+        // Wall 0 typed 1 m longer: the windows are refitted only when the user leaves the field; a call made
+        // while one runs (from within it, where the event system refuses a new selection) stops it after the
+        // current yellow window and then runs in full.
         [Fact]
         public void EndOfAWallLengthEditRebuildsTheWindowsAndANewCallStopsARunningOne()
         {
@@ -55,7 +57,7 @@ namespace Tests
             Host.Logs.Clear();
             Action again = null;
             TileCutter.TileCutted += again = () => { TileCutter.TileCutted -= again; label.AIFH.OnDeselect(null); };
-            label.AIFH.OnDeselect(null);
+            EventSystem.current.SetSelectedGameObject(null);
             Host.Step(2);
             Assert.Equal(4.8f, black.GetComponent<MeshFilter>().sharedMesh.bounds.size.x, 3);
             Assert.Equal(new[] { "interrupted", "finished" },
@@ -68,6 +70,8 @@ namespace Tests
             var scene = RoomLoadingTests.Load(SampleScene.Write(Folder()));
             scene.TileEdit.isOn = true;
             Host.Step();
+            var source = GuidDictionary.LoadedSurfaces[SampleScene.InnerGuid(0)];
+            var layout = source.BlackWindow;
             scene.PanelList.Content.GetComponentInChildren<WallChangeButton>().OnPointerDown(null);
             var surface = GuidDictionary.LoadedSurfaces[SampleScene.InnerGuid(1)];
             var centre = surface.Mesh.GetComponent<Collider>().bounds.center;
@@ -83,6 +87,8 @@ namespace Tests
             Assert.Equal(57, copy.GetComponentsInChildren<Tile>().Length);
             var size = copy.transform.Find("CombinedMesh").GetComponent<MeshFilter>().sharedMesh.bounds.size;
             Assert.Equal((2.8f, 2.7f), (MathF.Round(size.x, 3), MathF.Round(size.y, 3)));
+            // The source wall keeps its own layout.
+            Assert.Same(layout, source.BlackWindow);
         }
 
         // A built-in-pipeline project (no pipeline asset, no multi-material layering): each room gets a
@@ -121,7 +127,7 @@ namespace Tests
             Host.TypeInto(label.AIFH.SizeField, "5000");
             Host.Submit(label.AIFH.SizeField);
             Host.Step();
-            label.AIFH.OnDeselect(null);
+            EventSystem.current.SetSelectedGameObject(null);
             Assert.NotNull(probe.customBakedTexture);
         }
     }

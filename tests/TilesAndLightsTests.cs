@@ -114,6 +114,31 @@ namespace Tests
             Assert.Equal(0.602f, rows[0].GetTile(0).RealCellGrow.x, 4);
         }
    
+        // Top, the default: each new row goes under the last one, inside the yellow window, and Ctrl+W keeps them all.
+        [Fact]
+        public void RowsAddedWithTopAlignmentStackDownInsideTheYellowWindow()
+        {
+            var scene = Load();
+            var surface = SelectWall(scene, 1);
+            PickTile(scene, 0);
+            scene.TileAdd.isOn = true;
+            Host.Step();
+            for (var i = 0; i < 3; i++)
+                scene.AddRow.onClick.Invoke();
+            var yellow = surface.BlackWindow.GetComponentsInChildren<YellowWindow>().Single();
+            var window = yellow.CalculateLocalBounds();
+            Assert.Equal((0.45f, 1.35f), (MathF.Round(window.min.y, 3), MathF.Round(window.max.y, 3)));
+            // The rows' lower edges, lowest (newest) row first: three 0.3 m rows filling the window.
+            float[] Edges() => yellow.GetRows().Select(r => MathF.Round(r.CalculateTransformedBounds(yellow.CoordinateSystem).min.y, 3)).ToArray();
+            Assert.Equal(new[] { 0.45f, 0.75f, 1.05f }, Edges());
+            Host.KeyDown(KeyCode.LeftControl);
+            Host.Step();
+            Host.Press(KeyCode.W);
+            Host.Step(2);
+            Assert.Equal(new[] { 0.45f, 0.75f, 1.05f }, Edges());
+            Assert.All(yellow.GetRows(), r => Assert.True(r.TileCount > 1));
+        }
+
         [Fact]
         public void CtrlArrowWGrowsOneStepThatWayAndDeleteClearsTheWall()
         {

@@ -183,7 +183,7 @@ namespace Tests
             Host.TypeInto(label.AIFH.SizeField, "5000");
             Host.Submit(label.AIFH.SizeField);
             Host.Step();
-            label.AIFH.OnDeselect(null);
+            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
             var report = (ProgressInfo)typeof(UIController).GetField("_newInfo", System.Reflection.BindingFlags.NonPublic
                 | System.Reflection.BindingFlags.Instance).GetValue(UIController.Instance);
             Assert.StartsWith("Updating tiles", report.Status);

@@ -44,7 +44,7 @@ namespace Garlarel
                         HierarchyBuilder hierarchyBuilder =
                             new HierarchyBuilder(SettingsProvider.Settings.PriorIdType);
 
-                        var copyBlackWindow = WindowLoader.LoadBlackWindow(ceramicArea);
+                        var copyBlackWindow = WindowLoader.LoadBlackWindow(ceramicArea, shouldSetToSurfaces: false);
                         hierarchyBuilder.RegisterObject(copyBlackWindow.CeramicId, null, copyBlackWindow.Guid, null,
                             copyBlackWindow.gameObject, copyBlackWindow.Pivot.gameObject);
 

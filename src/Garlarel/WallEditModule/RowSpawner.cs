@@ -265,11 +265,11 @@ namespace Garlarel.WallEditModule
             switch (verticalAlignment)
             {
                 case VerticalAlignment.Top:
-                    // With Top, the new row was moved to first sibling, so index RowCount-2 is the
-                    // previous last row; the sibling's own shift is removed before stepping by the
-                    // mean of both row grows.
-                    var lastSibling = yellowWindow.GetRow(yellowWindow.RowCount - 2);
-                    return (Vector2)lastSibling.transform.localPosition - yellowWindow.CalculateRowShiftVector(lastSibling) + (rowGrow + lastSibling.RowGrow) / 2;
+                    // With Top, the new row was moved to first sibling, so index 1 is the previous
+                    // first (lowest) row and the new row steps down from it; the sibling's own
+                    // shift is removed before stepping by the mean of both row grows.
+                    var firstSibling = yellowWindow.GetRow(1);
+                    return (Vector2)firstSibling.transform.localPosition - yellowWindow.CalculateRowShiftVector(firstSibling) - (rowGrow + firstSibling.RowGrow) / 2;
 
                 case VerticalAlignment.Middle:
                     // Middle stacks below row 1 by the mean of the two row grows.
@@ -277,7 +277,10 @@ namespace Garlarel.WallEditModule
                     return (Vector2)firstRow.transform.localPosition - (rowGrow + firstRow.RowGrow) / 2;
 
                 case VerticalAlignment.Bottom:
-                    goto case VerticalAlignment.Top;
+                    // With Bottom, the new row is the last sibling and steps up from the previous
+                    // last row.
+                    var lastSibling = yellowWindow.GetRow(yellowWindow.RowCount - 2);
+                    return (Vector2)lastSibling.transform.localPosition - yellowWindow.CalculateRowShiftVector(lastSibling) + (rowGrow + lastSibling.RowGrow) / 2;
 
                 default:
                     Debug.LogError($"Unsupported alignment: {verticalAlignment}, using {VerticalAlignment.Bottom}.");
