@@ -176,8 +176,12 @@ namespace Garlarel
                     CurrentFloor.Rooms.Remove(rConcour);
                     // The room's ground and ceiling mesh objects go with it.
                     foreach (var contour in new[] { rConcour.Ground, rConcour.Ceiling })
+                    {
                         if (contour.Mesh != null)
+                        {
                             UnityEngine.Object.Destroy(contour.Mesh.gameObject);
+                        }
+                    }
                 }
             }
 
