@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
-// Registry of the UiButtons that form one exclusive group.
+/// <summary>
+/// Registry of the UiButtons that form one exclusive group.
+/// </summary>
 public static class ButtonsContainer
 {
     private static readonly List<UiButton> _buttons = new List<UiButton>();

@@ -1,9 +1,13 @@
 using UnityEngine.UI;
 
-// The font dropdown of the canvas editor.
+/// <summary>
+/// The font dropdown of the canvas editor.
+/// </summary>
 public class vs_Dropdown : Dropdown
 {
-    // Shows the caption for the options just added.
+    /// <summary>
+    /// Shows the caption for the options just added.
+    /// </summary>
     public void CreateData()
     {
         RefreshShownValue();

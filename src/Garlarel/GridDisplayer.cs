@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Garlarel
 {
-    // Shows a grid of GridDisplayingToggle.CellSize cells on the current floor's plane while the toggle is on.
+    /// <summary>
+    /// Shows a grid of GridDisplayingToggle.CellSize cells on the current floor's plane while the toggle is on.
+    /// </summary>
     public class GridDisplayer : MonoBehaviour
     {
         public int CellsPerSide = 40;
@@ -21,9 +23,13 @@ namespace Garlarel
         private void ToggleChanged(bool value)
         {
             if (Grid != null)
+            {
                 Destroy(Grid);
+            }
             if (!value)
+            {
                 return;
+            }
             float cell = GridDisplayingToggle.CellSize;
             int n = CellsPerSide, row = n + 1;
             var vertices = new Vector3[row * row];
@@ -35,9 +41,13 @@ namespace Garlarel
                 vertices[i] = new Vector3((x - n / 2) * cell, 0, (z - n / 2) * cell);
                 uvs[i] = new Vector2(x, z);
                 if (x == n || z == n)
+                {
                     continue;
+                }
                 foreach (var k in new[] { 0, row, 1, 1, row, row + 1 })
+                {
                     triangles[t++] = i + k;
+                }
             }
             var mesh = new Mesh { vertices = vertices, uv = uvs, triangles = triangles };
             mesh.RecalculateNormals();

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 namespace SizeDrawing
 {
-    // On-screen debug text: keeps the last lines added.
+    /// <summary>
+    /// On-screen debug text: keeps the last lines added.
+    /// </summary>
     public static class DebugLabel
     {
         private const int MaxLines = 20;

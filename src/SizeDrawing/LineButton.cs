@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace SizeDrawing
 {
-    // Line-drawing button of the older field UI: labels pause it while a value is typed.
+    /// <summary>
+    /// Line-drawing button of the older field UI: labels pause it while a value is typed.
+    /// </summary>
     public class LineButton : MonoBehaviour
     {
         public bool Paused { get; private set; }

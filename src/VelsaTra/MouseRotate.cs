@@ -3,7 +3,9 @@ using UnityEngine.EventSystems;
 
 namespace VelsaTra
 {
-    // Turns the shown item about its rotator's axis while the left mouse button drags outside the UI.
+    /// <summary>
+    /// Turns the shown item about its rotator's axis while the left mouse button drags outside the UI.
+    /// </summary>
     public class MouseRotate : MonoBehaviour
     {
         public static MouseRotate Instance;
@@ -19,7 +21,9 @@ namespace VelsaTra
         private void Update()
         {
             if (TargetObject == null || rotator == null)
+            {
                 return;
+            }
             if (Input.GetKeyDown(KeyCode.Mouse0) && (EventSystem.current == null || !EventSystem.current.IsPointerOverGameObject()))
             {
                 rotator._isRotating = true;
@@ -31,7 +35,9 @@ namespace VelsaTra
                 return;
             }
             if (!rotator._isRotating)
+            {
                 return;
+            }
             rotator._mouseOffset = Input.mousePosition - rotator._mouseReference;
             rotator._mouseReference = Input.mousePosition;
             // A drag to the right turns the front of the item to the right.

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace SizeDrawing.Inputs
 {
-    // The mouse point on the current floor plane for the preview wall end; FloorsBuilder snaps it.
+    /// <summary>
+    /// The mouse point on the current floor plane for the preview wall end; FloorsBuilder snaps it.
+    /// </summary>
     public class PreviewWallCommand
     {
         public Vector3 Execute()

@@ -4,7 +4,9 @@ using UnityEngine.EventSystems;
 
 namespace SizeDrawing.Inputs
 {
-    // The mouse point on the current floor plane; FloorsBuilder snaps it (grid, screen axes, corners).
+    /// <summary>
+    /// The mouse point on the current floor plane; FloorsBuilder snaps it (grid, screen axes, corners).
+    /// </summary>
     public class SetPointCommand
     {
         public Vector3 Execute()
