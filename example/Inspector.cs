@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace Example
 {
@@ -23,6 +24,11 @@ namespace Example
             Set(component, fields);
             return component;
         }
+
+        // A listener set in the inspector (a target and its public method, with a fixed argument or none): Instantiate keeps
+        // it in copies, pointed at the copy's own objects.
+        public static void Listen(UnityEventBase e, UnityEngine.Object target, string method, object argument = null) =>
+            StandIn.Host.AddPersistentListener(e, target, method, argument);
 
         public static void Set(object target, params (string field, object value)[] fields)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VelsaTra;
 
@@ -10,16 +11,33 @@ namespace Example
     public partial class StudioScene
     {
         public Button ImportFront, ImportBack, ResetArtwork, EnterEditor, AddText, DeleteLayer, ToFront, ToBack, Fit, FitProportional, Apply, Discard, Close,
-            ExportCanvas, PrintButton, OpenData, Watermark;
+            ExportCanvas, PrintButton, OpenData, Watermark, WatermarkOpen, WatermarkSet, WatermarkClear;
         public Dropdown PaperSize, View;
         public Toggle Landscape, Mirror;
         public Button[] TextColors;
 
-        // A layer's resize/rotate handles (one image per ScaleDirection), the pointer mark and the text field's label, as the layer prefabs hold them.
+        // A layer's resize/rotate handles (one image per ScaleDirection, its EventTrigger sending the pointer events to the
+        // control), the pointer mark and the text field's label, as the layer prefabs hold them.
         static void Handles(OBVOLIA_Transform_Control control)
         {
             foreach (OBVOLIA_Transform_Control.ScaleDirection d in Enum.GetValues(typeof(OBVOLIA_Transform_Control.ScaleDirection)))
-                control.ALLControls.Add(new OBVOLIA_Transform_Control.Tcontrols { ButtonName = d, Button_object = Ui<Image>(d.ToString(), control.transform) });
+            {
+                var handle = Ui<Image>(d.ToString(), control.transform);
+                control.ALLControls.Add(new OBVOLIA_Transform_Control.Tcontrols { ButtonName = d, Button_object = handle });
+                var trigger = handle.gameObject.AddComponent<EventTrigger>();
+                var rotate = d >= OBVOLIA_Transform_Control.ScaleDirection.RotationTopLeft;
+                foreach (var (type, method, argument) in new (EventTriggerType, string, object)[] {
+                    (EventTriggerType.PointerEnter, rotate ? nameof(control.OnRotationMouseEnter) : nameof(control.OnMouseEnter), (int)d),
+                    (EventTriggerType.PointerExit, rotate ? nameof(control.OnRotationMouseExit) : nameof(control.OnMouseExit), null),
+                    (EventTriggerType.BeginDrag, rotate ? nameof(control.OnRotationBeingDrag) : nameof(control.OnBeginDrag), null),
+                    (EventTriggerType.Drag, rotate ? nameof(control.OnRotationDrag) : nameof(control.OnDrag), null),
+                    (EventTriggerType.EndDrag, rotate ? nameof(control.OnRotationDragEnd) : nameof(control.OnDragEnd), null) })
+                {
+                    var entry = new EventTrigger.Entry { eventID = type };
+                    Inspector.Listen(entry.callback, control, method, argument);
+                    trigger.triggers.Add(entry);
+                }
+            }
             control.My_Pointer = Ui("Pointer", control.transform).transform;
             if (control.resizableimage.GetComponent<MovableImage>().InputField is InputField field)
                 Inspector.Set(field, ("m_TextComponent", control.resizableimage.PreviewText));
@@ -39,6 +57,13 @@ namespace Example
             EnterEditor = Wire("EnterEditor", options, e.ActionEnterEditorIF);
             OpenData = Wire("OpenData", options, e.OpenPersistantData);
             Watermark = Wire("Watermark", options, Launcher.Enter_WM);
+            var wm = Launcher.Watermark_Panel.transform;
+            foreach (var corner in wm.GetComponentsInChildren<Toggle>(true))
+                corner.onValueChanged.AddListener(Launcher.WM_POS_Changed);
+            Launcher.WM_Slider_Opacity.onValueChanged.AddListener(Launcher.WM_OPS_Changed);
+            WatermarkOpen = Wire("OpenWaterMark", wm, Launcher.OpenWaterMark);
+            WatermarkSet = Wire("SetWaterMark", wm, Launcher.SetWaterMark);
+            WatermarkClear = Wire("ClearWM", wm, Launcher.ClearWM);
             PaperSize = Ui<Dropdown>("PaperSize", panel);
             PaperSize.AddOptions(new System.Collections.Generic.List<string> { "A4", "A3", "B4", "B5", "Letter", "Legal", "Tabloid" });
             PaperSize.onValueChanged.AddListener(e.ResizeDropdown);

@@ -30,8 +30,8 @@ namespace Example
             var thumb = Prefab("TemplateThumb");
             var holder = Add<OBVOLIA_tempates_data_holder>(thumb, ("Thumbnail", thumb.AddComponent<Image>()), ("Preview", Ui<Button>("Preview", thumb.transform)),
                 ("Default_Sprite", Spr("TemplateLoading", Color.gray)), ("Load_Fail", Spr("TemplateFailed", Color.red)));
-            holder.Preview.onClick.AddListener(holder.OnPreviewImage);
-            Ui<Button>("Retry", thumb.transform).onClick.AddListener(holder.Retry);
+            Listen(holder.Preview.onClick, holder, nameof(holder.OnPreviewImage));
+            Listen(Ui<Button>("Retry", thumb.transform).onClick, holder, nameof(holder.Retry));
             var pages = new[] { "Page1", "Page2", "Page3" }.Select((n, i) => Ui(n, screen, i == 0)).ToArray();
             Templates = Add<OBVOLIA_Templates>(Obj("Templates", screen), ("Loading_screen", Ui("Loading", screen, false)),
                 ("Template_class_display_Prefab", category), ("Template_class_display_Parent", Ui("Content", pages[0].transform).transform),

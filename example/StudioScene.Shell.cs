@@ -8,14 +8,14 @@ using static Example.Inspector;
 
 namespace Example
 {
-    // The studio scene's shell controls: info labels, translated label, scroll arrows, filter/view, variants, colours,
+    // The studio scene's shell controls: info labels, exit box, translated label, scroll arrows, filter/view, variants, colours,
     // glitter presets, per-item options, spin, rotation profiles, background, lights and table (the handlers the scene wires by hand).
     public partial class StudioScene
     {
-        public Text VersionLabel, ColourLabel;
+        public Text VersionLabel, GpuLabel, ColourLabel;
         public Vs_Text SpeedReadout;
         public GameObject LateObject, Table;
-        public Button NextArrow, PrevArrow, ContinueButton, SaveProfileButton, LoadProfileButton, DeleteProfileButton;
+        public Button ExitYes, NextArrow, PrevArrow, ContinueButton, SaveProfileButton, LoadProfileButton, DeleteProfileButton;
         public Dropdown FilterDropdown, VariantDropdown, PillowDropdown, MousePadDropdown, SpinDropdown, BackgroundDropdown;
         public Toggle ViewToggle, PoloSideToggle, WhiteBgToggle, LightsToggle, TableToggle, FullscreenToggle;
         public readonly Dictionary<string, Button> ColourButtons = new Dictionary<string, Button>();
@@ -47,6 +47,9 @@ namespace Example
             var canvas = options.parent;
             VersionLabel = Ui<Text>("Version", canvas);
             VersionLabel.gameObject.AddComponent<GetVersion>();
+            GpuLabel = Ui<Text>("GpuInfo", canvas);
+            Add<Vs_Test>(GpuLabel.gameObject, ("MyText", GpuLabel));
+            ExitYes = Wire("Yes", m.ExitBox.transform, m.ExitApp);
             SpeedReadout = Add<Vs_Text>(Ui<Text>("SpeedReadout", options).gameObject, ("Head", "Speed step "));
             m.speedSlider.onValueChanged.AddListener(v => SpeedReadout.SetValue(v));
             ColourLabel = Ui<Text>("ColourLabel", options);
@@ -60,7 +63,7 @@ namespace Example
             ViewToggle = Switch("ItemsView", Launcher.Scroll_Menu_Item.transform, Launcher.Switch_View);
             var mugItem = Launcher.MugListMain[0];
             Set(mugItem, ("Varients", new[] { "Plain", "Glitter", "Magic" }.Select((n, i) => Ui(n, mugItem.Item_GameObject.transform, i == 0)).ToArray()));
-            VariantDropdown = Choice("Variant", options, m.puzzler_select, "Glitter", "Magic");
+            VariantDropdown = Choice("Variant", m.Mug_Wine_Choose_Panel.transform, m.puzzler_select, "Glitter", "Magic");
             foreach (var hex in new[] { "#FFFFFF", "#FF0000", "#0000FF" })
                 ColourButtons[hex] = Wire("Colour " + hex, m.cup2ColorPanel.transform, () => m.ChangeColorCup2(hex));
 

@@ -129,9 +129,17 @@ namespace Example
             var handles = Ui("Transform", p.transform, false);
             var move = Add<Vs_MoveAble>(o, ("img", oi), ("m_transform", o.transform), ("Orignal_Text", ot));
             var resize = Add<ResizableImage>(p, ("m_transform", p.transform), ("PreviewText", pt), ("LayerID", id));
-            Add<MovableImage>(p, ("m_transform", p.transform), ("LayerID", id), ("isText", text), ("InputField", text ? pt.gameObject.AddComponent<InputField>() : null));
+            var movable = Add<MovableImage>(p, ("m_transform", p.transform), ("LayerID", id), ("isText", text), ("InputField", text ? pt.gameObject.AddComponent<InputField>() : null));
             Add<vs_LayerOrders>(p, ("OrignalLayer", o));
             Handles(Add<OBVOLIA_Transform_Control>(handles, ("resizableimage", resize)));
+            // A text layer's field takes input only in edit mode, which its edit button switches; the typed text goes to
+            // the full-size text when the field is left.
+            if (text)
+            {
+                movable.InputField.interactable = false;
+                Listen(movable.InputField.onEndEdit, resize, nameof(resize.ChangeText));
+                Listen(Ui<Button>("EditText", handles.transform).onClick, movable, nameof(movable.ChangeMode));
+            }
             return new Vs_Editor.vs_Layer { LayerID = id, ViewID = id == 201 ? 1 : 0, isTextLayer = text, Layer_Orignal_Image = move, Layer_Preview_Image = p,
                 Layer_Origal_Img_Gameobject = o, OBVOLIA_Transform = handles, Active = true };
         }

@@ -506,7 +506,8 @@ public class Vs_Editor : MonoBehaviour
     {
         foreach (var layer in AllLayers)
         {
-            if (layer.LayerID == SelectedLayerID)
+            // A layer whose preview is hidden (on the other item's panel, or with no image) is left as it is.
+            if (layer.LayerID == SelectedLayerID && layer.Layer_Preview_Image.activeInHierarchy)
             {
                 layer.Layer_Preview_Image.GetComponentInChildren<ResizableImage>().SetTomax();
             }

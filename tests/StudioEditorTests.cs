@@ -226,20 +226,17 @@ namespace Tests
             EditImportedArt(s);
             var layer = e.AllLayers[3];
             var handles = layer.OBVOLIA_Transform.GetComponent<OBVOLIA_Transform_Control>();
+            GameObject Handle(OBVOLIA_Transform_Control.ScaleDirection d) => handles.ALLControls.Find(c => c.ButtonName == d).Button_object.gameObject;
             var preview = handles.resizableimage.m_transform;
+            Host.Drag(layer.Layer_Preview_Image, Vector2.zero, Vector2.zero);
+            Assert.True(layer.OBVOLIA_Transform.activeSelf);
             var width = preview.sizeDelta.x + 40;
-            handles.OnMouseEnter((int)OBVOLIA_Transform_Control.ScaleDirection.BottomRight);
-            handles.OnBeginDrag(new PointerEventData(EventSystem.current) { position = new Vector2(100, 100) });
-            handles.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(40, -10) });
-            handles.OnDragEnd(null);
+            Host.Drag(Handle(OBVOLIA_Transform_Control.ScaleDirection.BottomRight), new Vector2(100, 100), new Vector2(140, 90));
             Assert.Equal(new Vector2(width, width / 2), preview.sizeDelta);
             var scale = e.P1_FR_OR.GetComponent<RectTransform>().sizeDelta.x / e.P1_FR_PR.GetComponent<RectTransform>().sizeDelta.x;
             Assert.Equal(width * scale, layer.Layer_Orignal_Image.m_transform.sizeDelta.x, 1);
-            handles.OnRotationMouseEnter((int)OBVOLIA_Transform_Control.ScaleDirection.RotationTopRight);
-            var turn = new PointerEventData(EventSystem.current) { position = preview.position + new Vector3(100, 0) };
-            handles.OnRotationBeingDrag(turn);
-            handles.OnRotationDrag(turn);
-            handles.OnRotationDragEnd(turn);
+            Vector2 turn = preview.position + new Vector3(100, 0);
+            Host.Drag(Handle(OBVOLIA_Transform_Control.ScaleDirection.RotationTopRight), turn, turn);
             var z = layer.Layer_Orignal_Image.m_transform.rotation.eulerAngles.z;
             Assert.InRange(z, 315f, 359f);
             Assert.Equal(preview.rotation.eulerAngles.z, z, 3);
@@ -259,19 +256,40 @@ namespace Tests
             s.TextColors[1].onClick.Invoke();
             Assert.Equal((Color)new Color32(255, 128, 0, 255), text.color);
             Assert.Equal(text.color, e.FontColor_Display.color);
-            move.ChangeMode();
+            var edit = layer.OBVOLIA_Transform.transform.Find("EditText").GetComponent<UnityEngine.UI.Button>();
+            Assert.False(move.InputField.interactable);
+            edit.onClick.Invoke();
             Assert.True(move.InputField.interactable);
             Host.TypeInto(move.InputField, "Hello");
-            Host.Submit(move.InputField);
-            layer.Layer_Preview_Image.GetComponent<ResizableImage>().ChangeText();
+            EventSystem.current.SetSelectedGameObject(null);
             Assert.Equal("Hello", text.text);
             var at = move.m_transform.anchoredPosition;
             var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(30, 20) };
             move.OnDrag(drag);
             Assert.Equal(at, move.m_transform.anchoredPosition);
-            move.ChangeMode();
+            edit.onClick.Invoke();
             move.OnDrag(drag);
             Assert.Equal(at + drag.delta, move.m_transform.anchoredPosition);
+        }
+
+        // Leaving with the shirt shown: layer 101's preview sits on the hidden mug panel and is passed over, 102 is fitted.
+        [Fact]
+        public void LeavingTheEditorOnTheShirtFitsItsFrontLayer()
+        {
+            var s = Start();
+            var e = s.Editor;
+            s.Launcher.MugListMain[1].Item_Button.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            StandaloneFileBrowser.HostOpenAnswers.Enqueue(new[] { Png("art.png", 400, 200, Color.green) });
+            s.ImportFront.onClick.Invoke();
+            Host.Step(2);
+            var front = e.AllLayers.Single(l => l.LayerID == 102).Layer_Preview_Image.GetComponent<RectTransform>();
+            var panel = e.P3_FR2_PR.GetComponent<RectTransform>().sizeDelta;
+            Assert.NotEqual(panel, front.sizeDelta);
+            s.EnterEditor.onClick.Invoke();
+            s.Close.onClick.Invoke();
+            Assert.True(Host.RunUntil(() => e.SelectedLayerID == 101 && front.sizeDelta.Equals(panel), 200));
+            lock (Host.Logs)
+                Assert.DoesNotContain(Host.Logs, l => l.Type == LogType.Exception);
         }
 
         // Discard and Close leave without writing the sides and drop the user layers, as Apply does after writing.

@@ -92,14 +92,49 @@ namespace Tests
             var thumbs = () => t.ImageData_display_Parent.GetComponentsInChildren<OBVOLIA_tempates_data_holder>();
             Host.RunUntil(() => thumbs().Length == 2 && thumbs()[1].Thumbnail.sprite == thumbs()[1].Load_Fail, 600);
             Assert.Equal(30, thumbs()[0].Thumbnail.sprite.texture.width);
-            lock (api.Requests)
-                Assert.Equal(5, api.Requests.Count(r => r == "/t/thumb/gone.png"));
+            int Asked(string path)
+            {
+                lock (api.Requests)
+                    return api.Requests.Count(r => r == path);
+            }
+            Assert.Equal(5, Asked("/t/thumb/gone.png"));
+            var gone = thumbs()[1];
+            gone.transform.Find("Retry").GetComponent<Button>().onClick.Invoke();
+            Assert.Same(gone.Default_Sprite, gone.Thumbnail.sprite);
+            Assert.True(Host.RunUntil(() => Asked("/t/thumb/gone.png") == 10 && gone.Thumbnail.sprite == gone.Load_Fail, 600));
             thumbs()[0].Preview.onClick.Invoke();
-            Host.RunUntil(() => t.Orignal_Image.sprite != null && t.Orignal_Image.sprite.texture.width == 300, 200);
+            Assert.True(Host.RunUntil(() => t.Orignal_Image.sprite != null && t.Orignal_Image.sprite.texture.width == 300, 200));
             Assert.Equal(1f, t.LadingImage.fillAmount);
             s.UseTemplate.onClick.Invoke();
             Assert.True(s.Manager.BuyPro.activeSelf);
             Assert.Equal(3, s.Editor.AllLayers.Count);
+        }
+
+        [Fact]
+        public void AdsShowTheFirstFrameOfTheirImageAndAFailedFetchIsLogged()
+        {
+            var vendor = Path.Combine(dir, "vendor");
+            Directory.CreateDirectory(Path.Combine(vendor, "img"));
+            foreach (var f in Directory.GetFiles(Path.Combine(Root(), "tests", "Data", "vendor"), "*", SearchOption.AllDirectories))
+                File.Copy(f, Path.Combine(vendor, Path.GetRelativePath(Path.Combine(Root(), "tests", "Data", "vendor"), f)));
+            // A one-pixel red GIF for the splash ad; the banner ad's image is missing.
+            File.WriteAllBytes(Path.Combine(vendor, "img", "red.gif"), Convert.FromHexString("47494638396101000100800000FF00000000002C00000000010001000002024401003B"));
+            string Ad(int id, string type, string image) =>
+                $"{{\"aid\":{id},\"ad_type\":\"{type}\",\"ad_lang\":\"English\",\"ad_url\":\"https://ads.example/{id}\",\"ad_image\":\"http://api.example/img/{image}\"}}";
+            File.WriteAllText(Path.Combine(vendor, "advert_list.json"),
+                $"\uFEFF{{\"ADS_APP\":[{Ad(1, "Splash ad", "red.gif")},{Ad(3, "Side ad", "banner.png")},{Ad(5, "Small Banner ad", "gone.gif")}]}}");
+            api = ApiServer.Start(0, vendor);
+            Host.HostMap["api.example"] = "127.0.0.1:" + api.Port;
+            var m = Start().Manager;
+            bool Logged()
+            {
+                lock (Host.Logs)
+                    return Host.Logs.Any(l => l.Type == LogType.Error && l.Message.Contains("/img/gone.gif"));
+            }
+            Assert.True(Host.RunUntil(() => m.mainAd.texture != null && m.sideAd.texture != null && Logged(), 3000));
+            Assert.Equal(Color.red, ((Texture2D)m.mainAd.texture).GetPixel(0, 0));
+            Assert.Equal((1, 1), (m.sideAd.texture.width, m.sideAd.texture.height));
+            Assert.Null(m.bannerad.texture);
         }
 
         [Fact]

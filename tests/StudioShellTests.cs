@@ -85,14 +85,14 @@ namespace Tests
         }
 
         [Fact]
-        public void EscapeAsksBeforeQuittingAndExitAppQuits()
+        public void EscapeAsksBeforeQuittingAndYesQuits()
         {
-            var m = Boot().Manager;
+            var s = Boot();
             Host.Press(KeyCode.Escape);
             Host.Step(2);
             Assert.False(Host.HasQuit);
-            Assert.True(m.ExitBox.activeSelf);
-            m.ExitApp();
+            Assert.True(s.Manager.ExitBox.activeSelf);
+            s.ExitYes.onClick.Invoke();
             Host.Step(1);
             Assert.True(Host.HasQuit);
         }
@@ -133,6 +133,7 @@ namespace Tests
         {
             var s = Boot();
             Assert.Equal("V 14", s.VersionLabel.text);
+            Assert.Contains($"VRAM : {SystemInfo.graphicsMemorySize} MB\n GPU : {SystemInfo.graphicsDeviceName}", s.GpuLabel.text);
             s.Manager.speedSlider.value = 3;
             Assert.Equal("Speed step 3", s.SpeedReadout.GetComponent<UnityEngine.UI.Text>().text);
             var tip = s.Launcher.MugListMain[1].Item_Button.transform.GetChild(0).GetComponent<ToolTipComponent>();
@@ -183,12 +184,15 @@ namespace Tests
             Assert.True(!items[0].Item_Button.activeSelf && items[1].Item_Button.activeSelf);
             s.FilterDropdown.value = 3;
             Assert.True(items[0].Item_Button.activeSelf);
+            Assert.True(s.VariantDropdown.gameObject.activeInHierarchy);
+            s.VariantDropdown.value = 1;
+            Assert.Equal(new[] { false, false, true }, Array.ConvertAll(items[0].Varients, v => v.activeSelf));
+            items[1].Item_Button.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.False(s.VariantDropdown.gameObject.activeInHierarchy);
             s.ViewToggle.isOn = true;
             s.ViewToggle.isOn = false;
             Assert.True(s.Launcher.Content_Menu.gameObject.activeSelf && !s.Launcher.Content_Item.gameObject.activeSelf);
             Assert.Same(s.Launcher.Content_Menu, s.Launcher.Scroll_Menu_Item.content);
-            s.VariantDropdown.value = 1;
-            Assert.Equal(new[] { false, false, true }, Array.ConvertAll(items[0].Varients, v => v.activeSelf));
         }
 
         [Fact]

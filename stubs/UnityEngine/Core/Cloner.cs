@@ -178,7 +178,7 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || v is string || v is decimal || v is Delegate)
                 return v;
             if (IsEvent(t))
-                return Create(t);
+                return ((Events.UnityEventBase)v).CopyPersistent(x => map.TryGetValue(x, out var y) ? y : x);
             if (depth > 10)
                 return all ? v : null;
             if (v is Array a)

@@ -47,6 +47,7 @@ namespace UnityEngine.UI
 
     public class RawImage : MaskableGraphic
     {
+        public Texture texture { get; set; }
     }
 
     public class Text : MaskableGraphic
