@@ -113,6 +113,16 @@ namespace Tests
         }
 
         [Fact]
+        public void StoredRegistrationIsCheckedAtStartAndTheRefusalCountsAsAFakeKey()
+        {
+            PlayerPrefs.SetString("Reginfo", "R-42");
+            Start();
+            Assert.True(Host.RunUntil(() => Host.AnalyticsEvents.Any(e => e.Name == "FakeKeys"), 3000));
+            Assert.True(Asked("user_registration_check=1&registration_id=R-42"));
+            Assert.Equal(99, PlayerPrefs.GetInt("KeyError"));
+        }
+
+        [Fact]
         public void RemovingTheLicenceIsRefusedAndTheHiddenResetClearsEverything()
         {
             var s = Start();
@@ -147,8 +157,7 @@ namespace Tests
         public void BuyItemButtonShowsTheEntryForTheItemAndLanguage()
         {
             var s = Start();
-            Assert.True(Host.RunUntil(() => Asked("btn_id=7&user_id=1&app_type=free"), 3000));
-            Assert.True(Asked("/img/item_en.png"));
+            Assert.True(Host.RunUntil(() => Asked("btn_id=7&user_id=1&app_type=free") && Asked("/img/item_en.png"), 3000));
             s.Buy.buymug.onClick.Invoke();
             Assert.True(Opened("https://shop.example/mug-en"));
             s.Manager.langDropDown.value = 1;
@@ -156,8 +165,7 @@ namespace Tests
             items[1].onClick.Invoke();
             Assert.False(s.Buy.buymug.gameObject.activeSelf);
             items[0].onClick.Invoke();
-            Assert.True(Host.RunUntil(() => Asked("btn_id=8&"), 3000));
-            Assert.True(Asked("/img/item_de.png") && s.Buy.buymug.gameObject.activeSelf);
+            Assert.True(Host.RunUntil(() => Asked("btn_id=8&") && Asked("/img/item_de.png") && s.Buy.buymug.gameObject.activeSelf, 3000));
             s.Buy.buymug.onClick.Invoke();
             Assert.True(Opened("https://shop.example/mug-de"));
         }
@@ -179,8 +187,7 @@ namespace Tests
         public void SameVersionShowsNoUpdatePanel()
         {
             var s = Start(Replaced("get_new_settings.json", "{\"ADS_APP\":[{\"keys\":{\"WINDOWS_VERSION\":\"14\"}}]}"));
-            Assert.True(Host.RunUntil(() => Asked("advert_list"), 3000));
-            Host.Step(20);
+            Assert.True(Host.RunUntil(() => s.Launcher.ThumbAds_All.Any(t => t.IsAdsAvalible), 3000));
             Assert.False(s.Manager.diffVersionPanel.activeSelf);
         }
 

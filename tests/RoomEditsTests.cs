@@ -97,7 +97,7 @@ namespace Tests
             scene.SceneLoader.PathToJson = SampleScene.Write(Folder());
             scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(scene.SceneLoader.PathToJson, null);
             var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
-            Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000);
+            Assert.True(Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000));
             var probe = Object.FindObjectsOfType<ReflectionUpdater>().Single().GetComponent<ReflectionProbe>();
             void Drag(Vector3 from, Vector3 by)
             {

@@ -111,7 +111,7 @@ namespace Tests
                     ["scene_path"] = jscene, ["resource_path"] = Path.ChangeExtension(jscene, null)
                 }.ToString());
                 scene = RoomScene.Build(RoomStartTests.FreePort());
-                Host.RunUntil(() => Host.Logs.Any(l => l.Message.StartsWith(jscene + " found")), 3000);
+                Assert.True(Host.RunUntil(() => Host.Logs.Any(l => l.Message.StartsWith(jscene + " found")), 3000));
                 Assert.True(scene.DemoButton.gameObject.activeSelf);
                 scene.DemoButton.onClick.Invoke();
                 Assert.True(Host.RunUntil(() => SceneLoader.LoadedBuilding != null && !scene.Progress.activeSelf, 30000));

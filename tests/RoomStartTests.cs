@@ -6,6 +6,7 @@ using System.Text;
 using CameraScripts;
 using Example;
 using Garlarel.CameraScripts;
+using Garlarel.SceneManagement.Loading;
 using Newtonsoft.Json.Linq;
 using StandIn;
 using UnityEngine;
@@ -38,10 +39,11 @@ namespace Tests
             stream.Write(packet);
         }
 
+        // A frame of the stand-in takes microseconds: waits on the command server's socket threads get millions of them.
         public static JObject Receive(NetworkStream stream)
         {
             var header = new byte[12];
-            Host.RunUntil(() => stream.DataAvailable);
+            Assert.True(Host.RunUntil(() => stream.DataAvailable, 5_000_000));
             ReadExactly(stream, header);
             var body = new byte[BitConverter.ToInt64(header, 4)];
             ReadExactly(stream, body);
@@ -57,7 +59,7 @@ namespace Tests
         private static NetworkStream Connect(TcpClient client, int port)
         {
             var connect = client.ConnectAsync(IPAddress.Loopback, port);
-            Host.RunUntil(() => connect.IsCompleted);
+            Assert.True(Host.RunUntil(() => connect.IsCompleted, 5_000_000));
             var stream = client.GetStream();
             Assert.Equal("Server sends hello", (string)Receive(stream)["greetings"]);
             return stream;
@@ -65,7 +67,6 @@ namespace Tests
 
         private static string Reply(NetworkStream stream)
         {
-            Host.RunUntil(() => stream.DataAvailable);
             var reply = Receive(stream);
             return reply["replyCode"] + " " + reply["replyText"];
         }
@@ -98,7 +99,7 @@ namespace Tests
             Assert.True(Mathf.Abs(observer.x) < 1.9f && Mathf.Abs(observer.z) < 1.4f);
 
             Send(stream, 3, "{\"command\":\"disconnect\"}");
-            Assert.True(Host.RunUntil(() => client.Client.Poll(0, SelectMode.SelectRead) && client.Available == 0));
+            Assert.True(Host.RunUntil(() => client.Client.Poll(0, SelectMode.SelectRead) && client.Available == 0, 5_000_000));
         }
 
         [Fact]
@@ -109,7 +110,7 @@ namespace Tests
             var stream = StartAndConnect(client);
             Send(stream, 1, LoadCommand(jscene + ".missing"));
             Assert.Equal("0 ok", Reply(stream));
-            Host.Step(50);
+            Assert.True(Host.RunUntil(() => !CeramicSceneLoader.Instance.IsLoading, 5_000_000));
             Send(stream, 2, LoadCommand(jscene));
             Assert.Equal("0 ok", Reply(stream));
         }
@@ -122,8 +123,7 @@ namespace Tests
             Send(stream, 7, "{\"command\":\"dance\"}");
             Assert.Equal("-1 Unknown command", Reply(stream));
             Send(stream, 8, "{\"command\":\"close_app\"}");
-            Host.RunUntil(() => Host.HasQuit);
-            Assert.True(Host.HasQuit);
+            Assert.True(Host.RunUntil(() => Host.HasQuit, 5_000_000));
         }
     }
 }

@@ -207,7 +207,8 @@ namespace Tests
             s.PrintButton.onClick.Invoke();
             Assert.Equal(0, PlayerPrefs.GetInt("LTM_Print"));
             var record = Path.Combine(Path.GetDirectoryName(helper), "printed.txt");
-            Host.RunUntil(() => File.Exists(record), 500);
+            // The helper is another process; a frame of the stand-in takes microseconds.
+            Assert.True(Host.RunUntil(() => File.Exists(record) && File.ReadAllText(record).EndsWith("\n"), 5_000_000));
             var jpg = Path.Combine(dir, "vprinter.jpg");
             Assert.Equal(jpg + "|22|7", File.ReadAllText(record).Trim());
             var printed = new Texture2D(2, 2);

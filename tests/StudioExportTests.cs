@@ -85,12 +85,12 @@ namespace Tests
             var t = s.Templates;
             s.EnterEditor.onClick.Invoke();
             s.TemplatesButton.onClick.Invoke();
-            Host.RunUntil(() => t.Template_class_display_Parent.childCount == 1 && !t.Loading_screen.activeSelf, 200);
+            Assert.True(Host.RunUntil(() => t.Template_class_display_Parent.childCount == 1 && !t.Loading_screen.activeSelf, 3000));
             var category = t.Template_class_display_Parent.GetChild(0);
             Assert.Equal("Birthday", category.GetChild(2).GetComponent<Text>().text);
             category.GetChild(1).GetComponent<Button>().onClick.Invoke();
             var thumbs = () => t.ImageData_display_Parent.GetComponentsInChildren<OBVOLIA_tempates_data_holder>();
-            Host.RunUntil(() => thumbs().Length == 2 && thumbs()[1].Thumbnail.sprite == thumbs()[1].Load_Fail, 600);
+            Assert.True(Host.RunUntil(() => thumbs().Length == 2 && thumbs()[1].Thumbnail.sprite == thumbs()[1].Load_Fail, 3000));
             Assert.Equal(30, thumbs()[0].Thumbnail.sprite.texture.width);
             lock (api.Requests)
                 Assert.Equal(5, api.Requests.Count(r => r == "/t/thumb/gone.png"));
@@ -163,6 +163,24 @@ namespace Tests
             s.Mp4Button.onClick.Invoke();
             Assert.False(m.Mp4Panel.activeSelf);
             Assert.True(Bought());
+        }
+
+        [Fact]
+        public void AnEditorPlatformSettingIsRefusedSoTheMp4LimitHolds()
+        {
+            var was = Environment.GetEnvironmentVariable("STANDIN_PLATFORM");
+            Environment.SetEnvironmentVariable("STANDIN_PLATFORM", "WindowsEditor");
+            try
+            {
+                PlayerPrefs.SetInt("RunTime", 0);
+                var s = Start();
+                s.Mp4Button.onClick.Invoke();
+                Assert.True(!s.Manager.Mp4Panel.activeSelf && Bought());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("STANDIN_PLATFORM", was);
+            }
         }
 
         [Fact]

@@ -168,12 +168,12 @@ namespace Tests
             var run = scene.SceneLoader.RunAsync(new Garlarel.DataManagement.WebRequestDataProvider());
             var bar = scene.Progress.transform.Find("Bar/Current");
             var seen = new System.Collections.Generic.List<float>();
-            Host.RunUntil(() =>
+            Assert.True(Host.RunUntil(() =>
             {
                 if (scene.Progress.activeSelf)
                     seen.Add(bar.localScale.x);
                 return run.IsCompleted && !scene.Progress.activeSelf;
-            }, 3000);
+            }, 3000));
             Assert.Contains(seen, v => v > 0 && v < 1);
             Assert.Equal(seen.Skip(1).OrderBy(v => v), seen.Skip(1));
             // An edit's rebuild runs within the frame of its end: its reports reach the controller, and the

@@ -1,4 +1,4 @@
-// Stand-in for the vendor's web API: answers each api.php query with the bytes of <key>.json from a folder; the licence endpoint always refuses.
+// Stand-in for the vendor's web API: answers each api.php query with the bytes of <key>.json from a folder; the licence endpoint always refuses, for a MAC address of no machine (IANA's documentation one).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +13,7 @@ namespace VendorApi
     public sealed class ApiServer
     {
         static readonly string[] Queries = { "advert_list", "btn_list", "btn_id", "advert_id", "get_banner", "get_url", "get_news", "get_new_settings" };
-        const string Refusal = "\uFEFF{\"ADS_APP\":{\"success\":false,\"msg\":\"Licence refused.\",\"user_info\":{\"user_id\":\"\",\"mac_address\":\"\",\"user_key\":\"\",\"registration_id\":\"\",\"registration_date\":\"\"}}}";
+        const string Refusal = "\uFEFF{\"ADS_APP\":{\"success\":false,\"msg\":\"Licence refused.\",\"user_info\":{\"user_id\":\"\",\"mac_address\":\"00005E005300\",\"user_key\":\"\",\"registration_id\":\"\",\"registration_date\":\"\"}}}";
         readonly HttpListener listener = new HttpListener();
         readonly string folder;
         public readonly List<string> Requests = new List<string>();

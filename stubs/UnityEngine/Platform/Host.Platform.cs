@@ -36,10 +36,14 @@ namespace StandIn
                 if (platform.HasValue)
                     return platform.Value;
                 string name = Environment.GetEnvironmentVariable("STANDIN_PLATFORM");
-                return Enum.TryParse(name, true, out RuntimePlatform p) ? p : RuntimePlatform.WindowsPlayer;
+                return Enum.TryParse(name, true, out RuntimePlatform p) && !IsEditor(p) ? p : RuntimePlatform.WindowsPlayer;
             }
-            set => platform = value;
+            set => platform = IsEditor(value) ? throw new ArgumentException("Not a player platform: " + value) : value;
         }
+
+        // Player platforms only: the code lifts the free copy's limits in the editor, so Application.isEditor stays false.
+        private static bool IsEditor(RuntimePlatform p) =>
+            p == RuntimePlatform.WindowsEditor || p == RuntimePlatform.OSXEditor || p == RuntimePlatform.LinuxEditor;
 
         static partial void AdvanceTime(float dt)
         {
