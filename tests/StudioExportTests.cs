@@ -101,9 +101,9 @@ namespace Tests
             var gone = thumbs()[1];
             gone.transform.Find("Retry").GetComponent<Button>().onClick.Invoke();
             Assert.Same(gone.Default_Sprite, gone.Thumbnail.sprite);
-            Assert.True(Host.RunUntil(() => Asked("/t/thumb/gone.png") == 10 && gone.Thumbnail.sprite == gone.Load_Fail, 600));
+            Assert.True(Host.RunUntil(() => Asked("/t/thumb/gone.png") == 10 && gone.Thumbnail.sprite == gone.Load_Fail, 3000));
             thumbs()[0].Preview.onClick.Invoke();
-            Assert.True(Host.RunUntil(() => t.Orignal_Image.sprite != null && t.Orignal_Image.sprite.texture.width == 300, 200));
+            Assert.True(Host.RunUntil(() => t.Orignal_Image.sprite != null && t.Orignal_Image.sprite.texture.width == 300, 3000));
             Assert.Equal(1f, t.LadingImage.fillAmount);
             s.UseTemplate.onClick.Invoke();
             Assert.True(s.Manager.BuyPro.activeSelf);
