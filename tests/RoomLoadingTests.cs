@@ -27,7 +27,8 @@ namespace Tests
             scene.SceneLoader.PathToJson = jscene;
             scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(jscene, null);
             var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
-            Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000);
+            // A load stopped by a scene-file error leaves the progress panel up, so only its end is waited for.
+            Assert.True(Host.RunUntil(() => run.IsCompleted && (SceneLoader.LoadedBuilding == null || !scene.Progress.activeSelf), 3000));
             return scene;
         }
 
@@ -64,6 +65,8 @@ namespace Tests
             var ground = floor.Rooms.Single(r => !r.Ground.Clockwise).Ground.Surface.Mesh.GetComponent<MeshRenderer>().bounds;
             var centre = (floor.Walls[0].StartCorner.Position + floor.Walls[2].StartCorner.Position) / 2;
             Assert.Equal(0f, Vector3.Distance(ground.center, centre), 3);
+            // The offset centres the plan on the origin, its ground at y 0.
+            Assert.Equal(0f, ground.center.magnitude, 3);
             var trigger = Object.FindObjectOfType<RoomLightTrigger>().GetComponent<BoxCollider>().bounds;
             var lamp = LoadedSceneData.Lights.Single().Item1;
             Assert.True(trigger.Contains(lamp.transform.position) && trigger.Contains(ground.center + Vector3.up));
@@ -153,6 +156,9 @@ namespace Tests
                 var ground = SceneLoader.LoadedBuilding.Floors[0].Rooms.Single(r => !r.Ground.Clockwise).Ground.Surface.Mesh.GetComponent<MeshRenderer>().bounds;
                 var observer = Object.FindObjectOfType<Garlarel.CameraScripts.RoomObserver>().transform.position;
                 Assert.True(ground.Contains(new Vector3(observer.x, ground.center.y, observer.z)), $"{observer}");
+                // The VR player is placed at the origin, which is now the plan's centre, on the room's floor.
+                var player = Object.FindObjectsOfType<Transform>().Single(t => t.name == "VRPlayer(Clone)").position;
+                Assert.True(ground.Contains(player), $"{player}");
             }
             finally
             {

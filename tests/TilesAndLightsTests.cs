@@ -103,14 +103,16 @@ namespace Tests
             Host.TypeInto(scene.Seam, "2");
             Host.TypeInto(scene.Shift, "0.1");
             scene.ShiftUnit.value = 1;
-            scene.RowVertical.value = (int)VerticalAlignment.Bottom;
-            scene.AddRow.onClick.Invoke();
-            scene.AddRow.onClick.Invoke();
+            scene.RowVertical.value = (int)VerticalAlignment.Middle;
+            for (var i = 0; i < 4; i++)
+                scene.AddRow.onClick.Invoke();
             var yellow = surface.BlackWindow.GetComponentsInChildren<YellowWindow>().Single();
             var rows = yellow.GetRows().ToArray();
-            Assert.Equal(2, rows.Length);
             Assert.All(rows, r => Assert.Equal(0.1f, r.Shift, 4));
-            Assert.Equal(0.302f, Mathf.Abs(rows[1].transform.localPosition.y - rows[0].transform.localPosition.y), 4);
+            // Middle: the rows are one row step apart and the block stays centred on the wall (within the seams).
+            var centres = rows.Select(r => r.GetTile(0).transform.position.y).ToArray();
+            Assert.Equal(new[] { 0.302f, 0.302f, 0.302f }, centres.Skip(1).Zip(centres, (a, b) => MathF.Round(a - b, 4)));
+            Assert.Equal(surface.Mesh.GetComponent<Collider>().bounds.center.y, (centres[0] + centres[3]) / 2, 2);
             Assert.Equal(0.602f, rows[0].GetTile(0).RealCellGrow.x, 4);
         }
    

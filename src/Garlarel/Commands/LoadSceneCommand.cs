@@ -52,10 +52,9 @@ namespace Garlarel.Commands
                 
                 // The clockwise contour is the outside of the walls and has no floor mesh, so the
                 // first room that is not clockwise is taken.
-                if (floor != null && floor.Rooms != null && floor.Rooms.Exists(r => !r.Ground.Clockwise))
+                var room = floor?.Rooms?.Find(r => !r.Ground.Clockwise);
+                if (room != null)
                 {
-                    var room = floor.Rooms.Find(r => !r.Ground.Clockwise);
-
                     // Tries the floor first, placing the camera one unit above it; if that fails,
                     // tries one unit below the ceiling.
                     if (!TrySetCamera(room.Ground, Vector3.up, out spawnPoint))

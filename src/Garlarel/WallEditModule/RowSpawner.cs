@@ -272,9 +272,9 @@ namespace Garlarel.WallEditModule
                     return (Vector2)firstSibling.transform.localPosition - yellowWindow.CalculateRowShiftVector(firstSibling) - (rowGrow + firstSibling.RowGrow) / 2;
 
                 case VerticalAlignment.Middle:
-                    // Middle stacks below row 1 by the mean of the two row grows.
-                    var firstRow = yellowWindow.GetRow(1);
-                    return (Vector2)firstRow.transform.localPosition - (rowGrow + firstRow.RowGrow) / 2;
+                    // Middle rows were moved down by half a row, so the new row, the last sibling,
+                    // steps up from the previous last row, as with Bottom.
+                    goto case VerticalAlignment.Bottom;
 
                 case VerticalAlignment.Bottom:
                     // With Bottom, the new row is the last sibling and steps up from the previous
