@@ -11,18 +11,21 @@ namespace Example
     public partial class StudioScene
     {
         public Button ImportFront, ImportBack, ResetArtwork, EnterEditor, AddText, DeleteLayer, ToFront, ToBack, Fit, FitProportional, Apply, Discard, Close,
-            ExportCanvas, PrintButton, OpenData, Watermark, WatermarkOpen, WatermarkSet, WatermarkClear;
+            ExportCanvas, PrintButton, OpenData, Watermark;
         public Dropdown PaperSize, View;
         public Toggle Landscape, Mirror;
         public Button[] TextColors;
 
-        // A layer's resize/rotate handles (one image per ScaleDirection, its EventTrigger sending the pointer events to the
-        // control), the pointer mark and the text field's label, as the layer prefabs hold them.
+        // A layer's resize/rotate handles (one image per ScaleDirection at the corner or edge it names, its EventTrigger
+        // sending the pointer events to the control), the pointer mark and the text field's label, as the layer prefabs
+        // hold them.
         static void Handles(OBVOLIA_Transform_Control control)
         {
             foreach (OBVOLIA_Transform_Control.ScaleDirection d in Enum.GetValues(typeof(OBVOLIA_Transform_Control.ScaleDirection)))
             {
-                var handle = Ui<Image>(d.ToString(), control.transform);
+                var n = d.ToString();
+                var handle = Ui<Image>(n, control.transform);
+                Anchor(handle, new Vector2(n.Contains("Left") ? 0f : n.Contains("Right") ? 1f : 0.5f, n.Contains("Top") ? 1f : n.Contains("Bottom") ? 0f : 0.5f));
                 control.ALLControls.Add(new OBVOLIA_Transform_Control.Tcontrols { ButtonName = d, Button_object = handle });
                 var trigger = handle.gameObject.AddComponent<EventTrigger>();
                 var rotate = d >= OBVOLIA_Transform_Control.ScaleDirection.RotationTopLeft;
@@ -39,7 +42,7 @@ namespace Example
                 }
             }
             control.My_Pointer = Ui("Pointer", control.transform).transform;
-            if (control.resizableimage.GetComponent<MovableImage>().InputField is InputField field)
+            if (control.resizableimage.m_transform.GetComponent<MovableImage>().InputField is InputField field)
                 Inspector.Set(field, ("m_TextComponent", control.resizableimage.PreviewText));
         }
 
@@ -61,9 +64,9 @@ namespace Example
             foreach (var corner in wm.GetComponentsInChildren<Toggle>(true))
                 corner.onValueChanged.AddListener(Launcher.WM_POS_Changed);
             Launcher.WM_Slider_Opacity.onValueChanged.AddListener(Launcher.WM_OPS_Changed);
-            WatermarkOpen = Wire("OpenWaterMark", wm, Launcher.OpenWaterMark);
-            WatermarkSet = Wire("SetWaterMark", wm, Launcher.SetWaterMark);
-            WatermarkClear = Wire("ClearWM", wm, Launcher.ClearWM);
+            Wire("OpenWaterMark", wm, Launcher.OpenWaterMark);
+            Wire("SetWaterMark", wm, Launcher.SetWaterMark);
+            Wire("ClearWM", wm, Launcher.ClearWM);
             PaperSize = Ui<Dropdown>("PaperSize", panel);
             PaperSize.AddOptions(new System.Collections.Generic.List<string> { "A4", "A3", "B4", "B5", "Letter", "Legal", "Tabloid" });
             PaperSize.onValueChanged.AddListener(e.ResizeDropdown);

@@ -61,6 +61,14 @@ namespace Example
 
         static T Ui<T>(string name, Transform parent, bool active = true) where T : Component => (T)Ui(name, parent, typeof(T), active);
 
+        // Anchors a UI object at a point of its parent's rect, or stretches it between two.
+        static void Anchor(Component c, Vector2 min, Vector2? max = null)
+        {
+            var r = (RectTransform)c.transform;
+            r.anchorMin = min;
+            r.anchorMax = max ?? min;
+        }
+
         static GameObject Prefab(string name)
         {
             var go = Ui(name, null, false);
@@ -127,8 +135,11 @@ namespace Example
             if (text)
                 ot.text = pt.text = "Text";
             var handles = Ui("Transform", p.transform, false);
+            Anchor(handles.transform, new Vector2(0f, 0f), new Vector2(1f, 1f));
             var move = Add<Vs_MoveAble>(o, ("img", oi), ("m_transform", o.transform), ("Orignal_Text", ot));
-            var resize = Add<ResizableImage>(p, ("m_transform", p.transform), ("PreviewText", pt), ("LayerID", id));
+            var corner = Ui<Image>("Resize", p.transform);
+            Anchor(corner, new Vector2(1f, 0f));
+            var resize = Add<ResizableImage>(corner.gameObject, ("m_transform", p.transform), ("PreviewText", pt), ("LayerID", id));
             var movable = Add<MovableImage>(p, ("m_transform", p.transform), ("LayerID", id), ("isText", text), ("InputField", text ? pt.gameObject.AddComponent<InputField>() : null));
             Add<vs_LayerOrders>(p, ("OrignalLayer", o));
             Handles(Add<OBVOLIA_Transform_Control>(handles, ("resizableimage", resize)));
@@ -148,7 +159,7 @@ namespace Example
         {
             var root = Prefab(name);
             var layer = Layer(root.transform, root.transform, text, 0);
-            Add<Vs_Assign>(root, ("CL1", layer.Layer_Preview_Image.GetComponent<MovableImage>()), ("CL2", layer.Layer_Preview_Image.GetComponent<ResizableImage>()),
+            Add<Vs_Assign>(root, ("CL1", layer.Layer_Preview_Image.GetComponent<MovableImage>()), ("CL2", layer.Layer_Preview_Image.GetComponentInChildren<ResizableImage>(true)),
                 ("My_Layer", layer), ("isText", text));
             return root;
         }

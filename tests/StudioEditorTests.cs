@@ -116,7 +116,7 @@ namespace Tests
             move.OnEndDrag(drag);
             var scale = e.P1_FR_OR.GetComponent<RectTransform>().sizeDelta.x / e.P1_FR_PR.GetComponent<RectTransform>().sizeDelta.x;
             Assert.Equal(30 * scale, layer.Layer_Orignal_Image.m_transform.anchoredPosition.x, 1);
-            var corner = layer.Layer_Preview_Image.GetComponent<ResizableImage>();
+            var corner = layer.Layer_Preview_Image.GetComponentInChildren<ResizableImage>();
             var before = corner.m_transform.sizeDelta;
             corner.OnBeginDrag(drag);
             corner.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(-40, 0) });
@@ -220,23 +220,34 @@ namespace Tests
 
 
         [Fact]
-        public void HandlesResizeFromACornerKeepingTheRatioAndRotateTheLayer()
+        public void LayerMovesAtItsSizeAndHandlesResizeFromAnEdgeOrACornerAndRotateIt()
         {
-            var s = Start();
+            var s = StudioScene.Build().Commerce().Shell().Editing().Export();
+            Host.Step(3);
             var e = s.Editor;
             EditImportedArt(s);
             var layer = e.AllLayers[3];
             var handles = layer.OBVOLIA_Transform.GetComponent<OBVOLIA_Transform_Control>();
             GameObject Handle(OBVOLIA_Transform_Control.ScaleDirection d) => handles.ALLControls.Find(c => c.ButtonName == d).Button_object.gameObject;
             var preview = handles.resizableimage.m_transform;
-            Host.Drag(layer.Layer_Preview_Image, Vector2.zero, Vector2.zero);
+            var size = preview.sizeDelta;
+            Host.Drag(layer.Layer_Preview_Image, Vector2.zero, new Vector2(40, -15));
             Assert.True(layer.OBVOLIA_Transform.activeSelf);
+            Assert.Equal((new Vector2(40, -15), size), (preview.anchoredPosition, preview.sizeDelta));
+            // An edge handle, grabbed where it sits, moves its edge with the pointer.
+            foreach (var (d, by) in new[] { (OBVOLIA_Transform_Control.ScaleDirection.MiddleRight, new Vector2(25, 0)), (OBVOLIA_Transform_Control.ScaleDirection.TopCenter, new Vector2(0, 25)) })
+            {
+                Vector2 at = Handle(d).transform.position;
+                Host.Drag(Handle(d), at, at + by);
+                size += by;
+                Assert.Equal(0f, (preview.sizeDelta - size).magnitude, 3);
+            }
             var width = preview.sizeDelta.x + 40;
             Host.Drag(Handle(OBVOLIA_Transform_Control.ScaleDirection.BottomRight), new Vector2(100, 100), new Vector2(140, 90));
             Assert.Equal(new Vector2(width, width / 2), preview.sizeDelta);
             var scale = e.P1_FR_OR.GetComponent<RectTransform>().sizeDelta.x / e.P1_FR_PR.GetComponent<RectTransform>().sizeDelta.x;
             Assert.Equal(width * scale, layer.Layer_Orignal_Image.m_transform.sizeDelta.x, 1);
-            Vector2 turn = preview.position + new Vector3(100, 0);
+            Vector2 turn = Handle(OBVOLIA_Transform_Control.ScaleDirection.RotationTopRight).transform.position;
             Host.Drag(Handle(OBVOLIA_Transform_Control.ScaleDirection.RotationTopRight), turn, turn);
             var z = layer.Layer_Orignal_Image.m_transform.rotation.eulerAngles.z;
             Assert.InRange(z, 315f, 359f);

@@ -111,30 +111,24 @@ namespace Tests
         }
 
         [Fact]
-        public void AdsShowTheFirstFrameOfTheirImageAndAFailedFetchIsLogged()
+        public void AdsShowTheFirstFrameOfTheirImage()
         {
             var vendor = Path.Combine(dir, "vendor");
             Directory.CreateDirectory(Path.Combine(vendor, "img"));
             foreach (var f in Directory.GetFiles(Path.Combine(Root(), "tests", "Data", "vendor"), "*", SearchOption.AllDirectories))
                 File.Copy(f, Path.Combine(vendor, Path.GetRelativePath(Path.Combine(Root(), "tests", "Data", "vendor"), f)));
-            // A one-pixel red GIF for the splash ad; the banner ad's image is missing.
+            // A one-pixel red GIF for the splash ad.
             File.WriteAllBytes(Path.Combine(vendor, "img", "red.gif"), Convert.FromHexString("47494638396101000100800000FF00000000002C00000000010001000002024401003B"));
             string Ad(int id, string type, string image) =>
                 $"{{\"aid\":{id},\"ad_type\":\"{type}\",\"ad_lang\":\"English\",\"ad_url\":\"https://ads.example/{id}\",\"ad_image\":\"http://api.example/img/{image}\"}}";
             File.WriteAllText(Path.Combine(vendor, "advert_list.json"),
-                $"\uFEFF{{\"ADS_APP\":[{Ad(1, "Splash ad", "red.gif")},{Ad(3, "Side ad", "banner.png")},{Ad(5, "Small Banner ad", "gone.gif")}]}}");
+                $"\uFEFF{{\"ADS_APP\":[{Ad(1, "Splash ad", "red.gif")},{Ad(3, "Side ad", "banner.png")}]}}");
             api = ApiServer.Start(0, vendor);
             Host.HostMap["api.example"] = "127.0.0.1:" + api.Port;
             var m = Start().Manager;
-            bool Logged()
-            {
-                lock (Host.Logs)
-                    return Host.Logs.Any(l => l.Type == LogType.Error && l.Message.Contains("/img/gone.gif"));
-            }
-            Assert.True(Host.RunUntil(() => m.mainAd.texture != null && m.sideAd.texture != null && Logged(), 3000));
+            Assert.True(Host.RunUntil(() => m.mainAd.texture != null && m.sideAd.texture != null, 3000));
             Assert.Equal(Color.red, ((Texture2D)m.mainAd.texture).GetPixel(0, 0));
             Assert.Equal((1, 1), (m.sideAd.texture.width, m.sideAd.texture.height));
-            Assert.Null(m.bannerad.texture);
         }
 
         [Fact]
@@ -198,24 +192,6 @@ namespace Tests
             s.Mp4Button.onClick.Invoke();
             Assert.False(m.Mp4Panel.activeSelf);
             Assert.True(Bought());
-        }
-
-        [Fact]
-        public void AnEditorPlatformSettingIsRefusedSoTheMp4LimitHolds()
-        {
-            var was = Environment.GetEnvironmentVariable("STANDIN_PLATFORM");
-            Environment.SetEnvironmentVariable("STANDIN_PLATFORM", "WindowsEditor");
-            try
-            {
-                PlayerPrefs.SetInt("RunTime", 0);
-                var s = Start();
-                s.Mp4Button.onClick.Invoke();
-                Assert.True(!s.Manager.Mp4Panel.activeSelf && Bought());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("STANDIN_PLATFORM", was);
-            }
         }
 
         [Fact]

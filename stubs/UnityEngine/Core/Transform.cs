@@ -292,19 +292,82 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 sizeDelta { get => size; set => size = value; }
+        public Vector2 sizeDelta { get => size; set => Keep(() => size = value); }
 
-        public Vector2 anchorMin { get => min; set => min = value; }
+        public Vector2 anchorMin { get => min; set => Keep(() => min = value, true); }
 
-        public Vector2 anchorMax { get => max; set => max = value; }
+        public Vector2 anchorMax { get => max; set => Keep(() => max = value, true); }
 
-        public Vector2 pivot { get => pivotValue; set => pivotValue = value; }
+        public Vector2 pivot { get => pivotValue; set => Keep(() => pivotValue = value, true); }
 
-        public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => localPosition = new Vector3(value.x, value.y, lp.z); }
+        // The pivot's place measured from the anchors' reference point (see Reference).
+        public Vector2 anchoredPosition
+        {
+            get => new Vector2(lp.x, lp.y) - Reference;
+            set
+            {
+                var r = Reference;
+                localPosition = new Vector3(r.x + value.x, r.y + value.y, lp.z);
+            }
+        }
 
-        public Vector3 anchoredPosition3D { get => lp; set => localPosition = value; }
+        public Vector3 anchoredPosition3D
+        {
+            get => (Vector3)anchoredPosition + new Vector3(0f, 0f, lp.z);
+            set
+            {
+                var r = Reference;
+                localPosition = new Vector3(r.x + value.x, r.y + value.y, value.z);
+            }
+        }
 
-        public Rect rect => new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
+        public Rect rect
+        {
+            get
+            {
+                var s = Size;
+                return new Rect(-pivotValue.x * s.x, -pivotValue.y * s.y, s.x, s.y);
+            }
+        }
+
+        // The parent rect's part between the anchors, grown by sizeDelta.
+        Vector2 Size => parentT is RectTransform p ? Vector2.Scale(p.Size, max - min) + size : size;
+
+        // In the parent's space: the point of the parent's rect between the anchors that the pivot names.
+        Vector2 Reference
+        {
+            get
+            {
+                if (!(parentT is RectTransform p))
+                    return new Vector2(0f, 0f);
+                var r = p.rect;
+                return new Vector2(r.x + r.width * (min.x + (max.x - min.x) * pivotValue.x), r.y + r.height * (min.y + (max.y - min.y) * pivotValue.y));
+            }
+        }
+
+        // As a layout does: a change of anchors, pivot or size keeps the anchored positions (this one's, when its own
+        // reference moves, and those of the rects below), so the transforms move to their new reference points.
+        void Keep(System.Action change, bool own = false)
+        {
+            var kept = new List<(RectTransform t, Vector2 at)>();
+            if (own)
+                kept.Add((this, Reference));
+            Below(this, kept);
+            change();
+            foreach (var (t, at) in kept)
+                if (!t.Reference.Equals(at))
+                    t.localPosition = t.lp + (Vector3)(t.Reference - at);
+        }
+
+        static void Below(Transform t, List<(RectTransform t, Vector2 at)> kept)
+        {
+            foreach (var c in t.children)
+                if (c is RectTransform r)
+                {
+                    kept.Add((r, r.Reference));
+                    Below(r, kept);
+                }
+        }
     }
 
     internal struct Affine

@@ -34,8 +34,7 @@ namespace UnityEngine
 
         public static string streamingAssetsPath => StandIn.Host.StreamingAssetsPath;
         public static RuntimePlatform platform => StandIn.Host.Platform;
-        public static bool isEditor => platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor
-            || platform == RuntimePlatform.LinuxEditor;
+        public static bool isEditor => StandIn.Host.IsEditor(platform);
         public static NetworkReachability internetReachability => StandIn.Host.InternetReachability;
         public static bool runInBackground { get; set; }
 

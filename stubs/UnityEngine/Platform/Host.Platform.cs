@@ -41,8 +41,9 @@ namespace StandIn
             set => platform = IsEditor(value) ? throw new ArgumentException("Not a player platform: " + value) : value;
         }
 
-        // Player platforms only: the code lifts the free copy's limits in the editor, so Application.isEditor stays false.
-        private static bool IsEditor(RuntimePlatform p) =>
+        // The editor platforms, for Application.isEditor too. The setting takes player platforms only: the code lifts the
+        // free copy's limits in the editor, so Application.isEditor stays false.
+        internal static bool IsEditor(RuntimePlatform p) =>
             p == RuntimePlatform.WindowsEditor || p == RuntimePlatform.OSXEditor || p == RuntimePlatform.LinuxEditor;
 
         static partial void AdvanceTime(float dt)
