@@ -109,18 +109,14 @@ namespace Tests
             var layer = e.AllLayers[3];
             Assert.Equal(e.SelectedLayerID, layer.LayerID);
             Assert.Same(e.P1_FR_PR, layer.Layer_Preview_Image.transform.parent);
-            var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(30, 20) };
-            var move = layer.Layer_Preview_Image.GetComponent<MovableImage>();
-            move.OnBeginDrag(drag);
-            move.OnDrag(drag);
-            move.OnEndDrag(drag);
-            var scale = e.P1_FR_OR.GetComponent<RectTransform>().sizeDelta.x / e.P1_FR_PR.GetComponent<RectTransform>().sizeDelta.x;
-            Assert.Equal(30 * scale, layer.Layer_Orignal_Image.m_transform.anchoredPosition.x, 1);
             var corner = layer.Layer_Preview_Image.GetComponentInChildren<ResizableImage>();
             var before = corner.m_transform.sizeDelta;
-            corner.OnBeginDrag(drag);
-            corner.OnDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(-40, 0) });
-            corner.OnEndDrag(drag);
+            // Dragging the layer moves it at its size; dragging its corner resizes it.
+            Host.Drag(layer.Layer_Preview_Image, Vector2.zero, new Vector2(30, 20));
+            var scale = e.P1_FR_OR.GetComponent<RectTransform>().sizeDelta.x / e.P1_FR_PR.GetComponent<RectTransform>().sizeDelta.x;
+            Assert.Equal(30 * scale, layer.Layer_Orignal_Image.m_transform.anchoredPosition.x, 1);
+            Assert.Equal((new Vector2(30, 20), before), (corner.m_transform.anchoredPosition, corner.m_transform.sizeDelta));
+            Host.Drag(corner.gameObject, Vector2.zero, new Vector2(-40, 0));
             Assert.Equal((int)before.x - 40, corner.m_transform.sizeDelta.x);
             Assert.Equal(((int)before.x - 40) * scale, layer.Layer_Orignal_Image.m_transform.sizeDelta.x, 1);
             s.AddText.onClick.Invoke();
@@ -220,7 +216,7 @@ namespace Tests
 
 
         [Fact]
-        public void LayerMovesAtItsSizeAndHandlesResizeFromAnEdgeOrACornerAndRotateIt()
+        public void HandlesResizeFromAnEdgeOrACornerAndRotateTheLayer()
         {
             var s = StudioScene.Build().Commerce().Shell().Editing().Export();
             Host.Step(3);
@@ -230,10 +226,9 @@ namespace Tests
             var handles = layer.OBVOLIA_Transform.GetComponent<OBVOLIA_Transform_Control>();
             GameObject Handle(OBVOLIA_Transform_Control.ScaleDirection d) => handles.ALLControls.Find(c => c.ButtonName == d).Button_object.gameObject;
             var preview = handles.resizableimage.m_transform;
-            var size = preview.sizeDelta;
-            Host.Drag(layer.Layer_Preview_Image, Vector2.zero, new Vector2(40, -15));
+            Host.Drag(layer.Layer_Preview_Image, Vector2.zero, Vector2.zero);
             Assert.True(layer.OBVOLIA_Transform.activeSelf);
-            Assert.Equal((new Vector2(40, -15), size), (preview.anchoredPosition, preview.sizeDelta));
+            var size = preview.sizeDelta;
             // An edge handle, grabbed where it sits, moves its edge with the pointer.
             foreach (var (d, by) in new[] { (OBVOLIA_Transform_Control.ScaleDirection.MiddleRight, new Vector2(25, 0)), (OBVOLIA_Transform_Control.ScaleDirection.TopCenter, new Vector2(0, 25)) })
             {
@@ -276,12 +271,11 @@ namespace Tests
             EventSystem.current.SetSelectedGameObject(null);
             Assert.Equal("Hello", text.text);
             var at = move.m_transform.anchoredPosition;
-            var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(30, 20) };
-            move.OnDrag(drag);
+            Host.Drag(move.gameObject, Vector2.zero, new Vector2(30, 20));
             Assert.Equal(at, move.m_transform.anchoredPosition);
             edit.onClick.Invoke();
-            move.OnDrag(drag);
-            Assert.Equal(at + drag.delta, move.m_transform.anchoredPosition);
+            Host.Drag(move.gameObject, Vector2.zero, new Vector2(30, 20));
+            Assert.Equal(at + new Vector2(30, 20), move.m_transform.anchoredPosition);
         }
 
         // Leaving with the shirt shown: layer 101's preview sits on the hidden mug panel and is passed over, 102 is fitted.

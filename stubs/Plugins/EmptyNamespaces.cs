@@ -1,4 +1,5 @@
-// Empty declarations of namespaces that src imports but uses nothing from (project-own names and two dead third-party usings).
+// Empty declarations of namespaces that src imports but uses nothing from (project-own names, two dead third-party usings and
+// the engine's scene management).
 namespace singleton.settings { }
 namespace OBVOLIA.Services { }
 namespace SceneBuilding.Objects { }
@@ -9,3 +10,4 @@ namespace MeshCore { }
 namespace Garlarel.MeshBuilding { }
 namespace PlanarReflections { }
 namespace DummiesMan { }
+namespace UnityEngine.SceneManagement { }

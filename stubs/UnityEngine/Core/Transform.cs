@@ -304,21 +304,13 @@ namespace UnityEngine
         public Vector2 anchoredPosition
         {
             get => new Vector2(lp.x, lp.y) - Reference;
-            set
-            {
-                var r = Reference;
-                localPosition = new Vector3(r.x + value.x, r.y + value.y, lp.z);
-            }
+            set => anchoredPosition3D = new Vector3(value.x, value.y, lp.z);
         }
 
         public Vector3 anchoredPosition3D
         {
             get => (Vector3)anchoredPosition + new Vector3(0f, 0f, lp.z);
-            set
-            {
-                var r = Reference;
-                localPosition = new Vector3(r.x + value.x, r.y + value.y, value.z);
-            }
+            set => localPosition = (Vector3)Reference + value;
         }
 
         public Rect rect

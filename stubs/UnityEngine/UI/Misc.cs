@@ -121,11 +121,6 @@ namespace UnityEngine.Analytics
     }
 }
 
-namespace UnityEngine.SceneManagement
-{
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
-}
-
 namespace UnityEngine.Serialization
 {
     public class FormerlySerializedAsAttribute : Attribute;
