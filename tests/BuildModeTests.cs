@@ -111,6 +111,10 @@ namespace Tests
         [Fact]
         public void TypedDistanceAndAngleByTheCursorSetTheNextPoint()
         {
+            // A drawing ended before its first wall: the next one turns the typed angle from forward again.
+            StartDrawing();
+            Host.Press(KeyCode.Escape);
+            Assert.True(Host.RunUntil(() => SizeDrawController.CurrentPointInput == null, 10));
             StartDrawing();
             Click(0, 0);
             MouseAt(1, 1);

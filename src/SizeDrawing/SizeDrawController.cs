@@ -37,11 +37,11 @@ namespace SizeDrawing
 
         public void Start()
         {
-            // A second controller destroys itself, but execution continues and still overwrites
-            // _instance.
+            // A second controller destroys itself and leaves _instance to the first.
             if(_instance != null)
             {
                 Destroy(this);
+                return;
             }
             _instance = this;
             LastPosition = _lastPosition;
@@ -293,12 +293,12 @@ namespace SizeDrawing
 
             if (CurrentPointInput != null)
             {
-                CurrentPointInput.DisposeInput();
+                DisposeReader();
             }
-            // Resets the shared state so the next session starts from the origin. Note that
-            // LastDirection becomes zero here, not forward.
+            // Resets the shared state so the next session starts from the origin, facing forward
+            // as at Start.
             LastPosition = new Vector3(0,0,0);
-            LastDirection = new Vector3(0, 0, 0);
+            LastDirection = Vector3.forward;
             PreviewPoint = new Vector3(0, 0, 0);
             SceneLoader.LoadedBuilding.FloorsBuilder.StopBuilding();
             _instance._isBuildStarted = false;

@@ -64,9 +64,9 @@ namespace SizeDrawing
         {
             AngleMode = mode;
 
-            // Throws if called before drawing has started, because _previewAngle is still null
-            // then.
-            _instance._previewAngle.ChangeMode(mode);
+            // Before drawing has started there is no preview angle yet; StartRender takes the mode
+            // from AngleMode.
+            _instance._previewAngle?.ChangeMode(mode);
         }
         public static void RefreshDisplays(Vector3 worldPoint)
         {
