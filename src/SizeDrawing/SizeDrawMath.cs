@@ -11,7 +11,7 @@ namespace SizeDrawing
     {
         public static Vector3 WorldPointToRelative(Vector3 point)
         {
-            return SizeDrawController.LastPosition + point;
+            return point - SizeDrawController.LastPosition;
         }
 
         public static Vector3 GetWorldPointFromRelativeAngle(float distance, float angle)

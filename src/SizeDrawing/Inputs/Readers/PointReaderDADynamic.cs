@@ -177,7 +177,7 @@ namespace SizeDrawing.Inputs.Readers
                         pr._inputA.SetFromGlobalCoordinates(currentPoint);
                         pr._inputD.SetFromGlobalCoordinates(currentPoint);
                         pr.FieldUpdated(_inputA);
-                        StartInputA();
+                        pr.StartInputA();
                     }
                     else
                     {
@@ -190,7 +190,7 @@ namespace SizeDrawing.Inputs.Readers
                         pr._inputA.SetFromGlobalCoordinates(currentPoint);
                         pr._inputD.SetFromGlobalCoordinates(currentPoint);
                         pr.FieldUpdated(_inputA);
-                        StartInputA();
+                        pr.StartInputA();
                     }
                     // Keeps the preview on the same point across the rebuild, so the switch does
                     // not move the segment.
@@ -288,9 +288,11 @@ namespace SizeDrawing.Inputs.Readers
             _inputD.FieldUpdated -= FieldUpdated;
             _inputA.FieldUpdated -= FieldUpdated;
 
-            // Stops the running cycle so it does not drive disposed fields. A cycle has to have
-            // been started before this is called.
-            StopCoroutine(_controlCycle);
+            // Stops the running cycle, if one was started, so it does not drive disposed fields.
+            if (_controlCycle != null)
+            {
+                StopCoroutine(_controlCycle);
+            }
 
             _inputA.interactable = false;
             _inputD.interactable = false;

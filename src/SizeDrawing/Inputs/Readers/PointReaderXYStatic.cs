@@ -38,10 +38,11 @@ namespace SizeDrawing.Inputs.Readers
             // controller's current height. Typed Y goes to world Z.
             Vector3 point = new Vector3(num1 / SizeDrawMeasurements.SizeMultiplier, maxHeight, num2 / SizeDrawMeasurements.SizeMultiplier);
 
-            // The X field's Relative flag decides the mode for both coordinates.
+            // The X field's Relative flag decides the mode for both coordinates. Relative values
+            // are offsets from the last point.
             if(_inputX.Relative)
             {
-                point = SizeDrawMath.WorldPointToRelative(point);
+                point += SizeDrawController.LastPosition;
             }
             
             currentPoint = point;
