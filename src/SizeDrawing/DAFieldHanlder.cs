@@ -17,8 +17,8 @@ namespace SizeDrawing
         }
         /// <summary>
         /// Rewrites the fields for the new relative mode so they describe the same point: measured
-        /// from the preview wall's start along the last direction, or from the floor origin along
-        /// +X.
+        /// from the preview wall's start along the last direction or along +X, as CalculateCoords
+        /// reads them. Without a preview wall, from the floor origin along +X.
         /// </summary>
         public void OnRelativeChanged()
         {
@@ -34,7 +34,7 @@ namespace SizeDrawing
                 }
                 else
                 {
-                    relativePos = new Vector3(0, height, 0);
+                    relativePos = Garlarel.SceneLoader.LoadedBuilding.FloorsBuilder.PreviewWall.StartCorner.Position;
                     relativeDir = Vector3.right;
                 }
             }
@@ -44,8 +44,8 @@ namespace SizeDrawing
                 relativeDir = Vector3.right;
             }
             // The angle is taken from the reference direction to the vector pointing from the
-            // current point back to the reference point.
-            float newAngle = Vector3.SignedAngle(relativeDir.normalized, (relativePos - CurrentCoordinates).normalized, Vector3.up);
+            // reference point to the current point.
+            float newAngle = Vector3.SignedAngle(relativeDir.normalized, (CurrentCoordinates - relativePos).normalized, Vector3.up);
             float distance = Vector3.Distance(relativePos, CurrentCoordinates);
             // World distance is scaled by 1000 to match the typed units, e.g. 1.2 units shows as
             // 1200.

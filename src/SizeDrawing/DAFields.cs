@@ -14,11 +14,11 @@ namespace SizeDrawing
         public event Action OnValueChanged;
         protected override void RelativeModeOff(Wall wall)
         {
-            // Measures from the floor origin at the wall's height, not from the wall start.
-            var height = new Vector3(0, wall.StartCorner.Position.y, 0);
+            // Measures from the wall start, with the wall's heading from +X around the up axis, as
+            // DAFieldHanlder reads the fields back.
             var relativeDir = wall.EndCorner.Position - wall.StartCorner.Position;
-            float distance = Vector3.Distance(height, wall.EndCorner.Position);
-            float relativeAngle = Vector3.SignedAngle(Vector3.forward, relativeDir, Vector3.right);
+            float distance = Vector3.Distance(wall.StartCorner.Position, wall.EndCorner.Position);
+            float relativeAngle = Vector3.SignedAngle(Vector3.right, relativeDir, Vector3.up);
             _lField.text = string.Format("{0:0.0}", distance * 1000);
             _rField.text = string.Format("{0:0.0}", relativeAngle);
         }

@@ -23,7 +23,7 @@ namespace SizeDrawing
         protected override void OnCall(KeyCode keyCode)
         {
             base.OnCall(keyCode);
-            StartCoroutine(UpdateField(keyCode.ToString()));
+            StartCoroutine(UpdateField(((char)keyCode).ToString()));
         }
         protected override void OnExecute()
         {
@@ -60,9 +60,7 @@ namespace SizeDrawing
 
         public override void OnExternalCall(KeyCode keyCode)
         {
-            // Calls the base OnCall and then the override, which runs the base again. Each call
-            // flips the field's active state, so the flips happen an odd number of times in total.
-            base.OnCall(keyCode);
+            // The override runs the base OnCall once, so the field's active state flips once.
             OnCall(keyCode);
         }
     }

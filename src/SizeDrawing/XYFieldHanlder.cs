@@ -74,9 +74,8 @@ namespace SizeDrawing
                 }
                 if (firCorner != null)
                 {
-                    // In relative mode, adding the start position also adds its Y on top of the
-                    // plane height.
-                    newValue += firCorner.Position;
+                    // In relative mode only the start's X and Z are added; Y stays the plane height.
+                    newValue += new Vector3(firCorner.Position.x, 0, firCorner.Position.z);
                 }
             }
             CurrentCoordinates = newValue;
