@@ -33,9 +33,8 @@ namespace SizeDrawing
         {
             Vector3 firDir = firs.EndCorner.Position - firs.StartCorner.Position;
             Vector3 secDir = sec.EndCorner.Position - sec.StartCorner.Position;
-            // With the default values the result is -1 + angle*180, so Modifier and secModifier
-            // set the scale of the shown value.
-            float angleValue = (float)(Modifier + (Vector3.Angle(firDir, secDir) * secModifier));
+            // With the default values the result is 180 - angle, the interior angle, as in Angle.
+            float angleValue = (float)(secModifier + (Vector3.Angle(firDir, secDir) * Modifier));
             float firSpecAngle = CalculateAngle(firs.StartCorner.Position, firs.EndCorner.Position, false);
             // The second wall is measured reversed so the arc spans the interior corner at the
             // shared point.
