@@ -30,10 +30,11 @@ namespace SizeDrawing
 
         private void Start()
         {
-            // The duplicate object is destroyed, yet Instance is still reassigned to it below.
+            // The duplicate object is destroyed and Instance stays with the first.
             if (Instance != null)
             {
                 Destroy(this.gameObject);
+                return;
             }
             Instance = this;
         }
