@@ -57,6 +57,28 @@ namespace Tests
             Assert.Single(GuidDictionary.LoadedSets[SampleScene.ObjectGuid]);
         }
 
+        // The black window's parent named only in the id type the settings prefer, and matching nothing.
+        [Theory]
+        [InlineData(IdType.Guid)]
+        [InlineData(IdType.CeramicId)]
+        public void MissingParentOfAWindowIsReported(IdType priorIdType)
+        {
+            var scene = RoomScene.Build(RoomStartTests.FreePort());
+            Inspector.Set(scene.Settings, ("PriorIdType", priorIdType));
+            Host.Step(2);
+            scene.SceneLoader.PathToJson = SampleScene.Write(Folder(), s =>
+            {
+                var black = s["areas"][0];
+                black["parent_id"] = priorIdType == IdType.CeramicId ? "missing" : null;
+                black["parent_guid"] = priorIdType == IdType.Guid ? "B0000000-0000-0000-0000-0000000000FF" : null;
+            });
+            scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(scene.SceneLoader.PathToJson, null);
+            var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
+            Assert.True(Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000));
+            Assert.Contains(Host.Logs, l => l.Type == LogType.Error
+                && l.Message.StartsWith($"Parent of object \"BlackWindow {SampleScene.BlackGuid.ToLower()}\""));
+        }
+
         [Fact]
         public void PlanOffTheOriginKeepsWallsRoomsAndLightsOnTheirFaces()
         {

@@ -128,12 +128,13 @@ namespace Garlarel
             if (priorIdType == IdType.Guid)
             {
                 bool parentFounded;
-                hasParent = parentFounded = hasParent | (_parentGuids.TryGetValue(obj, out var parentGuid)
-                    && _objectsOnSceneByGuid.TryGetValue(parentGuid, out parent));
+                hasParent = _parentGuids.TryGetValue(obj, out var parentGuid);
+                parentFounded = hasParent && _objectsOnSceneByGuid.TryGetValue(parentGuid, out parent);
                 if (!parentFounded)
                 {
-                    hasParent = hasParent | _parentCeramicIds.TryGetValue(obj, out var parentCeramicId);
-                    if (hasParent)
+                    bool hasParentCeramicId = _parentCeramicIds.TryGetValue(obj, out var parentCeramicId);
+                    hasParent = hasParent | hasParentCeramicId;
+                    if (hasParentCeramicId)
                     {
                         _objectsOnSceneByCeramicId.TryGetValue(parentCeramicId, out parent);
                     }
@@ -143,12 +144,13 @@ namespace Garlarel
             else if (priorIdType == IdType.CeramicId)
             {
                 bool parentFounded;
-                hasParent = parentFounded = hasParent | (_parentCeramicIds.TryGetValue(obj, out var parentCeramicId)
-                    && _objectsOnSceneByCeramicId.TryGetValue(parentCeramicId, out parent));
+                hasParent = _parentCeramicIds.TryGetValue(obj, out var parentCeramicId);
+                parentFounded = hasParent && _objectsOnSceneByCeramicId.TryGetValue(parentCeramicId, out parent);
                 if (!parentFounded)
                 {
-                    hasParent = hasParent | _parentGuids.TryGetValue(obj, out var parentGuid);
-                    if (hasParent)
+                    bool hasParentGuid = _parentGuids.TryGetValue(obj, out var parentGuid);
+                    hasParent = hasParent | hasParentGuid;
+                    if (hasParentGuid)
                     {
                         _objectsOnSceneByGuid.TryGetValue(parentGuid, out parent);
                     }
