@@ -57,6 +57,42 @@ namespace Tests
             Assert.Single(GuidDictionary.LoadedSets[SampleScene.ObjectGuid]);
         }
 
+        // The sky's faces follow the tags in the image file names, not the one in the folder's name; an image listed
+        // twice (+z in place of -z) leaves the face not listed empty.
+        [Fact]
+        public void SkyFacesFollowTheImageFileNames()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Folder(), "sky+x")).FullName;
+            var images = SampleScene.CubemapImages.ToArray();
+            images[5] = images[4];
+            var jscene = SampleScene.Write(folder, s => s["environment"]["cubemap_images"] = new Newtonsoft.Json.Linq.JArray(images));
+            for (var i = 0; i < 6; i++)
+                File.WriteAllBytes(Path.Combine(folder, SampleScene.Name, SampleScene.CubemapImages[i]), SampleScene.Png(4, 4, (byte)(40 * i + 40), 0, 0));
+            var sky = (Cubemap)Load(jscene).Sky.hdriSky.value;
+            Assert.Equal(new[] { 40, 80, 120, 160, 200, 0 },
+                Enumerable.Range(0, 6).Select(face => (int)MathF.Round(sky.GetPixels((CubemapFace)face)[0].r * 255)));
+        }
+
+        // A second scene loaded on the same run, here one holding only a sky and the ground, gets its own sky of its own size.
+        [Fact]
+        public void SecondSceneLoadedGetsItsOwnSky()
+        {
+            var scene = Load(SampleScene.Write(Folder()));
+            var second = SampleScene.Write(Folder(), s =>
+            {
+                foreach (var part in s.Properties().Select(p => p.Name).Except(new[] { "environment", "ground_position" }).ToArray())
+                    s.Remove(part);
+                s["rows"] = new Newtonsoft.Json.Linq.JObject();
+            });
+            foreach (var image in SampleScene.CubemapImages)
+                File.WriteAllBytes(Path.Combine(Path.ChangeExtension(second, null), image), SampleScene.Png(8, 8, 120, 170, 230));
+            scene.SceneLoader.PathToJson = second;
+            scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(second, null);
+            var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
+            Assert.True(Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000));
+            Assert.Equal(8, scene.Sky.hdriSky.value.width);
+        }
+
         // The black window's parent named only in the id type the settings prefer, and matching nothing.
         [Theory]
         [InlineData(IdType.Guid)]

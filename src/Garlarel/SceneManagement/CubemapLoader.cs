@@ -29,7 +29,7 @@ namespace Garlarel.SceneManagement
         return;
 
       // Image names are resolved relative to resourcePath, and the face is later chosen from
-      // "+x"/"-y"-style tags in each path.
+      // "+x"/"-y"-style tags in each file name.
       string[] texturePaths = scene.cubemap_images.Select((s) => Path.Combine(resourcePath, s)).ToArray();
 
       if (!ArePathsValid(texturePaths))
@@ -76,7 +76,7 @@ namespace Garlarel.SceneManagement
       {
         // A path with no face tag aborts the whole load. Two paths tagged with the same face keep
         // only the last image, leaving a face empty.
-        CubemapFace cubemapFace = DefineCubemapFace(path, out var status);
+        CubemapFace cubemapFace = DefineCubemapFace(Path.GetFileName(path), out var status);
 
         if (status == 1)
         {
@@ -104,8 +104,7 @@ namespace Garlarel.SceneManagement
     {
       status = 0;
 
-      // Checked in order, so a path holding several tags, such as one with "+x" in a folder name,
-      // resolves to the first match.
+      // Checked in order, so a file name holding several tags resolves to the first match.
       if (filepath.Contains("+x"))
         return CubemapFace.PositiveX;
       if (filepath.Contains("+y"))
@@ -130,7 +129,7 @@ namespace Garlarel.SceneManagement
       // RGBA32 without mipmaps, sized from the first loaded face.
       Cubemap cubemap = new Cubemap(_textureSize, TextureFormat.RGBA32, false);
       
-      Thread[] threads = new Thread[6];
+      Thread[] threads = new Thread[_textures.Count];
       int index = 0;
       Dictionary<CubemapFace, Color[]> temp = new Dictionary<CubemapFace, Color[]>();
       foreach (var kvp in _textures)
@@ -163,9 +162,9 @@ namespace Garlarel.SceneManagement
       watch.Stop();
       print("Cubemap generating time: " + watch.ElapsedMilliseconds);
 
-      // Face data is released after one use, so a second Load on the same instance fails with a
-      // null dictionary.
-      _textures = null;
+      // Face data is released after one use; a second Load on the same instance starts afresh.
+      _textures = new Dictionary<CubemapFace, Color[]>();
+      _textureSize = -1;
       temp = null;
       return cubemap;
     }

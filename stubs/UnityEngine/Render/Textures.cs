@@ -203,6 +203,7 @@ namespace UnityEngine
             if (colors == null || colors.Length < f.width * f.height) throw new ArgumentException("Array size must be at least width*height");
             for (int i = 0; i < f.width * f.height; i++) f.Set(i, colors[i]);
         }
+        public Color[] GetPixels(CubemapFace face, int miplevel = 0) => faces[(int)face].GetAll();
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
     }
 
