@@ -134,7 +134,8 @@ namespace Tests
         [Fact]
         public void PostBuildPassCutsTilesAtTheYellowWindowEdge()
         {
-            var scene = Load(SampleScene.Write(Folder()));
+            // The first row's type written as a number (0, X), as the scene format allows.
+            var scene = Load(SampleScene.Write(Folder(), s => s["rows"][SampleScene.YellowId][0]["type"] = (int)RowType.X));
             var blackWindow = Object.FindObjectsOfType<BlackWindow>().Single();
             Assert.Equal(3.8f, blackWindow.GetComponent<MeshFilter>().sharedMesh.bounds.size.x, 3);
             var yellow = Object.FindObjectsOfType<YellowWindow>().Single();

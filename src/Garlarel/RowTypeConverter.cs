@@ -28,19 +28,22 @@ namespace Garlarel
                 case RowType.XMY:
                     writer.WriteValue("X-Y");
                     break;
+                case RowType.Proc:
+                    writer.WriteValue("Proc");
+                    break;
             }
         }
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
             JsonSerializer serializer)
         {
-            var value = (string)reader.Value;
+            var value = reader.Value?.ToString();
             if (value == "X-Y")
             {
                 return RowType.XMY;
             }
 
-            // Case-insensitive name parse; this throws on unknown text or a null token.
+            // Case-insensitive name or number parse; this throws on unknown text or a null token.
             return Enum.Parse(typeof(RowType), value, true);
         }
 
