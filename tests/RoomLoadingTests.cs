@@ -7,6 +7,7 @@ using Garlarel;
 using Garlarel.DataManagement;
 using Garlarel.LightManagement;
 using Garlarel.WallBuilding;
+using Newtonsoft.Json.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.Rendering.HighDefinition;
@@ -57,6 +58,20 @@ namespace Tests
             Assert.Single(GuidDictionary.LoadedSets[SampleScene.ObjectGuid]);
         }
 
+        // A layered material without its second layer ("Material 1"): the layers present fill the preset's slots in turn.
+        [Fact]
+        public void LayeredMaterialFillsItsSlotsWithThePresentLayersInTurn()
+        {
+            var scene = Load(SampleScene.Write(Folder(), s => s["materials"]["layered"] = new JObject
+            {
+                ["Material 0"] = new JObject { ["base"] = new JObject { ["pbr_roughness"] = 0.5 } },
+                ["Material 2"] = new JObject { ["top"] = new JObject { ["pbr_roughness"] = 0.25 } },
+                ["WeightsMap"] = new JObject { ["filename"] = "wall.png" }
+            }));
+            var layered = scene.CeramicSceneLoader.ObjectsStorage.Materials["layered"];
+            Assert.Equal((0.5f, 0.75f), (layered.GetFloat("_Smoothness0"), layered.GetFloat("_Smoothness1")));
+        }
+
         // The sky's faces follow the tags in the image file names, not the one in the folder's name; an image listed
         // twice (+z in place of -z) leaves the face not listed empty.
         [Fact]
@@ -65,7 +80,7 @@ namespace Tests
             var folder = Directory.CreateDirectory(Path.Combine(Folder(), "sky+x")).FullName;
             var images = SampleScene.CubemapImages.ToArray();
             images[5] = images[4];
-            var jscene = SampleScene.Write(folder, s => s["environment"]["cubemap_images"] = new Newtonsoft.Json.Linq.JArray(images));
+            var jscene = SampleScene.Write(folder, s => s["environment"]["cubemap_images"] = new JArray(images));
             for (var i = 0; i < 6; i++)
                 File.WriteAllBytes(Path.Combine(folder, SampleScene.Name, SampleScene.CubemapImages[i]), SampleScene.Png(4, 4, (byte)(40 * i + 40), 0, 0));
             var sky = (Cubemap)Load(jscene).Sky.hdriSky.value;
@@ -82,7 +97,7 @@ namespace Tests
             {
                 foreach (var part in s.Properties().Select(p => p.Name).Except(new[] { "environment", "ground_position" }).ToArray())
                     s.Remove(part);
-                s["rows"] = new Newtonsoft.Json.Linq.JObject();
+                s["rows"] = new JObject();
             });
             foreach (var image in SampleScene.CubemapImages)
                 File.WriteAllBytes(Path.Combine(Path.ChangeExtension(second, null), image), SampleScene.Png(8, 8, 120, 170, 230));

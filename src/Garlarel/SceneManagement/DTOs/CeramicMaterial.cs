@@ -127,7 +127,7 @@ namespace Garlarel.SceneManagement.DTOs
 						{
 							if (material != null)
 							{
-								ConfigureHDMaterial(unityMaterial, SubMaterials[i].material, objectsStorage, i);
+								ConfigureHDMaterial(unityMaterial, material, objectsStorage, i);
 								i++;
 							}
 						}
