@@ -58,6 +58,22 @@ namespace Tests
             Assert.Single(GuidDictionary.LoadedSets[SampleScene.ObjectGuid]);
         }
 
+        // A box the scene gives no parent (here one whose single face is a copy of the floor) stays at the root.
+        [Fact]
+        public void BoxWithoutAParentStaysAtTheRoot()
+        {
+            const string boxGuid = "BB000000-0000-0000-0000-000000000001";
+            Load(SampleScene.Write(Folder(), s =>
+            {
+                s["boxes"] = new JArray(new JObject { ["id"] = boxGuid });
+                var face = s["surfaces"][0].DeepClone();
+                face["guid"] = "BB000000-0000-0000-0000-000000000002";
+                face["parent_guid"] = boxGuid;
+                ((JArray)s["surfaces"]).Add(face);
+            }));
+            Assert.Null(SceneLoader.LoadedBuilding.Boxes.Single().Mesh.transform.parent);
+        }
+
         // A layered material without its second layer ("Material 1"): the layers present fill the preset's slots in turn.
         [Fact]
         public void LayeredMaterialFillsItsSlotsWithThePresentLayersInTurn()

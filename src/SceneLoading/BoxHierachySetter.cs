@@ -19,7 +19,7 @@ namespace SceneLoading
             foreach (var box in boxes)
             {
                 var boxTransform = box.Mesh.transform;
-                if (GuidDictionary.LoadedSurfaces.TryGetValue(box.ParentGuid, out var surface) && surface.Mesh != null)
+                if (box.ParentGuid != null && GuidDictionary.LoadedSurfaces.TryGetValue(box.ParentGuid, out var surface) && surface.Mesh != null)
                 {
                     var surfTransform = surface.Mesh.transform;
                     boxTransform.SetParent(surfTransform);
