@@ -20,7 +20,8 @@ namespace Garlarel.Tools
                     GuidDictionary.SurfacesWithOneGuid[surface.Ids.scene_guid].Remove(surface);
                 }
 
-                if (GuidDictionary.LoadedSurfaces.ContainsKey(surface.Ids.scene_guid)) //save boxes
+                if (GuidDictionary.LoadedSurfaces.ContainsKey(surface.Ids.scene_guid)
+                    && GuidDictionary.LoadedSurfaces[surface.Ids.scene_guid] != null) //save boxes
                 {
                     surfBoxes = GuidDictionary.LoadedSurfaces[surface.Ids.scene_guid].Boxes;
 
