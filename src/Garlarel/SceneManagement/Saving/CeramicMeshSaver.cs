@@ -39,7 +39,7 @@ namespace Garlarel.SceneManagement.Saving
           SaveBinormals(subMeshDescriptor, normals, tangents, writer, numberType);
           SaveUVs(subMeshDescriptor, uvs, writer, numberType);
 
-          SaveTriangles(mesh.GetTriangles(i), writer, numberType);
+          SaveTriangles(subMeshDescriptor, mesh.GetTriangles(i), writer, numberType);
         }
 
         writer.Flush();
@@ -127,13 +127,15 @@ namespace Garlarel.SceneManagement.Saving
       }
     }
 
-    private void SaveTriangles(int[] submeshTriangles, BinaryWriter writer, NumberType numberType)
+    private void SaveTriangles(SubMeshDescriptor subMeshDescriptor, int[] submeshTriangles, BinaryWriter writer,
+      NumberType numberType)
     {
-      // Triangle indices are written as raw 32-bit ints, not in numberType.
+      // Triangle indices are written as raw 32-bit ints, not in numberType, relative to the
+      // submesh's first vertex as its vertex block is.
       SaveHeader(writer, MeshAttributes.Triangles, numberType, sizeof(int), submeshTriangles.Length);
       for (int k = 0; k < submeshTriangles.Length; k++)
       {
-        writer.Write(submeshTriangles[k]);
+        writer.Write(submeshTriangles[k] - subMeshDescriptor.firstVertex);
       }
     }
   }
