@@ -72,6 +72,10 @@ namespace Garlarel.SceneManagement
 
     private bool LoadTextures(string[] paths)
     {
+      // Each load starts afresh, so no face or size is left over from an earlier one.
+      _textures = new Dictionary<CubemapFace, Color[]>();
+      _textureSize = -1;
+
       foreach (var path in paths)
       {
         // A path with no face tag aborts the whole load. Two paths tagged with the same face keep
@@ -162,9 +166,8 @@ namespace Garlarel.SceneManagement
       watch.Stop();
       print("Cubemap generating time: " + watch.ElapsedMilliseconds);
 
-      // Face data is released after one use; a second Load on the same instance starts afresh.
-      _textures = new Dictionary<CubemapFace, Color[]>();
-      _textureSize = -1;
+      // Face data is released after one use; the next load starts its own.
+      _textures = null;
       temp = null;
       return cubemap;
     }
