@@ -7,6 +7,7 @@ using Garlarel;
 using Garlarel.DataManagement;
 using Garlarel.LightManagement;
 using Garlarel.WallBuilding;
+using Newtonsoft.Json.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.Rendering.HighDefinition;
@@ -57,6 +58,94 @@ namespace Tests
             Assert.Single(GuidDictionary.LoadedSets[SampleScene.ObjectGuid]);
         }
 
+        // A box the scene gives no parent (here one whose single face is a copy of the floor) stays at the root.
+        [Fact]
+        public void BoxWithoutAParentStaysAtTheRoot()
+        {
+            const string boxGuid = "BB000000-0000-0000-0000-000000000001";
+            Load(SampleScene.Write(Folder(), s =>
+            {
+                s["boxes"] = new JArray(new JObject { ["id"] = boxGuid });
+                var face = s["surfaces"][0].DeepClone();
+                face["guid"] = "BB000000-0000-0000-0000-000000000002";
+                face["parent_guid"] = boxGuid;
+                ((JArray)s["surfaces"]).Add(face);
+            }));
+            Assert.Null(SceneLoader.LoadedBuilding.Boxes.Single().Mesh.transform.parent);
+        }
+
+        // A layered material without its second layer ("Material 1"): the layers present fill the preset's slots in turn.
+        [Fact]
+        public void LayeredMaterialFillsItsSlotsWithThePresentLayersInTurn()
+        {
+            var scene = Load(SampleScene.Write(Folder(), s => s["materials"]["layered"] = new JObject
+            {
+                ["Material 0"] = new JObject { ["base"] = new JObject { ["pbr_roughness"] = 0.5 } },
+                ["Material 2"] = new JObject { ["top"] = new JObject { ["pbr_roughness"] = 0.25 } },
+                ["WeightsMap"] = new JObject { ["filename"] = "wall.png" }
+            }));
+            var layered = scene.CeramicSceneLoader.ObjectsStorage.Materials["layered"];
+            Assert.Equal((0.5f, 0.75f), (layered.GetFloat("_Smoothness0"), layered.GetFloat("_Smoothness1")));
+        }
+
+        // The sky's faces follow the tags in the image file names, not the one in the folder's name; an image listed
+        // twice (+z in place of -z) leaves the face not listed empty.
+        [Fact]
+        public void SkyFacesFollowTheImageFileNames()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Folder(), "sky+x")).FullName;
+            var images = SampleScene.CubemapImages.ToArray();
+            images[5] = images[4];
+            var jscene = SampleScene.Write(folder, s => s["environment"]["cubemap_images"] = new JArray(images));
+            for (var i = 0; i < 6; i++)
+                File.WriteAllBytes(Path.Combine(folder, SampleScene.Name, SampleScene.CubemapImages[i]), SampleScene.Png(4, 4, (byte)(40 * i + 40), 0, 0));
+            var sky = (Cubemap)Load(jscene).Sky.hdriSky.value;
+            Assert.Equal(new[] { 40, 80, 120, 160, 200, 0 },
+                Enumerable.Range(0, 6).Select(face => (int)MathF.Round(sky.GetPixels((CubemapFace)face)[0].r * 255)));
+        }
+
+        // A second scene loaded on the same run, here one holding only a sky and the ground, gets its own sky of its own size.
+        [Fact]
+        public void SecondSceneLoadedGetsItsOwnSky()
+        {
+            var scene = Load(SampleScene.Write(Folder()));
+            var second = SampleScene.Write(Folder(), s =>
+            {
+                foreach (var part in s.Properties().Select(p => p.Name).Except(new[] { "environment", "ground_position" }).ToArray())
+                    s.Remove(part);
+                s["rows"] = new JObject();
+            });
+            foreach (var image in SampleScene.CubemapImages)
+                File.WriteAllBytes(Path.Combine(Path.ChangeExtension(second, null), image), SampleScene.Png(8, 8, 120, 170, 230));
+            scene.SceneLoader.PathToJson = second;
+            scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(second, null);
+            var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
+            Assert.True(Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000));
+            Assert.Equal(8, scene.Sky.hdriSky.value.width);
+        }
+
+        // The black window's parent named only in the id type the settings prefer, and matching nothing.
+        [Theory]
+        [InlineData(IdType.Guid)]
+        [InlineData(IdType.CeramicId)]
+        public void MissingParentOfAWindowIsReported(IdType priorIdType)
+        {
+            var scene = RoomScene.Build(RoomStartTests.FreePort());
+            Inspector.Set(scene.Settings, ("PriorIdType", priorIdType));
+            Host.Step(2);
+            scene.SceneLoader.PathToJson = SampleScene.Write(Folder(), s =>
+            {
+                var black = s["areas"][0];
+                black["parent_id"] = priorIdType == IdType.CeramicId ? "missing" : null;
+                black["parent_guid"] = priorIdType == IdType.Guid ? "B0000000-0000-0000-0000-0000000000FF" : null;
+            });
+            scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(scene.SceneLoader.PathToJson, null);
+            var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
+            Assert.True(Host.RunUntil(() => run.IsCompleted && !scene.Progress.activeSelf, 3000));
+            Assert.Contains(Host.Logs, l => l.Type == LogType.Error
+                && l.Message.StartsWith($"Parent of object \"BlackWindow {SampleScene.BlackGuid.ToLower()}\""));
+        }
+
         [Fact]
         public void PlanOffTheOriginKeepsWallsRoomsAndLightsOnTheirFaces()
         {
@@ -76,7 +165,8 @@ namespace Tests
         [Fact]
         public void PostBuildPassCutsTilesAtTheYellowWindowEdge()
         {
-            var scene = Load(SampleScene.Write(Folder()));
+            // The first row's type written as a number (0, X), as the scene format allows.
+            var scene = Load(SampleScene.Write(Folder(), s => s["rows"][SampleScene.YellowId][0]["type"] = (int)RowType.X));
             var blackWindow = Object.FindObjectsOfType<BlackWindow>().Single();
             Assert.Equal(3.8f, blackWindow.GetComponent<MeshFilter>().sharedMesh.bounds.size.x, 3);
             var yellow = Object.FindObjectsOfType<YellowWindow>().Single();

@@ -29,7 +29,7 @@ namespace Garlarel.SceneManagement
         return;
 
       // Image names are resolved relative to resourcePath, and the face is later chosen from
-      // "+x"/"-y"-style tags in each path.
+      // "+x"/"-y"-style tags in each file name.
       string[] texturePaths = scene.cubemap_images.Select((s) => Path.Combine(resourcePath, s)).ToArray();
 
       if (!ArePathsValid(texturePaths))
@@ -72,11 +72,15 @@ namespace Garlarel.SceneManagement
 
     private bool LoadTextures(string[] paths)
     {
+      // Each load starts afresh, so no face or size is left over from an earlier one.
+      _textures = new Dictionary<CubemapFace, Color[]>();
+      _textureSize = -1;
+
       foreach (var path in paths)
       {
         // A path with no face tag aborts the whole load. Two paths tagged with the same face keep
         // only the last image, leaving a face empty.
-        CubemapFace cubemapFace = DefineCubemapFace(path, out var status);
+        CubemapFace cubemapFace = DefineCubemapFace(Path.GetFileName(path), out var status);
 
         if (status == 1)
         {
@@ -104,8 +108,7 @@ namespace Garlarel.SceneManagement
     {
       status = 0;
 
-      // Checked in order, so a path holding several tags, such as one with "+x" in a folder name,
-      // resolves to the first match.
+      // Checked in order, so a file name holding several tags resolves to the first match.
       if (filepath.Contains("+x"))
         return CubemapFace.PositiveX;
       if (filepath.Contains("+y"))
@@ -130,7 +133,7 @@ namespace Garlarel.SceneManagement
       // RGBA32 without mipmaps, sized from the first loaded face.
       Cubemap cubemap = new Cubemap(_textureSize, TextureFormat.RGBA32, false);
       
-      Thread[] threads = new Thread[6];
+      Thread[] threads = new Thread[_textures.Count];
       int index = 0;
       Dictionary<CubemapFace, Color[]> temp = new Dictionary<CubemapFace, Color[]>();
       foreach (var kvp in _textures)
@@ -163,8 +166,7 @@ namespace Garlarel.SceneManagement
       watch.Stop();
       print("Cubemap generating time: " + watch.ElapsedMilliseconds);
 
-      // Face data is released after one use, so a second Load on the same instance fails with a
-      // null dictionary.
+      // Face data is released after one use; the next load starts its own.
       _textures = null;
       temp = null;
       return cubemap;
