@@ -138,7 +138,7 @@ public class BuyManager : MonoBehaviour {
     IEnumerator UrlInformation()
     {
 
-        WWW www = new WWW("http://api.example/MA4/api.php?get_url=1&get_new_settings=1");
+        WWW www = new WWW("https://api.example/MA4/api.php?get_url=1&get_new_settings=1");
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {

@@ -5,15 +5,14 @@ public class PasteListner : MonoBehaviour
 
     void Update()
     {
-        // Left Control alone triggers this; Right Control fires only when V goes down in the same
-        // frame.
-        if (Input.GetKeyDown(KeyCode.LeftControl) || (Input.GetKeyDown(KeyCode.RightControl) && Input.GetKeyDown(KeyCode.V)))
+        // V going down while either Control key is held pastes.
+        if ((Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl)) && Input.GetKeyDown(KeyCode.V))
         {
             vs_Control.My_Instance.onPasteListner();
         }
 
         // The Command keys follow the same rule.
-        if (Input.GetKeyDown(KeyCode.LeftCommand) || (Input.GetKeyDown(KeyCode.RightCommand) && Input.GetKeyDown(KeyCode.V)))
+        if ((Input.GetKey(KeyCode.LeftCommand) || Input.GetKey(KeyCode.RightCommand)) && Input.GetKeyDown(KeyCode.V))
         {
 
             vs_Control.My_Instance.onPasteListner();

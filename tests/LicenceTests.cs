@@ -86,13 +86,29 @@ namespace Tests
         {
             var s = Start();
             GUIUtility.systemCopyBuffer = "X-Y";
-            Host.Press(KeyCode.LeftControl);
+            Host.KeyDown(KeyCode.LeftControl);
+            Host.Press(KeyCode.V);
             Host.Step(2);
+            Host.KeyUp(KeyCode.LeftControl);
             Assert.All(s.Control.User_Key, f => Assert.Equal("", f.text));
             GUIUtility.systemCopyBuffer = "AAAAA-BBBBB-CCCCC-DDDDD-EEEEE";
+            // A Control or Command key alone pastes nothing; V pressed while one is held pastes.
             Host.Press(KeyCode.LeftControl);
+            Host.Press(KeyCode.LeftCommand);
             Host.Step(2);
+            Assert.All(s.Control.User_Key, f => Assert.Equal("", f.text));
+            Host.KeyDown(KeyCode.RightControl);
+            Host.Step(1);
+            Host.Press(KeyCode.V);
+            Assert.True(Host.RunUntil(() => s.Control.User_Key[4].text != "", 10));
+            Host.KeyUp(KeyCode.RightControl);
             Assert.Equal("AAAAA BBBBB CCCCC DDDDD EEEEE", string.Join(" ", s.Control.User_Key.Select(f => f.text)));
+            GUIUtility.systemCopyBuffer = "FFFFF-GGGGG-HHHHH-IIIII-JJJJJ";
+            Host.KeyDown(KeyCode.LeftCommand);
+            Host.Step(1);
+            Host.Press(KeyCode.V);
+            Assert.True(Host.RunUntil(() => s.Control.User_Key[0].text == "FFFFF", 10));
+            Host.KeyUp(KeyCode.LeftCommand);
             Host.TypeInto(s.Control.User_Email, "me@mail.example");
             s.RegisterButton.onClick.Invoke();
             Assert.Equal("Invalid licence key", Message(s));
