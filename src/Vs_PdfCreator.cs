@@ -200,6 +200,12 @@ public class Vs_PdfCreator : MonoBehaviour {
         }
         PdfReader reader = new PdfReader(templatePDf);
         var sourcePath= SFB.StandaloneFileBrowser.SaveFilePanel("Save File",  string.Empty, "Bill","pdf");
+        if (string.IsNullOrEmpty(sourcePath))
+        {
+            reader.Close();
+            VelsaTra.Manager.myInstance.progressPanel.SetActive(false);
+            return;
+        }
         // Creates or overwrites the chosen file.
         PdfStamper stamp = new PdfStamper(reader,new FileStream(sourcePath,FileMode.Create));
         AcroFields fields=stamp.AcroFields;

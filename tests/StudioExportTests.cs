@@ -182,6 +182,11 @@ namespace Tests
             var m = s.Manager;
             s.Mp4Button.onClick.Invoke();
             Assert.True(m.Mp4Panel.activeSelf);
+            // A cancelled save dialog records nothing and raises nothing.
+            s.RecordMp4.onClick.Invoke();
+            lock (Host.Logs)
+                Assert.DoesNotContain(Host.Logs, l => l.Type == LogType.Exception);
+            s.Mp4Button.onClick.Invoke();
             StandaloneFileBrowser.HostSaveAnswers.Enqueue(Path.Combine(dir, "clip.mp4"));
             s.RecordMp4.onClick.Invoke();
             Assert.Equal(0, PlayerPrefs.GetInt("RunTime"));
@@ -216,6 +221,11 @@ namespace Tests
             Assert.Empty(reader.AcroFields.Fields);
             Assert.All(new[] { "(Invoice)", "(Total $20)", "(Mug Shop)", "(Ann Lee)", "($2.5)", "($10)" }, v => Assert.Contains(v, text));
             Assert.Equal(5, streams.Count(p => PdfName.Image.Equals(p.Get(PdfName.Subtype)) && p.Get(PdfName.Smask) != null));
+            // A cancelled save dialog writes nothing and takes the progress panel down.
+            s.CreatePdf.onClick.Invoke();
+            Assert.False(s.Manager.progressPanel.activeSelf);
+            lock (Host.Logs)
+                Assert.DoesNotContain(Host.Logs, l => l.Type == LogType.Exception);
             PlayerPrefs.SetInt("lang", 1);
             StandaloneFileBrowser.HostSaveAnswers.Enqueue(bill);
             s.CreatePdf.onClick.Invoke();

@@ -178,8 +178,13 @@ namespace Tests
         [Fact]
         public void FilterViewAndVariants()
         {
-            var s = Boot();
-            var items = s.Launcher.MugListMain;
+            var s = StudioScene.Build().Shell();
+            // A variant entry of the mug, listed first; Start gives it no button.
+            var variant = UnityEngine.Object.Instantiate(s.Launcher.MugListMain[0]);
+            variant.Is_Varient = true;
+            s.Launcher.MugListMain.Insert(0, variant);
+            Host.Step(2);
+            var items = s.Launcher.MugListMain.GetRange(1, 2);
             s.FilterDropdown.value = 1;
             Assert.True(!items[0].Item_Button.activeSelf && items[1].Item_Button.activeSelf);
             s.FilterDropdown.value = 3;

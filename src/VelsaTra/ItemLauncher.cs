@@ -363,6 +363,11 @@ namespace VelsaTra
             foreach (var item in MugListMain)
             {
                
+                // Variant entries have no button of their own (see Start).
+                if (item.Is_Varient)
+                {
+                    continue;
+                }
                 if (item.Item_type == item_Cat)
                 {
                     ThumbAds_Active(item.Item_Number);

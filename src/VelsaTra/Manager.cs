@@ -1556,6 +1556,10 @@ namespace VelsaTra
             int num = PlayerPrefs.GetInt("RunTime", 3);
             this.bRotate = true;
             this.saveGifFile = StandaloneFileBrowser.SaveFilePanel("Save Folder", string.Empty, "Animation", "mp4");
+            if (string.IsNullOrEmpty(this.saveGifFile))
+            {
+                return;
+            }
             string text = Path.GetFileNameWithoutExtension(this.saveGifFile);
             this.movieFilename = text;
             this.movieDirectory = new FileInfo(this.saveGifFile).Directory.FullName;
