@@ -235,7 +235,8 @@ public class OBVOLIA_Templates : MonoBehaviour
 				yield return null;
 			}
 			if (www.error == null) {
-				Sprite TemporyLoad = Sprite.Create (www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0.5f,0.5f));
+				Texture2D WebTexture = www.texture;
+				Sprite TemporyLoad = Sprite.Create (WebTexture, new Rect (0, 0, WebTexture.width, WebTexture.height), new Vector2 (0.5f,0.5f));
 				Orignal_Image.sprite = TemporyLoad;
 				TemplatesData nem = new TemplatesData();
 				nem.GeneratedSprite = TemporyLoad;

@@ -300,15 +300,15 @@ public class OBVOLIA_Transform_Control : MonoBehaviour {
 
 	float rotationSpeed = 0.1f;
 	/// <summary>
-	/// moveVector adds up pointer deltas since the drag began, so each size is measured from
-	/// StartSize rather than built up frame by frame.
+	/// moveVector adds up pointer deltas, turned into the layer's own axes, since the drag began,
+	/// so each size is measured from StartSize rather than built up frame by frame.
 	/// </summary>
 	public void OnDrag(BaseEventData ibaseeventData) {
 
 		
 		PointerEventData eventData = (PointerEventData)ibaseeventData;
 
-		moveVector += eventData.delta;
+		moveVector += (Vector2)(Quaternion.Euler(0, 0, -resizableimage.m_transform.eulerAngles.z) * eventData.delta);
 	
 		if (CurrentAnchor == 4 || CurrentAnchor == 5) {
 			NewSize.y = Vector2.Distance (eventData.position, AnchorStartLocation) / MouseToHeightRatio;
@@ -474,8 +474,10 @@ public class OBVOLIA_Transform_Control : MonoBehaviour {
 		if (CurrentAnchor >= 8) {
 			Cursor.visible = true;
 		}
-		foreach (Tcontrols temp in ALLControls) {
-			temp.Button_object.raycastTarget = true;
+		if (!DragStarted) {
+			foreach (Tcontrols temp in ALLControls) {
+				temp.Button_object.raycastTarget = true;
+			}
 		}
 	}
 

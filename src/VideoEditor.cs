@@ -48,6 +48,8 @@ public sealed class VideoEditor : CustomPostProcessVolumeComponent, IPostProcess
 
         // This logs on every frame the effect is active.
         Debug.Log("RenderWorking");
+        // The frame passes through unchanged.
+        HDUtils.BlitCameraTexture(cmd, source, destination);
       // The rendering is handed to the manager instance, so that instance has to exist before the
       // effect becomes active.
       VelsaTra.Manager.myInstance.OnCustomPost();

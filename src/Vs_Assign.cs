@@ -14,8 +14,12 @@ public class Vs_Assign : MonoBehaviour {
         My_Layer.ViewID = Vs_Editor.Instance.SelectedView;
 
         // Ticks is a long. The unchecked cast keeps only the low 32 bits, so the ID can be
-        // negative.
+        // negative. A layer made within the same tick takes the next free ID.
         LayerID = (int)System.DateTime.Now.Ticks;
+        while (Vs_Editor.Instance.AllLayers.Exists(X => X.LayerID == LayerID))
+        {
+            LayerID++;
+        }
         My_Layer.LayerID = LayerID;
         CL1.LayerID = LayerID;
         CL2.LayerID = LayerID;

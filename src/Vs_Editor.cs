@@ -647,7 +647,9 @@ public class Vs_Editor : MonoBehaviour
     public void ResizeCanvas(bool FromDropDown)
     {
       
-        // Create 2 RT.
+        // Create 2 RT in place of the previous pair.
+        Destroy(Front_RT);
+        Destroy(Back_RT);
         Front_RT = new RenderTexture((int)this.Canvas_Size_Orignal.x, (int)this.Canvas_Size_Orignal.y, 24, RenderTextureFormat.ARGB32);
         Back_RT = new RenderTexture((int)this.Canvas_Size_Orignal.x, (int)this.Canvas_Size_Orignal.y, 24, RenderTextureFormat.ARGB32);
 

@@ -58,7 +58,7 @@ public class Vs_Lang : MonoBehaviour
 
     public void inittt()
     {
-        var temp1 = new vs_Lang();
+        var temp1 = temp ?? new vs_Lang();
         temp1.English = English;
         temp1.German = Germany;
         temp1.DataHolder = mytext;
@@ -86,7 +86,7 @@ public class Vs_Lang : MonoBehaviour
         string Srclang = "auto";
         string url;
         url = "http://translate.googleapis.com/translate_a/single?client=gtx&" +
-        "sl=" + Srclang + "&tl=" + targetLang + "&dt=t&q=" + System.Uri.EscapeUriString(sourceText);
+        "sl=" + Srclang + "&tl=" + targetLang + "&dt=t&q=" + System.Uri.EscapeDataString(sourceText);
 
 
         WWW www = new WWW(url);

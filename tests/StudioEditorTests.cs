@@ -86,8 +86,11 @@ namespace Tests
             Assert.True(s.Editor.Can_Editor_Panel.activeSelf);
             Assert.Equal(0, PlayerPrefs.GetInt("EDL"));
             Assert.Equal(new Vector2(22f, 7f) * s.Editor.Dpi_settings / 2.54f, s.Editor.Canvas_Size_Orignal);
+            var (front, back) = (s.Editor.Front_RT, s.Editor.Back_RT);
             s.PaperSize.value = 1;
             Assert.Equal(((int)(29.7f * 300 / 2.54f), (int)(42f * 300 / 2.54f)), (s.Editor.Front_RT.width, s.Editor.Front_RT.height));
+            // The render textures of the previous size are released.
+            Assert.True(Host.RunUntil(() => front == null && back == null, 2));
             s.Landscape.isOn = true;
             Assert.Equal((int)(29.7f * 300 / 2.54f), s.Editor.Front_RT.height);
             Host.TypeInto(s.Editor.Size_X, "50");
@@ -247,6 +250,11 @@ namespace Tests
             var z = layer.Layer_Orignal_Image.m_transform.rotation.eulerAngles.z;
             Assert.InRange(z, 315f, 359f);
             Assert.Equal(preview.rotation.eulerAngles.z, z, 3);
+            // On the turned layer a corner follows the pointer along the layer's own width.
+            width = preview.sizeDelta.x + 40;
+            Vector2 along = preview.rotation * new Vector3(40, 0);
+            Host.Drag(Handle(OBVOLIA_Transform_Control.ScaleDirection.BottomRight), new Vector2(100, 100), new Vector2(100, 100) + along);
+            Assert.Equal(width, preview.sizeDelta.x, 3);
         }
 
         [Fact]

@@ -343,6 +343,11 @@ namespace UnityEngine.Rendering.HighDefinition
     {
     }
 
+    public static class HDUtils
+    {
+        public static void BlitCameraTexture(CommandBuffer cmd, RTHandle source, RTHandle destination) { }
+    }
+
     public abstract class CustomPostProcessVolumeComponent : VolumeComponent
     {
         public virtual CustomPostProcessInjectionPoint injectionPoint => CustomPostProcessInjectionPoint.AfterPostProcess;
