@@ -100,9 +100,9 @@ namespace Garlarel
         void Start()
         {
             CultureInfo = (CultureInfo) CultureInfo.CurrentCulture.Clone();
-            // Only the currency separator is set to a dot; number parsing in this culture is
-            // unchanged.
-            CultureInfo.NumberFormat.CurrencyDecimalSeparator = ".";
+            // The comma, the one separator the field admits, is the decimal separator: parsing with
+            // NumberStyles.Any reads the currency separators first.
+            CultureInfo.NumberFormat.CurrencyDecimalSeparator = ",";
             ParentRect = transform.parent.GetComponent<RectTransform>();
             SizeField.onEndEdit.AddListener((a) => { SizeChanged(); });
             SizeField.onValidateInput += delegate (string input, int charIndex, char addedChar) { return MyValidate(addedChar); };
@@ -180,8 +180,9 @@ namespace Garlarel
         {
             if (ChangedSize != null)
             {
-                // The text is in millimetres; the value is divided by 1000 to get metres.
-                float newValue = float.Parse(SizeField.text, NumberStyles.Any, CultureInfo);
+                // The text is in millimetres; the value is divided by 1000 to get metres. Text
+                // that is not a number keeps the current size.
+                float newValue = float.TryParse(SizeField.text, NumberStyles.Any, CultureInfo, out var typed) ? typed : Size * 1000;
                 Size = newValue / 1000;
                 RawSizeChanged message = new RawSizeChanged(ParentRect, Size);
                 // The window updater is stopped before listeners hear of the new size.

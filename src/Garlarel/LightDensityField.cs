@@ -1,3 +1,4 @@
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,8 +17,9 @@ namespace Garlarel
         {
             get
             {
-                // Parsed on every read; text that is not a number throws.
-                return float.Parse(Instance.Field.text);
+                // Parsed on every read, with a comma or a dot separating the decimals; text that is
+                // not a number throws.
+                return float.Parse(Instance.Field.text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
             }
         }
 

@@ -97,8 +97,10 @@ namespace Garlarel
         {
             if (OnPosChanged != null)
             {
-                var newValue = Convert.ToSingle(field.text);
-                var oppositeValue = Convert.ToSingle(opposite.text);
+                // An empty field keeps its side where it was; an empty opposite field is that of
+                // an arrow hidden for being too short, so its side is at the edge.
+                var newValue = float.TryParse(field.text, out var typed) ? typed : oldValue;
+                var oppositeValue = float.TryParse(opposite.text, out var oppositeTyped) ? oppositeTyped : 0;
                 // Positive means the object moved toward this side; the opposite side grows by the
                 // same amount.
                 var distance = oldValue - newValue;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
+using UnityEngine.Rendering;
 
 namespace Garlarel
 {
@@ -57,6 +58,8 @@ namespace Garlarel
             }
 
             Mesh combinedMesh = new Mesh();
+            // 16-bit indices reach only the first 65536 vertices.
+            combinedMesh.indexFormat = vertices.Count > 65536 ? IndexFormat.UInt32 : IndexFormat.UInt16;
             combinedMesh.vertices = vertices.ToArray();
             combinedMesh.subMeshCount = trianglesCollection.Count;
             

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,8 +16,9 @@ namespace Garlarel
         {
             get
             {
-                // Divides the typed number by 1000, for example 2 gives 0.002.
-                return float.Parse(Instance.Field.text) / 1000.0f;
+                // Divides the typed number by 1000, for example 2 gives 0.002; a comma or a dot
+                // separates the decimals, and text that is not a number gives no seam.
+                return (float.TryParse(Instance.Field.text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var seam) ? seam : 0) / 1000.0f;
             }
         }
 

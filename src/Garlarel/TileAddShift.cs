@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,7 +17,8 @@ namespace Garlarel
         {
             get
             {
-                return float.Parse(Instance.Field.text) ;
+                // A comma or a dot separates the decimals; text that is not a number gives no shift.
+                return float.TryParse(Instance.Field.text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var shift) ? shift : 0;
             }
         }
 

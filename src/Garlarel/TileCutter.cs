@@ -108,11 +108,10 @@ namespace Garlarel
                             float scaleX = (firstPoint.UV.x - vertex.UV.x) / (firstPoint.Position.x - vertex.Position.x);
                             float scaleY = (firstPoint.UV.y - vertex.UV.y) / (firstPoint.Position.y - vertex.Position.y);
 
-                            // Translation is position times scale minus UV, but it is later added
-                            // rather than subtracted, so only a zero translation reproduces the
-                            // original UVs exactly.
-                            float translationX = vertex.Position.x * scaleX - vertex.UV.x;
-                            float translationY = vertex.Position.y * scaleY - vertex.UV.y;
+                            // Translation is UV minus position times scale, so adding it to a scaled
+                            // position reproduces the original UVs.
+                            float translationX = vertex.UV.x - vertex.Position.x * scaleX;
+                            float translationY = vertex.UV.y - vertex.Position.y * scaleY;
 
                             foreach (Contour cContour in cuttedPolygon.Contours)
                             {

@@ -225,6 +225,8 @@ namespace Garlarel
             var combinedMeshHolder =
                 SingleMeshCreator.Combine(tiles, out var materials, out var trianglesParents, painter.Involute.Mesh.transform, false);
 
+            // The mesh of the previous build is no longer used once it is replaced.
+            Destroy(combinedMesh.GetComponent<MeshFilter>().sharedMesh);
             combinedMesh.GetComponent<MeshFilter>().sharedMesh = combinedMeshHolder;
             combinedMesh.GetComponent<MeshRenderer>().materials = materials.ToArray();
             combinedMesh.GetComponent<MeshCollider>().sharedMesh = combinedMeshHolder;
@@ -275,6 +277,8 @@ namespace Garlarel
                 combinedMeshGo.AddComponent<CombinedMeshSelectable>();
             }
 
+            // The mesh of the previous build is no longer used once it is replaced.
+            Destroy(combinedMesh.GetComponent<MeshFilter>().sharedMesh);
             combinedMesh.GetComponent<MeshFilter>().sharedMesh = combinedMeshHolder;
             combinedMesh.GetComponent<MeshRenderer>().materials = materials.ToArray();
             combinedMesh.GetComponent<MeshCollider>().sharedMesh = combinedMeshHolder;
@@ -283,7 +287,7 @@ namespace Garlarel
 
         public async Task UpdateAllWindowsAsync(ProgressNotifier progressNotifier = null)
         {
-            int tileCount;
+            int tileCount = 0;
             int tileNumber = 0;
             // Each cut tile adds 1/tileCount to progress. tileCount is assigned before the handler
             // is subscribed, so the callback never reads it unset.
@@ -311,82 +315,93 @@ namespace Garlarel
 
             _updating = true;
 
-            var startTime = DateTime.Now;
-
-            // Windows are changed on every surface before counting tiles, so the count matches
-            // what will be cut.
-            foreach (var surface in GuidDictionary.LoadedSurfaces.Values)
+            try
             {
-                if (surface.Mesh != null)
+                var startTime = DateTime.Now;
+
+                // Windows are changed on every surface before counting tiles, so the count matches
+                // what will be cut.
+                foreach (var surface in GuidDictionary.LoadedSurfaces.Values)
                 {
-                    SurfaceWindowsChanger.Change(surface);
+                    if (surface.Mesh != null)
+                    {
+                        SurfaceWindowsChanger.Change(surface);
+                    }
                 }
-            }
             
-            tileCount = 0;
+                tileCount = 0;
     
-            foreach (var surface in GuidDictionary.LoadedSurfaces.Values)
-            {
-                if (surface.Mesh != null)
+                foreach (var surface in GuidDictionary.LoadedSurfaces.Values)
                 {
-                    tileCount += surface.Mesh.GetComponentsInChildren<Tile>().Length;
-                }
-            }
-
-            TileCutter.TileCutted += TileCuttedCallback;
-
-            foreach (var surface in GuidDictionary.LoadedSurfaces.Values)
-            {
-                if (surface.Mesh != null)
-                {
-                    if (surface.Type != CeramicSurfaceType.Canvas)
+                    if (surface.Mesh != null)
                     {
-                        foreach (var yellowWindow in surface.Mesh.gameObject.GetComponentsInChildren<YellowWindow>())
+                        tileCount += surface.Mesh.GetComponentsInChildren<Tile>().Length;
+                    }
+                }
+
+                TileCutter.TileCutted += TileCuttedCallback;
+
+                foreach (var surface in GuidDictionary.LoadedSurfaces.Values)
+                {
+                    if (surface.Mesh != null)
+                    {
+                        if (surface.Type != CeramicSurfaceType.Canvas)
                         {
-                            UpdateCombinedMesh(yellowWindow);
-                            // Stop is checked only after each yellow window, so an interrupt takes
-                            // effect between windows, not mid-window. Painters are not reached
-                            // after an interrupt.
-                            if (_manualStop)
+                            foreach (var yellowWindow in surface.Mesh.gameObject.GetComponentsInChildren<YellowWindow>())
                             {
-                                Debug.Log($"Tile cutting interrupted and finished in {DateTime.Now - startTime}.",
-                                    gameObject);
-                                _manualStop = false;
-                                _updating = false;
-                                TileCutter.TileCutted -= TileCuttedCallback;
-                                return;
+                                UpdateCombinedMesh(yellowWindow);
+                                // Stop is checked only after each yellow window, so an interrupt takes
+                                // effect between windows, not mid-window. Painters are not reached
+                                // after an interrupt.
+                                if (_manualStop)
+                                {
+                                    Debug.Log($"Tile cutting interrupted and finished in {DateTime.Now - startTime}.",
+                                        gameObject);
+                                    _manualStop = false;
+                                    _updating = false;
+                                    TileCutter.TileCutted -= TileCuttedCallback;
+                                    return;
+                                }
                             }
                         }
-                    }
                     
-                    foreach (var painter in surface.Mesh.gameObject.GetComponentsInChildren<Painter>())
-                    {
-                        // A painter without a resolved involute or guid is skipped. The guid
-                        // lookup throws if that surface is not loaded.
-                        if (painter.Involute == null)
+                        foreach (var painter in surface.Mesh.gameObject.GetComponentsInChildren<Painter>())
                         {
-                            if (painter.InvoluteGuid == null)
+                            // A painter without a resolved involute or guid is skipped. The guid
+                            // lookup throws if that surface is not loaded.
+                            if (painter.Involute == null)
                             {
-                                continue;
+                                if (painter.InvoluteGuid == null)
+                                {
+                                    continue;
+                                }
+                                painter.Involute = GuidDictionary.LoadedSurfaces[painter.InvoluteGuid];
                             }
-                            painter.Involute = GuidDictionary.LoadedSurfaces[painter.InvoluteGuid];
+                        
+                            var windows = painter.Involute.Mesh.gameObject.GetComponentsInChildren<YellowWindow>();
+                        
+                            UpdateCombinedMesh(windows, painter, surface);
                         }
-                        
-                        var windows = painter.Involute.Mesh.gameObject.GetComponentsInChildren<YellowWindow>();
-                        
-                        UpdateCombinedMesh(windows, painter, surface);
                     }
                 }
+
+                // The handler is unsubscribed on every exit so repeated updates do not count tiles
+                // twice.
+                TileCutter.TileCutted -= TileCuttedCallback;
+
+                Debug.Log($"Tile cutting finished in {DateTime.Now - startTime}.", gameObject);
+
+                _manualStop = false;
+                _updating = false;
             }
-
-            // The handler is unsubscribed on both exits so repeated updates do not count tiles
-            // twice.
-            TileCutter.TileCutted -= TileCuttedCallback;
-
-            Debug.Log($"Tile cutting finished in {DateTime.Now - startTime}.", gameObject);
-
-            _manualStop = false;
-            _updating = false;
+            catch
+            {
+                // A failed update is ended as the others are, so a later update does not wait for it.
+                TileCutter.TileCutted -= TileCuttedCallback;
+                _manualStop = false;
+                _updating = false;
+                throw;
+            }
         }
     }
 }

@@ -271,11 +271,11 @@ namespace Garlarel
             newRow.transform.position -= Pivot.TransformVector(CalculateRowShiftVector(row));
             
             // another normal option to save growing in cut mode is to reset shift during sweet growing and cutting
-            if (newRow.IsOblique && row.Shift < Epsilon.Get(3))
+            if (newRow.IsOblique)
             {
-                // An oblique row with almost no shift gets half a tile step, giving alternate rows
-                // a staggered layout.
-                newRow.Shift = newRow.GetTile(0).RealCellGrow.magnitude / 2;
+                // An oblique row grown from one with almost no shift gets half a tile step, and one
+                // grown from a shifted row gets none, giving alternate rows a staggered layout.
+                newRow.Shift = row.Shift < Epsilon.Get(3) ? newRow.GetTile(0).RealCellGrow.magnitude / 2 : 0;
             }
             
             newRow.transform.position += Pivot.TransformVector(CalculateRowShiftVector(newRow));
@@ -367,7 +367,7 @@ namespace Garlarel
         
         /// <summary>
         /// Returns the number of tile steps that fit. A lone tile lying outside the window may
-        /// first jump toward it, and the count then restarts at 1 from the jump target.
+        /// first jump toward it, and the count then restarts at one step from the jump target.
         /// </summary>
         public int CalculateFitTileCount(Row row, AbstractTile tile, bool right)
         {
@@ -389,7 +389,7 @@ namespace Garlarel
                     fitTiles += right ? 1 : -1;
                 }
                 else if (CanGrowSingleTile(
-                             tile, row, tile.CalculateTransformedBounds(CoordinateSystem), yellowWindowBounds, right, out var distance))
+                             tile, row, tileBounds, yellowWindowBounds, right, out var distance))
                 {
                     var cellGrow = tile.RealCellGrow;
                     // Rounds the ray distance to whole cells with a minimum of one, for example
@@ -400,7 +400,7 @@ namespace Garlarel
                         fitShift = 1;
                     } 
                     
-                    fitTiles = 1;
+                    fitTiles = right ? 1 : -1;
                     alreadyGrowed += fitShift * (right ? 1 : -1);
                 }
                 else
