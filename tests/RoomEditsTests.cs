@@ -55,6 +55,7 @@ namespace Tests
             Host.Step();
             Assert.Equal(3.8f, black.GetComponent<MeshFilter>().sharedMesh.bounds.size.x, 3);
             Host.Logs.Clear();
+            var combined = Object.FindObjectsOfType<YellowWindow>().Single().transform.Find("CombinedMesh").GetComponent<MeshFilter>().sharedMesh;
             Action again = null;
             TileCutter.TileCutted += again = () => { TileCutter.TileCutted -= again; label.AIFH.OnDeselect(null); };
             EventSystem.current.SetSelectedGameObject(null);
@@ -62,6 +63,39 @@ namespace Tests
             Assert.Equal(4.8f, black.GetComponent<MeshFilter>().sharedMesh.bounds.size.x, 3);
             Assert.Equal(new[] { "interrupted", "finished" },
                 Host.Logs.Where(l => l.Message.StartsWith("Tile cutting")).Select(l => l.Message.Split(' ')[2]));
+            // The rebuilt yellow window's earlier mesh is destroyed.
+            Assert.True(combined == null);
+            // Cleared, the field keeps the wall's length; a comma separates the millimetres' decimals.
+            var wall = SceneLoader.LoadedBuilding.Floors[0].Walls[0];
+            float Length() => Vector3.Distance(wall.StartCorner.Position, wall.EndCorner.Position);
+            Host.TypeInto(label.AIFH.SizeField, "\b");
+            Host.Submit(label.AIFH.SizeField);
+            Assert.Equal(5f, Length(), 3);
+            Assert.NotEmpty(label.AIFH.SizeField.text);
+            Host.TypeInto(label.AIFH.SizeField, "4000,5");
+            Host.Submit(label.AIFH.SizeField);
+            Assert.Equal(4.0005f, Length(), 4);
+        }
+
+        // A window update that fails (the painter names a surface the scene does not hold) does not hold back the
+        // update at the end of the next wall-length edit.
+        [Fact]
+        public void AFailedWindowUpdateLetsTheNextEditsUpdateRun()
+        {
+            var jscene = SampleScene.Write(Folder(), s => s["painters"][0]["involute"] = SampleScene.InnerGuid(9));
+            var scene = RoomScene.Build(RoomStartTests.FreePort());
+            Host.Step(2);
+            scene.SceneLoader.PathToJson = jscene;
+            scene.SceneLoader.PathToResourcesFolder = Path.ChangeExtension(jscene, null);
+            var run = scene.SceneLoader.RunAsync(new WebRequestDataProvider());
+            Assert.True(Host.RunUntil(() => run.IsCompleted && Host.Logs.Any(l => l.Message.Contains("KeyNotFoundException")), 3000));
+            var label = SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls
+                .Single(l => l.Source == SceneLoader.LoadedBuilding.Floors[0].Walls[0]);
+            var black = Object.FindObjectsOfType<BlackWindow>().Single();
+            Host.TypeInto(label.AIFH.SizeField, "5000");
+            Host.Submit(label.AIFH.SizeField);
+            EventSystem.current.SetSelectedGameObject(null);
+            Assert.True(Host.RunUntil(() => Math.Abs(black.GetComponent<MeshFilter>().sharedMesh.bounds.size.x - 4.8f) < 1e-3f, 100));
         }
 
         [Fact]

@@ -114,6 +114,13 @@ namespace Tests
             Assert.Equal(new[] { 0.302f, 0.302f, 0.302f }, centres.Skip(1).Zip(centres, (a, b) => MathF.Round(a - b, 4)));
             Assert.Equal(surface.Mesh.GetComponent<Collider>().bounds.center.y, (centres[0] + centres[3]) / 2, 2);
             Assert.Equal(0.602f, rows[0].GetTile(0).RealCellGrow.x, 4);
+            // A comma also separates the decimals, and an empty shift is none: a new yellow window takes them.
+            Host.TypeInto(scene.Seam, "1,5");
+            Host.TypeInto(scene.Shift, "\b");
+            scene.AddRow.onClick.Invoke();
+            var added = surface.BlackWindow.GetComponentsInChildren<YellowWindow>().Single(y => y != yellow).GetRow(0);
+            Assert.Equal(0.6015f, added.GetTile(0).RealCellGrow.x, 4);
+            Assert.Equal(0f, added.Shift, 4);
         }
    
         // Top, the default: each new row goes under the last one, inside the yellow window, and Ctrl+W keeps them all.
@@ -165,6 +172,25 @@ namespace Tests
             Assert.True(surface.BlackWindow == null);
         }
 
+        // Oblique rows grown by Ctrl+W alternate: half a cell step's shift after an unshifted row, none after a shifted one.
+        [Fact]
+        public void CtrlWGrowsObliqueRowsStaggeredInTurn()
+        {
+            var folder = Directory.CreateTempSubdirectory("tiles").FullName;
+            RoomLoadingTests.Load(SampleScene.Write(folder, scene =>
+            {
+                foreach (var row in scene["rows"][SampleScene.YellowId])
+                    row["type"] = "XY";
+            }));
+            var yellow = Object.FindObjectsOfType<YellowWindow>().Single();
+            Host.KeyDown(KeyCode.LeftControl);
+            Host.Step();
+            Host.Press(KeyCode.W);
+            Assert.True(Host.RunUntil(() => yellow.RowCount == 7, 10));
+            // Bottom to top: one row grown down, the two loaded rows, four grown up from the two-tile pattern row.
+            Assert.Equal(new[] { 0.335f, 0f, 0f, 0.618f, 0f, 0.618f, 0f }, yellow.GetRows().Select(r => MathF.Round(r.Shift, 3)));
+        }
+
         [Fact]
         public void LightsAreSelectedDraggedAndDeletedDownToTwo()
         {
@@ -206,6 +232,12 @@ namespace Tests
             Assert.Equal(12, grid.Length);
             Assert.Equal(new[] { -1.4f, -0.4f, 0.6f, 1.6f }, grid.Select(p => (float)Math.Round(p.x, 3)).Distinct().OrderBy(x => x));
             Assert.All(grid, p => Assert.Equal(SampleScene.Height * 0.75f, p.y, 3));
+            // A comma also separates the decimals.
+            Host.TypeInto(scene.LightDensity, "\b1,5");
+            scene.GridLights.OnPointerDown(null);
+            Host.Step();
+            grid = LoadedSceneData.Lights.Skip(4).Select(l => l.Item1.transform.position).ToArray();
+            Assert.Equal(new[] { -1.4f, 0.1f, 1.6f }, grid.Select(p => (float)Math.Round(p.x, 3)).Distinct().OrderBy(x => x));
         }
     }
 }

@@ -224,6 +224,15 @@ namespace Tests
             Host.Submit(handler.LeftField);
             Host.Step();
             Near(new Vector3(0.5f, 0, 0.5f) + handler.LeftDir.normalized * (left - 1), Cube.transform.position, 1e-3f);
+            // Cleared, or left with only the separator, the field leaves the object where it is.
+            var moved = Cube.transform.position;
+            foreach (var text in new[] { "\b", "." })
+            {
+                Host.TypeInto(handler.LeftField, text);
+                Host.Submit(handler.LeftField);
+                Host.Step();
+                Near(moved, Cube.transform.position, 1e-3f);
+            }
         }
 
         [Fact]
