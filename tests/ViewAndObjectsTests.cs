@@ -233,6 +233,7 @@ namespace Tests
                 Host.Step();
                 Near(moved, Cube.transform.position, 1e-3f);
             }
+            Assert.DoesNotContain(Host.Logs, l => l.Type == LogType.Exception);
         }
 
         [Fact]
