@@ -58,8 +58,8 @@ namespace Garlarel
             }
 
             Mesh combinedMesh = new Mesh();
-            // 16-bit indices reach only the first 65536 vertices.
-            combinedMesh.indexFormat = vertices.Count > 65536 ? IndexFormat.UInt32 : IndexFormat.UInt16;
+            // 16-bit indices reach only 65535 vertices.
+            combinedMesh.indexFormat = vertices.Count > 65535 ? IndexFormat.UInt32 : IndexFormat.UInt16;
             combinedMesh.vertices = vertices.ToArray();
             combinedMesh.subMeshCount = trianglesCollection.Count;
             
