@@ -191,6 +191,36 @@ namespace Tests
             Assert.Equal(new[] { 0.335f, 0f, 0f, 0.618f, 0f, 0.618f, 0f }, yellow.GetRows().Select(r => MathF.Round(r.Shift, 3)));
         }
 
+        // 1 x 1.2 cm tiles: Ctrl+W fills the 2 x 1.2 m yellow window with 100 rows of 200, whose mesh needs 32-bit indices.
+        [Fact]
+        public void CtrlWFillsAWindowWithMoreTilesThan16BitIndicesReach()
+        {
+            var folder = Directory.CreateTempSubdirectory("tiles").FullName;
+            var jscene = SampleScene.Write(folder, scene =>
+            {
+                scene["samples"]["S1"]["cellGrow"] = new JArray(0.01, 0);
+                scene["samples"]["S1"]["rowGrow"] = new JArray(0, 0.012);
+                var row = scene["rows"][SampleScene.YellowId][0];
+                row["rowGrow"] = new JArray(0, 0.012);
+                row["row_content"]["S1"]["cellGrow"] = new JArray(0.01, 0);
+                ((JArray)row["row_content"]["S1"]["instances"]).ReplaceAll(new JObject
+                {
+                    ["id"] = "R1C0", ["position"] = new JArray(0.005, 0.006, 0), ["rotation"] = 0, ["index"] = 0
+                });
+                scene["rows"][SampleScene.YellowId] = new JArray(row);
+            });
+            File.WriteAllBytes(Path.Combine(folder, SampleScene.Name, "tile.ccontour"), SampleScene.Contour(SampleScene.Rect(-0.005f, -0.006f, 0.005f, 0.006f)));
+            RoomLoadingTests.Load(jscene);
+            var yellow = Object.FindObjectsOfType<YellowWindow>().Single();
+            Host.KeyDown(KeyCode.LeftControl);
+            Host.Step();
+            Host.Press(KeyCode.W);
+            Assert.True(Host.RunUntil(() => yellow.GetTileCount() == 20000, 10));
+            var mesh = yellow.transform.Find("CombinedMesh").GetComponent<MeshFilter>().sharedMesh;
+            Assert.Equal(80000, mesh.vertexCount);
+            Assert.Equal(20000 * 6, mesh.triangles.Length);
+        }
+
         [Fact]
         public void LightsAreSelectedDraggedAndDeletedDownToTwo()
         {
