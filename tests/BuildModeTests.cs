@@ -97,6 +97,11 @@ namespace Tests
             MouseAt(2.2f, 0.9f);
             Host.Step();
             Near(new Vector3(2, 0, 1), Preview);
+            // A comma also separates the decimals.
+            Host.TypeInto(scene.GridX, "0,25");
+            Host.Submit(scene.GridX);
+            Host.Step();
+            Near(new Vector3(2.25f, 0, 1), Preview);
             scene.GridSnap.isOn = false;
             scene.OrthoSnap.isOn = true;
             MouseAt(2.3f, 0.05f);

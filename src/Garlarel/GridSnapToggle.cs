@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,14 +27,14 @@ namespace Garlarel
 
         public static float XStep
         {
-            // Parsed on each read; an empty or non-numeric field throws, and there is no instance
-            // check.
-            get { return float.Parse(_instance._xStep.text); }
+            // Parsed on each read, with a comma or a dot separating the decimals; an empty or
+            // non-numeric field throws, and there is no instance check.
+            get { return float.Parse(_instance._xStep.text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture); }
         }
 
         public static float YStep
         {
-            get { return float.Parse(_instance._yStep.text); }
+            get { return float.Parse(_instance._yStep.text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture); }
         }
 
         private void Awake()
