@@ -269,12 +269,25 @@ namespace Garlarel.Utils
             }
         }
 
+        // The meshes RenderBlackWindow drew in the frame _drawnFrame; they are rendered by the
+        // end of that frame.
+        private static readonly List<Mesh> DrawnMeshes = new List<Mesh>();
+        private static int _drawnFrame;
+
         /// <summary>
         /// Draws through Graphics.DrawMesh, which renders for one frame only, so this must be
-        /// called every frame. A new mesh is triangulated per tile on each call.
+        /// called every frame. A new mesh is triangulated per tile on each call, and the first call
+        /// of a frame destroys those of an earlier frame.
         /// </summary>
         public static void RenderBlackWindow(BlackWindow blackWindow, int layer)
         {
+            if (_drawnFrame != Time.frameCount)
+            {
+                DrawnMeshes.ForEach(Object.Destroy);
+                DrawnMeshes.Clear();
+                _drawnFrame = Time.frameCount;
+            }
+
             var abstractTilesQueue = new Queue<AbstractTile>();
             foreach (var greenWindow in blackWindow.GetGreenWindows())
             {
@@ -297,7 +310,9 @@ namespace Garlarel.Utils
                 var abstractTile = abstractTilesQueue.Dequeue();
                 if (abstractTile is Tile tile)
                 {
-                    Graphics.DrawMesh(tile.Polygon.Triangulate(), tile.transform.localToWorldMatrix, tile.Material, layer);
+                    var mesh = tile.Polygon.Triangulate();
+                    DrawnMeshes.Add(mesh);
+                    Graphics.DrawMesh(mesh, tile.transform.localToWorldMatrix, tile.Material, layer);
                 }
                 else if (abstractTile is TilePattern tilePattern)
                 {
