@@ -236,6 +236,23 @@ namespace Tests
             Assert.DoesNotContain(Host.Logs, l => l.Type == LogType.Exception);
         }
 
+        // A cube against the floor's edge: the arrow to it is hidden and its field never written, and a distance typed in
+        // the opposite field still moves the cube.
+        [Fact]
+        public void TypedDistanceMovesAnObjectAgainstTheEdge()
+        {
+            var scene = Load(s => s["objects"][0]["matrix"] = SampleScene.Matrix((1, 0, 0), (0, 1, 0), (0, 0, 1), (-1.75f, 0.5f, 0)));
+            var start = Cube.transform.position;
+            Click(scene, start + new Vector3(0, 0.5f, 0));
+            var handler = Cube.GetComponent<SelectableObject>().CanvasObject.OIFH;
+            Assert.Equal("", handler.DownField.text);
+            var up = float.Parse(handler.UpField.text);
+            Host.TypeInto(handler.UpField, (up - 1).ToString());
+            Host.Submit(handler.UpField);
+            Host.Step();
+            Near(start + handler.UpDir.normalized, Cube.transform.position, 1e-3f);
+        }
+
         [Fact]
         public void DragMovesTheObjectOnItsSurfaceAndUpdatesWindowsAtRelease()
         {
