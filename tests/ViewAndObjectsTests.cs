@@ -224,6 +224,33 @@ namespace Tests
             Host.Submit(handler.LeftField);
             Host.Step();
             Near(new Vector3(0.5f, 0, 0.5f) + handler.LeftDir.normalized * (left - 1), Cube.transform.position, 1e-3f);
+            // Cleared, or left with only the separator, the field leaves the object where it is.
+            var moved = Cube.transform.position;
+            foreach (var text in new[] { "\b", "." })
+            {
+                Host.TypeInto(handler.LeftField, text);
+                Host.Submit(handler.LeftField);
+                Host.Step();
+                Near(moved, Cube.transform.position, 1e-3f);
+            }
+            Assert.DoesNotContain(Host.Logs, l => l.Type == LogType.Exception);
+        }
+
+        // A cube against the floor's edge: the arrow to it is hidden and its field never written, and a distance typed in
+        // the opposite field still moves the cube.
+        [Fact]
+        public void TypedDistanceMovesAnObjectAgainstTheEdge()
+        {
+            var scene = Load(s => s["objects"][0]["matrix"] = SampleScene.Matrix((1, 0, 0), (0, 1, 0), (0, 0, 1), (-1.75f, 0.5f, 0)));
+            var start = Cube.transform.position;
+            Click(scene, start + new Vector3(0, 0.5f, 0));
+            var handler = Cube.GetComponent<SelectableObject>().CanvasObject.OIFH;
+            Assert.Equal("", handler.DownField.text);
+            var up = float.Parse(handler.UpField.text);
+            Host.TypeInto(handler.UpField, (up - 1).ToString());
+            Host.Submit(handler.UpField);
+            Host.Step();
+            Near(start + handler.UpDir.normalized, Cube.transform.position, 1e-3f);
         }
 
         [Fact]
