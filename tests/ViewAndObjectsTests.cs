@@ -63,6 +63,10 @@ namespace Tests
             Host.KeyUp(KeyCode.Mouse1);
             Host.Step();
             Assert.False(ArrowInputFieldHandler.LockedByOutside);
+            Host.KeyDown(KeyCode.A);
+            Host.Step();
+            Host.KeyUp(KeyCode.A);
+            Assert.Equal(Host.DeltaTime * 90 * 7, RotateAroundCamera.Holder.transform.eulerAngles.y, 3);
             AbstractCamera.Freezed = true;
             Host.Scroll(new Vector2(0, 1));
             Host.Step();
@@ -75,6 +79,11 @@ namespace Tests
             var scene = Load();
             var plan = scene.Camera.transform.position;
             var lamp = LoadedSceneData.Lights.Single().Item1;
+            Host.KeyDown(KeyCode.Mouse1);
+            Host.MouseAxis(5, 0);
+            Host.Step();
+            Host.KeyUp(KeyCode.Mouse1);
+            Host.Step();
             scene.ToObserver.OnPointerDown(null);
             Host.Step(2);
             Host.Press(KeyCode.Escape);
@@ -88,7 +97,15 @@ namespace Tests
             Near(new Vector3(1, 0, -1), Object.FindObjectsOfType<MeshRenderer>().Single(r => r.name == "Capsule highlighter").transform.position);
             Assert.False(lamp.enabled);
             Host.Press(KeyCode.Mouse0);
-            Host.RunUntil(() => CameraModeHandler.Observer != null && scene.Camera.transform.localPosition == Vector3.zero, 500);
+            var turn = scene.Camera.transform.rotation;
+            Host.RunUntil(() =>
+            {
+                var there = CameraModeHandler.Observer != null && scene.Camera.transform.localPosition == Vector3.zero;
+                if (!there)
+                    turn = scene.Camera.transform.rotation;
+                return there;
+            }, 500);
+            Assert.True(Quaternion.Angle(turn, Quaternion.identity) <= 0.05f, $"the camera jumps the last {Quaternion.Angle(turn, Quaternion.identity)} degrees");
             Near(new Vector3(1, 1.85f, -1), scene.Camera.transform.position);
             Assert.True(WallHider.Disabled);
             Host.Step(2);
@@ -116,6 +133,7 @@ namespace Tests
 
             scene.BackToEdit.OnPointerDown(null);
             Host.RunUntil(() => scene.Camera.transform.position == plan, 500);
+            Assert.True(Host.RunUntil(() => !AbstractCamera.Freezed, 500), "the plan camera stays frozen");
             Near(plan, scene.Camera.transform.position, 1e-3f);
             Assert.Equal(CameraMode.Edit, CameraModeHandler.Mode);
             Assert.False(WallHider.Disabled);

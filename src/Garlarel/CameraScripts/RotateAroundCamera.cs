@@ -35,6 +35,7 @@ namespace Garlarel.CameraScripts
         protected override void UpdateMethod()
         {
             KeyboardZoom();
+            KeyboardRotation();
             if (Input.GetKeyDown(KeyCode.Mouse1))
             {
                 // Blocks the arrow input field while the right button is held, and unblocks it
