@@ -276,6 +276,14 @@ namespace Tests
             scene.GridShow.isOn = false;
             Host.Step();
             Assert.True(grid == null);
+
+            // With nothing drawing the grid, the toggle still shows and hides its cell size panel.
+            UnityEngine.Object.Destroy(scene.GridDisplayer);
+            Host.Step();
+            scene.GridShow.isOn = true;
+            Assert.True(scene.GridShow.transform.Find("GridCell").gameObject.activeSelf);
+            scene.GridShow.isOn = false;
+            Assert.False(scene.GridShow.transform.Find("GridCell").gameObject.activeSelf);
         }
     }
 }

@@ -47,9 +47,8 @@ namespace Garlarel
 
         private void ToggleChanged(bool value)
         {
-            // Raises the event before showing or hiding the panel; with no subscribers the Invoke
-            // throws.
-            OnToggleChanged.Invoke(value);
+            // Raises the event, if anything has subscribed, before showing or hiding the panel.
+            OnToggleChanged?.Invoke(value);
             _interface.SetActive(value);
         }
     }
