@@ -12,7 +12,7 @@ namespace Tests
 {
     public class BuildModeTests : IDisposable
     {
-        readonly RoomScene scene;
+        RoomScene scene;
 
         public BuildModeTests()
         {
@@ -28,6 +28,15 @@ namespace Tests
         }
 
         public void Dispose() => Host.Reset();
+
+        // The scene built again in the same run, as a reload: the scripts' static state stays as the old scene left it.
+        void Reload()
+        {
+            Host.Reset();
+            scene = RoomScene.Build(RoomStartTests.FreePort());
+            scene.Camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+            Host.Step(2);
+        }
 
         Floor Floor => SceneLoader.LoadedBuilding.FloorsBuilder.CurrentFloor;
 
@@ -164,6 +173,8 @@ namespace Tests
         [Fact]
         public void DraggedCornerMovesWithTheMouseAndTheRoomFollows()
         {
+            // After a reload only the new scene's selector and mover take the drag.
+            Reload();
             DrawSquare(4);
             var ended = 0;
             CornerMouseMover.OnEndEdit += () => ended++;
@@ -178,6 +189,7 @@ namespace Tests
             Host.Step();
             Near(new Vector3(5, 0, -1), corner.Position);
             Assert.Equal(1, ended);
+            Assert.DoesNotContain(Host.Logs, l => l.Message.StartsWith("Coroutine couldn't be started"));
             Assert.True(Floor.Rooms.Single(r => !r.Ground.Clockwise).Ground.Surface.Mesh.mesh.bounds.size.x > 4.5f);
         }
 

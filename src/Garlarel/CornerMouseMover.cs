@@ -19,6 +19,11 @@ namespace Garlarel
             CornerSelector.OnSelected += CornerSelected;
         }
 
+        private void OnDestroy()
+        {
+            CornerSelector.OnSelected -= CornerSelected;
+        }
+
         private void CornerSelected(CornerSelectable obj)
         {
             Plane = SceneLoader.LoadedBuilding.Plane;

@@ -35,6 +35,11 @@ namespace SceneSelection
             SelectRaycaster.RayCasted += RayMade;
         }
 
+        private void OnDestroy()
+        {
+            SelectRaycaster.RayCasted -= RayMade;
+        }
+
         protected virtual bool RayMade(Ray ray)
         {
             // A hit on AvoidMask within 100 units cancels the pick and leaves the current
