@@ -73,8 +73,11 @@ namespace Tests
         [Fact]
         public void BuildModeTogglesPlanViewAndStartsAnEmptyBuilding()
         {
+            // After a reload only the new scene's toggle answers, and it shows its panel.
+            Reload();
             scene.BuildToggle.isOn = true;
             Host.Step();
+            Assert.True(scene.MouseDrawButton.gameObject.activeInHierarchy);
             Assert.True(BuildModeToggle.PlanViewMode);
             Assert.Single(SceneLoader.LoadedBuilding.Floors);
             Assert.Equal(2.75f, Floor.Height);

@@ -168,9 +168,14 @@ namespace Tests
         [Fact]
         public void LightsAreSelectedDraggedAndDeletedDownToTwo()
         {
+            // The scene built again, as a reload: only the new scene's toggle answers, and it shows its panel.
+            RoomScene.Build(RoomStartTests.FreePort());
+            Host.Step(2);
+            Host.Reset();
             var scene = Load();
             scene.LightEdit.isOn = true;
             Host.Step();
+            Assert.True(scene.DeleteLight.gameObject.activeInHierarchy);
             Assert.All(LoadedSceneData.Lights, l => Assert.True(l.Item1.transform.Find("LightIcon").gameObject.activeSelf));
             var light = LoadedSceneData.Lights[0].Item1.transform;
             Aim(scene, light.position, Vector3.down);

@@ -37,9 +37,14 @@ namespace Garlarel
 
             Toggle.isOn = false;
             // Invoked without a null check; the handler added on the next line keeps the event
-            // non-null from then on.
+            // non-null until OnDestroy removes it.
             Toggle.onValueChanged.AddListener(a => OnBuildModeSwitched(BuildMode));
             OnBuildModeSwitched += BuildModeSwitched;
+        }
+
+        private void OnDestroy()
+        {
+            OnBuildModeSwitched -= BuildModeSwitched;
         }
 
         private void BuildModeSwitched(bool value)

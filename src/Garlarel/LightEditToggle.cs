@@ -36,6 +36,11 @@ namespace Garlarel
             LineEditSwtiched += OnSwitch;
         }
 
+        private void OnDestroy()
+        {
+            LineEditSwtiched -= OnSwitch;
+        }
+
         private void OnSwitch(bool obj)
         {
             ToHide.SetActive(obj);

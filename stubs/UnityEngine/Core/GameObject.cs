@@ -50,7 +50,9 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (destroyed || activeFlag == value)
+            if (destroyed)
+                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            if (activeFlag == value)
                 return;
             var was = activeInHierarchy;
             activeFlag = value;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Object with destroyed-is-null equality, Instantiate, Destroy and FindObject(s)OfType.
+// Stand-in for the Unity engine: Object with destroyed-is-null equality, Instantiate, Destroy, FindObject(s)OfType and MissingReferenceException.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -118,5 +118,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
     }
 }
