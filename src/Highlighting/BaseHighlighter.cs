@@ -66,7 +66,7 @@ namespace Highlighting {
 
 		public virtual void Unset(Transform transform) {
 			foreach (var highlightion in Highlightions) {
-				if (highlightion.transform == transform) {
+				if (highlightion.TransformToHighlight == transform) {
 					Unset(highlightion);
 					return;
 				}

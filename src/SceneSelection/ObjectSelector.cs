@@ -36,8 +36,8 @@ namespace SceneSelection
 
         protected override void LocalObjSelected(SelectableObject data, RaycastHit hit)
         {
-            // With no subscriber, neither the highlight nor the event happens.
-            if (ObjectSelected != null)
+            // With no subscriber, or no object hit, neither the highlight nor the event happens.
+            if (ObjectSelected != null && data != null)
             {
                 // Objects in a set highlight their chosen target instead of the whole object.
                 var part = data.GetComponentInChildren<SetPart>();
