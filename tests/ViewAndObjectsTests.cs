@@ -79,6 +79,7 @@ namespace Tests
             var scene = Load();
             var plan = scene.Camera.transform.position;
             var lamp = LoadedSceneData.Lights.Single().Item1;
+            // Orbited first, so the way back turns the camera under a turned holder.
             Host.KeyDown(KeyCode.Mouse1);
             Host.MouseAxis(5, 0);
             Host.Step();
@@ -98,13 +99,13 @@ namespace Tests
             Assert.False(lamp.enabled);
             Host.Press(KeyCode.Mouse0);
             var turn = scene.Camera.transform.rotation;
-            Host.RunUntil(() =>
+            Assert.True(Host.RunUntil(() =>
             {
                 var there = CameraModeHandler.Observer != null && scene.Camera.transform.localPosition == Vector3.zero;
                 if (!there)
                     turn = scene.Camera.transform.rotation;
                 return there;
-            }, 500);
+            }, 500));
             Assert.True(Quaternion.Angle(turn, Quaternion.identity) <= 0.05f, $"the camera jumps the last {Quaternion.Angle(turn, Quaternion.identity)} degrees");
             Near(new Vector3(1, 1.85f, -1), scene.Camera.transform.position);
             Assert.True(WallHider.Disabled);
