@@ -7,6 +7,7 @@ using Garlarel;
 using Garlarel.DataManagement;
 using Garlarel.LightManagement;
 using Garlarel.WallBuilding;
+using Newtonsoft.Json.Linq;
 using StandIn;
 using UnityEngine;
 using UnityEngine.Rendering.HighDefinition;
@@ -58,9 +59,25 @@ namespace Tests
         }
 
         [Fact]
+        public void SceneWithoutAPlanStillLoadsItsLights()
+        {
+            var scene = Load(SampleScene.Write(Folder(), s => s.Remove("plan")));
+            Assert.Null(SceneLoader.LoadedBuilding);
+            Assert.Single(LoadedSceneData.Lights);
+            Assert.False(scene.CeramicSceneLoader.IsLoading);
+        }
+
+        [Fact]
         public void PlanOffTheOriginKeepsWallsRoomsAndLightsOnTheirFaces()
         {
-            Load(SampleScene.Write(Folder(), SampleScene.Shift));
+            Load(SampleScene.Write(Folder(), s =>
+            {
+                SampleScene.Shift(s);
+                // The room's own axes a quarter turn about the vertical.
+                var room = s["plan"]["floors"][0]["rooms"].Values().Single();
+                room["matrix"] = SampleScene.Matrix((0, 1, 0), (-1, 0, 0), (0, 0, 1), (SampleScene.ShiftX, SampleScene.ShiftY, 0));
+                room["local_aabb"] = new JObject { ["min"] = new JArray(-1.5, -2, 0), ["max"] = new JArray(1.5, 2, SampleScene.Height) };
+            }));
             var floor = SceneLoader.LoadedBuilding.Floors.Single();
             var ground = floor.Rooms.Single(r => !r.Ground.Clockwise).Ground.Surface.Mesh.GetComponent<MeshRenderer>().bounds;
             var centre = (floor.Walls[0].StartCorner.Position + floor.Walls[2].StartCorner.Position) / 2;
@@ -71,6 +88,8 @@ namespace Tests
             var lamp = LoadedSceneData.Lights.Single().Item1;
             Assert.True(trigger.Contains(lamp.transform.position) && trigger.Contains(ground.center + Vector3.up));
             Assert.Equal(Mathf.Sqrt(12.5f), lamp.range, 3);
+            var probe = Object.FindObjectOfType<ReflectionProbe>().transform.position;
+            Assert.Equal(0f, Vector3.Distance(ground.center + Vector3.up * SampleScene.Height / 2, probe), 3);
         }
 
         [Fact]
@@ -91,22 +110,49 @@ namespace Tests
             Assert.False(scene.Progress.activeSelf);
             Assert.Equal(1, scene.PanelList.Content.transform.childCount);
         }
+
+        [Fact]
+        public void InsetsPaintersKnownByIdDiagonalRowsAndMissingTilesLoadWithTheRest()
+        {
+            var scene = Load(SampleScene.Write(Folder(), s =>
+            {
+                ((JArray)s["areas"]).Add(new JObject { ["id"] = "I1", ["type"] = 3 });
+                ((JObject)s["painters"][0]).Remove("guid");
+                ((JObject)s["painters"][0]).Remove("parent_guid");
+                s["rows"][SampleScene.YellowId][1]["type"] = "XY";
+                s["samples"]["S3"] = new JObject { ["master_id"] = "T9" };
+                s["rows"][SampleScene.YellowId][0]["row_content"]["S3"] = new JObject { ["instances"] = new JArray(new JObject { ["id"] = "R1C4", ["index"] = 4 }) };
+            }));
+            Assert.False(scene.Progress.activeSelf);
+            Assert.Contains(Host.Logs, l => l.Type == LogType.Error && l.Message.StartsWith("Tile with id \"T9\" not found."));
+            var rows = Object.FindObjectsOfType<YellowWindow>().Single().GetComponentsInChildren<Row>();
+            Assert.Equal(4, rows[0].GetComponentsInChildren<Tile>().Length);
+            Assert.Equal(new[] { RowType.X, RowType.XMY }, rows.Take(2).Select(r => r.Type));
+            Assert.Equal(Object.FindObjectsOfType<BlackWindow>().Single(), Object.FindObjectsOfType<Painter>().Single().GetComponentInParent<BlackWindow>());
+        }
     
         [Theory]
         [InlineData("broken", "Scene parse error. Bad character on line 3")]
         [InlineData("renamed", "Scene container has wrong name. Expected: scene.")]
+        [InlineData("null", "Scene container has wrong name. Expected: scene.")]
+        [InlineData("mistyped", "Scene parse error. Wrong value on line")]
         public void SceneFileErrorIsReportedAndStopsTheLoad(string fault, string message)
         {
             var path = SampleScene.Write(Folder());
             var lines = File.ReadAllLines(path);
+            var at = fault == "broken" ? 2 : fault == "mistyped" ? Array.FindIndex(lines, l => l.Contains("\"boxes\"")) : 0;
             if (fault == "broken")
                 lines[2] = lines[2].Replace(":", "");
+            else if (fault == "mistyped")
+                lines[at] = lines[at].Replace("[]", "\"none\"");
+            else if (fault == "null")
+                lines = new[] { "null" };
             else
                 lines[1] = lines[1].Replace("\"scene\"", "\"room\"");
             File.WriteAllLines(path, lines);
             var scene = Load(path);
             var error = Host.Logs.Single(l => l.Type == LogType.Error && l.Message.Contains(message)).Message;
-            Assert.EndsWith(lines[fault == "broken" ? 2 : 0], error);
+            Assert.EndsWith(lines[at], error);
             Assert.Null(SceneLoader.LoadedBuilding);
             Assert.False(scene.CeramicSceneLoader.IsLoading);
         }

@@ -101,7 +101,7 @@ namespace Garlarel.SceneManagement.Loading
             var reflection = reflectionObj.AddComponent<ReflectionProbe>();
             reflection.transform.SetFromMatrix(ceramicRoom.matrix.ToUnityMatrix());
             reflection.transform.Translate(ceramicRoom.local_aabb.ToUnityBounds().center, Space.Self);
-            reflection.transform.Translate(-SceneLoader.SceneOffset);
+            reflection.transform.Translate(-SceneLoader.SceneOffset, Space.World);
 
 
             #region HDRP

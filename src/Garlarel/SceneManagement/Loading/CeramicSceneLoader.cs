@@ -206,8 +206,8 @@ namespace Garlarel.SceneManagement.Loading
                         var loadedScenes = JsonConvert.DeserializeObject<Dictionary<string, CeramicScene>>(content);
                         // The file is a dictionary of scenes, and only the entry under
                         // SceneContainerKey is used. An empty or "null" document makes
-                        // loadedScenes null, and that is not caught here.
-                        if (loadedScenes.TryGetValue(SceneContainerKey, out var loadedScene))
+                        // loadedScenes null, which is reported as a missing container.
+                        if (loadedScenes != null && loadedScenes.TryGetValue(SceneContainerKey, out var loadedScene))
                         {
                             return loadedScene;
                         }
@@ -224,6 +224,12 @@ namespace Garlarel.SceneManagement.Loading
                     {
                         throw new CeramicSceneLoadingException(
                             $"Scene parse error. Bad character on line {exception.LineNumber}, on position {exception.LinePosition}.",
+                            exception, content, exception.LineNumber, exception.LinePosition);
+                    }
+                    catch (JsonSerializationException exception)
+                    {
+                        throw new CeramicSceneLoadingException(
+                            $"Scene parse error. Wrong value on line {exception.LineNumber}, on position {exception.LinePosition}.",
                             exception, content, exception.LineNumber, exception.LinePosition);
                     }
                 }
@@ -261,8 +267,8 @@ namespace Garlarel.SceneManagement.Loading
             var windows = new List<AbstractWindow>();
             foreach (var ceramicArea in CeramicScene.areas)
             {
-                // Unsupported types, and insets (LoadInset returns null), still add a null entry.
-                // The list keeps one entry per area in order.
+                // Unsupported types, and insets (LoadInset returns null), still add a null entry,
+                // which InitWindows skips. The list keeps one entry per area in order.
                 AbstractWindow window = null;
                 switch (ceramicArea.type)
                 {
@@ -293,7 +299,7 @@ namespace Garlarel.SceneManagement.Loading
         {
             foreach (var window in windows)
             {
-                window.Init();
+                window?.Init();
             }
         }
 
@@ -340,7 +346,7 @@ namespace Garlarel.SceneManagement.Loading
 
             // Only rooms with a world AABB can own lights. Rooms without one are skipped for both
             // the lookup and the room list.
-            foreach (var floor in CeramicScene.plan.floors)
+            foreach (var floor in CeramicScene.plan?.floors ?? new CeramicFloor[0])
             {
                 if (floor.rooms == null)
                 {

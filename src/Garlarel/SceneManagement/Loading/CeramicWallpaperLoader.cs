@@ -57,10 +57,9 @@ namespace Garlarel.SceneManagement.Loading
                     painter.Guid = Guid.Parse(ceramicPainter.guid);
                 }
 
-                // guid and parent_guid are parsed here without a null check, while the guid check
-                // above allows null.
                 hierarchyBuilder?.RegisterObject(ceramicPainter.id, ceramicPainter.parent_id,
-                    Guid.Parse(ceramicPainter.guid), Guid.Parse(ceramicPainter.parent_guid), painterGo);
+                    ceramicPainter.guid != null ? Guid.Parse(ceramicPainter.guid) : (Guid?)null,
+                    ceramicPainter.parent_guid != null ? Guid.Parse(ceramicPainter.parent_guid) : (Guid?)null, painterGo);
                 painter.Polygon = polygon;
 
                 painter.gameObject.AddComponent<MeshFilter>().sharedMesh = polygon.Triangulate();

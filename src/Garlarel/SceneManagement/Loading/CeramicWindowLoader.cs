@@ -111,14 +111,12 @@ namespace Garlarel.SceneManagement.Loading
             var position = ceramicRow.position.ToUnityVector3(CoordinateSystemOrientation.YUpLeftHanded);
             var rowGrow = ceramicRow.rowGrow.ToUnityVector2();
             var rowType = ceramicRow.type;
-            // Swaps XY and XMY, so each maps to the other. Both checks are needed in sequence
-            // because the first rewrites rowType.
+            // Swaps XY and XMY, so each maps to the other.
             if (rowType == RowType.XY)
             {
                 rowType = RowType.XMY;
             }
-
-            if (rowType == RowType.XMY)
+            else if (rowType == RowType.XMY)
             {
                 rowType = RowType.XY;
             }
@@ -192,10 +190,9 @@ namespace Garlarel.SceneManagement.Loading
                     if (!ceramicScene.tiles.TryGetValue(sample.master_id, out var tileModel))
                     {
                         Debug.LogError($"Tile with id \"{sample.master_id}\" not found.", gameObject);
+                        continue;
                     }
 
-                    // tileModel is null if the lookup above failed, so this line throws for that
-                    // case.
                     if (tileModel.pattern == null)
                     {
                         ObjectsStorage.Materials.TryGetValue(sample.master_id, out var material);
