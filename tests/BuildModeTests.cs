@@ -86,6 +86,25 @@ namespace Tests
             var size = room.Ground.Surface.Mesh.mesh.bounds.size;
             Assert.Equal((3.8f, 3.8f), (MathF.Round(size.x, 3), MathF.Round(size.z, 3)));
             Assert.Null(SceneLoader.LoadedBuilding.FloorsBuilder.PreviewWall);
+            // A wall drawn from a corner along a side of the room leaves the room in place.
+            StartDrawing();
+            Click(0, 0);
+            Click(0, 2);
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            Assert.Single(Floor.Rooms, r => !r.Ground.Clockwise);
+            // So does a short wall drawn from the corner of a triangular room into it.
+            StartDrawing();
+            foreach (var (x, z) in new[] { (6f, 0f), (10f, 0f), (6f, 4f), (6f, 0f) })
+                Click(x, z);
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            StartDrawing();
+            Click(6, 0);
+            Click(7, 1);
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            Assert.Equal(2, Floor.Rooms.Count(r => !r.Ground.Clockwise));
         }
     
         [Fact]

@@ -32,7 +32,7 @@ namespace FindingRooms
                 {
                     // At the end of the list the pair wraps around, so the last wall and the first
                     // wall are removed.
-                    if (i + 2 >= roomContourWalls.Count)
+                    if (i + 1 >= roomContourWalls.Count)
                     {
                         roomContourWalls.RemoveAt(i);
                         if(roomContourWalls.Count > 0)

@@ -35,12 +35,19 @@ namespace Garlarel
             foreach (var wall in walls)
             {
                 RoomContour current = null;
+                int usedCount = usedWalls.Count;
 
                 if (GetCycle(wall, ref current, orientedWalls, ref usedWalls))
                 {
                     // A found cycle is given clockwise winding before it is stored.
                     FindingRooms.ContourClockwiseSetter.Set(ref current);
                     contours.Add(current);
+                }
+                else
+                {
+                    // A failed walk frees the walls it marked, so a cycle it ran into can still
+                    // be found from one of its own walls.
+                    usedWalls.RemoveRange(usedCount, usedWalls.Count - usedCount);
                 }
             }
         }
@@ -67,8 +74,7 @@ namespace Garlarel
                 if (usedWalls.Contains(wall))
                     return false;
             }
-            // Walls are marked used even when the walk fails, so a dead-end chain is not tried
-            // again from another start.
+            // Walls are marked used as they are walked; the caller frees them if the walk fails.
             usedWalls.Add(wall);
             contour.Walls.Add(wall);
 
