@@ -37,10 +37,6 @@ public class Surface : BlackWindowHolder, IGuidHolder
         Visible = true;
         Type = CeramicSurfaceType.Face;
         Boxes = new List<Box>();
-
-        // Each surface subscribes to a static event and never unsubscribes, so the event keeps
-        // every surface alive.
-        BuildModeToggle.OnSurfacesVisionChange += VisionChange;
     }
 
     public Surface(CeramicSurface ceramicSurface) : this()
@@ -70,7 +66,11 @@ public class Surface : BlackWindowHolder, IGuidHolder
         }
     }
 
-    private void VisionChange(bool value)
+    /// <summary>
+    /// Follows surface vision while the surface's mesh object lives: SurfaceMeshBuilder subscribes
+    /// it when it makes the object, and SelectableSurface releases it when the object is destroyed.
+    /// </summary>
+    internal void VisionChange(bool value)
     {
         // Floors stay visible when surface vision is switched off.
         if (!IsFloor && Mesh != null)

@@ -74,6 +74,10 @@ namespace Tests
             Host.Step();
             Assert.False(BuildModeToggle.PlanViewMode);
             Assert.Equal(4, SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls.Count);
+            // Surface vision reaches the surfaces' mesh objects in the scene, not every contour found while drawing.
+            var vision = (Delegate)typeof(BuildModeToggle).GetField(nameof(BuildModeToggle.OnSurfacesVisionChange),
+                BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.Equal(UnityEngine.Object.FindObjectsOfType<SceneSelection.SelectableSurface>().Length, vision.GetInvocationList().Length);
         }
 
         [Fact]

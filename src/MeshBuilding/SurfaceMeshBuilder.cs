@@ -33,6 +33,7 @@ namespace MeshBuilding
             data.MeshCollider = surfaceGO.AddComponent<MeshCollider>();
             MeshFilter _meshFilter = surfaceGO.AddComponent<MeshFilter>();
             surfaceGO.AddComponent<SelectableSurface>().Surface = data;
+            BuildModeToggle.OnSurfacesVisionChange += data.VisionChange;
 
             // Hole surfaces and invisible surfaces get no renderer, so they can still be selected
             // but are never drawn.

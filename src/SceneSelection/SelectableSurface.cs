@@ -6,5 +6,10 @@ namespace SceneSelection
     public class SelectableSurface : MonoBehaviour
     {
         public Surface Surface;
+
+        private void OnDestroy()
+        {
+            BuildModeToggle.OnSurfacesVisionChange -= Surface.VisionChange;
+        }
     }
 }
