@@ -126,9 +126,14 @@ namespace Tests
             Host.Step();
             Near(new Vector3(2.3f, 0, 0), Preview);
             Click(2.3f, 0.05f);
+            // A thickness field left empty keeps the thickness the preview shows.
+            Host.TypeInto(scene.LeftThickness, "\b");
             Click(0.004f, 0.003f);
             Assert.Equal(2, Floor.CornerCollection.WallCorners.Count);
             Assert.Equal(0.2f, Floor.Walls[0].WallPoints.LeftOffset + Floor.Walls[0].WallPoints.RightOffset, 3);
+            Assert.Equal("", scene.LeftThickness.text);
+            Assert.Equal(2, Floor.Walls.Count);
+            Assert.Equal(0.2f, Floor.Walls[1].WallPoints.LeftOffset + Floor.Walls[1].WallPoints.RightOffset, 3);
         }
 
         [Fact]
@@ -285,6 +290,20 @@ namespace Tests
             Host.Submit(bottom.AIFH.SizeField);
             Host.Step();
             Assert.Equal(3f, Vector3.Distance(wall.StartCorner.Position, wall.EndCorner.Position), 3);
+            // A wall whose far end is free turns with the corner it shares, keeping the angle.
+            StartDrawing();
+            foreach (var (x, z) in new[] { (6f, 2f), (10f, 2f), (10f, 6f) })
+                Click(x, z);
+            Host.Press(KeyCode.Return);
+            scene.BuildToggle.isOn = false;
+            Host.Step(2);
+            var open = labels.Single(l => l.Source.StartCorner.Position == new Vector3(6, 0, 2));
+            Host.TypeInto(open.AIFH.SizeField, "3000");
+            Host.Submit(open.AIFH.SizeField);
+            Host.Step();
+            Assert.Equal(3f, Vector3.Distance(open.Source.StartCorner.Position, open.Source.EndCorner.Position), 3);
+            var free = open.Source.EndCorner.Walls.Single(w => w != open.Source);
+            Assert.Equal(0f, Vector3.Dot(free.EndCorner.Position - free.StartCorner.Position, Vector3.right), 3);
         }
     
         [Fact]

@@ -66,7 +66,9 @@ namespace Garlarel
         {
             if (neibourgh == null)
             {
-                return; //не нужно, если изменяемая стена последняя в списке
+                // A free far end has no neighbor line to slide along, so it is only turned.
+                RotateWallOnAngle(lockedCorner, moveCorner, angle);
+                return;
             }
 
             // The neighbor's far point stays fixed; the moved corner is slid along the neighbor's

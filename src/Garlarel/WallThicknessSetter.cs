@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 namespace Garlarel
 {
@@ -12,15 +11,19 @@ namespace Garlarel
 
 		private InputField RightInputField;
 
+		private static float LastLeftThickness, LastRightThickness;
+
 		/// <summary>
-		/// Reads the text field each time; text that is not a number makes Convert throw, and empty
-		/// text throws too.
+		/// Reads the text field each time; while the text is not a number, such as empty text, the
+		/// last thickness read is kept, which the preview wall already shows.
 		/// </summary>
 		public static float LeftThickness
 		{
 			get
 			{
-				return Convert.ToSingle(Instance.LeftInputField.text);
+				if (float.TryParse(Instance.LeftInputField.text, out var thickness))
+					LastLeftThickness = thickness;
+				return LastLeftThickness;
 			}
 		}
 
@@ -28,7 +31,9 @@ namespace Garlarel
 		{
 			get
 			{
-				return Convert.ToSingle(Instance.RightInputField.text);
+				if (float.TryParse(Instance.RightInputField.text, out var thickness))
+					LastRightThickness = thickness;
+				return LastRightThickness;
 			}
 		}
 
