@@ -211,6 +211,20 @@ namespace Tests
             TileEditToggle.Toggle.isOn = true;
             Click(scene, new Vector3(0.5f, 0.5f, 0.5f));
             Assert.Null(BaseSelector<SelectableObject>.LocalSelected);
+            // A small room drawn beside the cube is cut out of the floor: the arrow towards it ends at its nearest wall.
+            TileEditToggle.Toggle.isOn = false;
+            scene.BuildToggle.isOn = true;
+            Host.Step(2);
+            scene.MouseDrawButton.onClick.Invoke();
+            Host.Step(2);
+            foreach (var (x, z) in new[] { (1.4f, 0.2f), (1.7f, 0.2f), (1.7f, 0.8f), (1.4f, 0.8f), (1.4f, 0.2f) })
+                Click(scene, new Vector3(x, 0, z));
+            Host.Press(KeyCode.Return);
+            scene.BuildToggle.isOn = false;
+            Host.Step(2);
+            Click(scene, new Vector3(0.5f, 0.5f, 0.5f));
+            Assert.Equal(Cube, BaseSelector<SelectableObject>.LocalSelected.gameObject);
+            Assert.Equal(0.55f, float.Parse(selected.CanvasObject.OIFH.UpField.text), 3);
         }
 
         [Fact]

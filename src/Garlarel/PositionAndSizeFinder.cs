@@ -197,18 +197,14 @@ namespace Garlarel
 
         private static void SetIfIntersected(ref float distance, Vector2 start, Vector2 end, Vector2 check, Vector2 direction)
         {
-            // Only the first edge hit is kept; any later hit along the same ray is skipped, even
-            // if it is nearer.
-            if (distance == 0)
+            // The nearest edge hit along the ray is kept. Rays are segments 1000 units long, so
+            // contour edges farther than that are never found.
+            Vector2 ipCheck = check + direction * 1000;
+            if (Geometry.CheckIntersectionOfTwoSegments(start, end, check, ipCheck,
+                    out Vector3 intersectionPoint)
+                && (distance == 0 || Vector2.Distance(check, intersectionPoint) < distance))
             {
-                // Rays are segments 1000 units long, so contour edges farther than that are never
-                // found.
-                Vector2 ipCheck = check + direction * 1000;
-                if (Geometry.CheckIntersectionOfTwoSegments(start, end, check, ipCheck,
-                        out Vector3 intersectionPoint))
-                {
-                    distance = Vector2.Distance(check, intersectionPoint);
-                }
+                distance = Vector2.Distance(check, intersectionPoint);
             }
         }
 
