@@ -63,8 +63,7 @@ public class FloorMeshBuilder
         {
              MeshFactory.Wall2D.UpdateMesh(wall, out _);
         }
-        // Throws if no handler is subscribed. The wall then also stays attached to its corner.
-        OnPreviewWallUpdated.Invoke(previewWall);
+        OnPreviewWallUpdated?.Invoke(previewWall);
         previewWall.StartCorner.RemoveWall(previewWall);
 
     }

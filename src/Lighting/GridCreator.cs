@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Garlarel;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -11,7 +12,8 @@ namespace Lighting {
         /// </summary>
         public static Vector3[] CreateGrid(Surface surface, float xStep, float yStep)
         {
-            var bounds = new Bounds();
+            // The bounds start at the first vertex, so the local origin is not pulled into them.
+            var bounds = new Bounds(surface.Polygon.GetAllVertexPositions().FirstOrDefault(), Vector3.zero);
             foreach (var contour in surface.Polygon.Contours)
             {
                 foreach (var point in contour.Vertices)

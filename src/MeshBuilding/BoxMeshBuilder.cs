@@ -44,9 +44,9 @@ namespace MeshBuilding
             var result = avgPos / data.Surfaces.Count;
             foreach (var surface in data.Surfaces)
             {
-                // Faces move by the centre while the box object moves to it, so their world
-                // positions stay the same.
-                surface.Mesh.transform.position -= result;
+                // Faces move back by the box object's shift to the centre while the box object
+                // moves there, so their world positions stay the same.
+                surface.Mesh.transform.position -= result - data.Mesh.transform.position;
             }
 
             return result;
