@@ -290,20 +290,21 @@ namespace Tests
             Host.Submit(bottom.AIFH.SizeField);
             Host.Step();
             Assert.Equal(3f, Vector3.Distance(wall.StartCorner.Position, wall.EndCorner.Position), 3);
-            // A wall whose far end is free turns with the corner it shares, keeping the angle.
+            // An open run drawn with a middle point: the wall straight on from the moved corner and the one with a
+            // free end turn with it, keeping their angles.
             StartDrawing();
-            foreach (var (x, z) in new[] { (6f, 2f), (10f, 2f), (10f, 6f) })
+            foreach (var (x, z) in new[] { (6f, 2f), (8f, 2f), (10f, 2f), (10f, 6f) })
                 Click(x, z);
             Host.Press(KeyCode.Return);
             scene.BuildToggle.isOn = false;
             Host.Step(2);
-            var open = labels.Single(l => l.Source.StartCorner.Position == new Vector3(6, 0, 2));
-            Host.TypeInto(open.AIFH.SizeField, "3000");
-            Host.Submit(open.AIFH.SizeField);
+            var last = labels.Single(l => l.Source.EndCorner.Position == new Vector3(10, 0, 6));
+            Host.TypeInto(last.AIFH.SizeField, "3000");
+            Host.Submit(last.AIFH.SizeField);
             Host.Step();
-            Assert.Equal(3f, Vector3.Distance(open.Source.StartCorner.Position, open.Source.EndCorner.Position), 3);
-            var free = open.Source.EndCorner.Walls.Single(w => w != open.Source);
-            Assert.Equal(0f, Vector3.Dot(free.EndCorner.Position - free.StartCorner.Position, Vector3.right), 3);
+            Assert.Equal(3f, Vector3.Distance(last.Source.StartCorner.Position, last.Source.EndCorner.Position), 3);
+            foreach (var run in Floor.Walls.Where(w => w.StartCorner.Position.x > 5 && w != last.Source))
+                Assert.Equal((2.5f, 2.5f), (MathF.Round(run.StartCorner.Position.z, 3), MathF.Round(run.EndCorner.Position.z, 3)));
         }
     
         [Fact]

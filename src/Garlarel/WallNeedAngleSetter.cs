@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 namespace Garlarel
@@ -84,7 +83,10 @@ namespace Garlarel
             if (!Geometry.CheckIntersectionOfTwoLines(neibourghLastPos, moveCornerLastPos, lockedCornerPos, moveCornerPos,
                 out Vector3 intersection))
             {
-                throw new Exception("???????");
+                // A neighbor running straight on from the wall is parallel to it and never crossed:
+                // the corner stays where the turn put it, and the neighbor is turned when that
+                // corner is handled.
+                return;
             }
 
             // Keeps both resulting segments at least 0.1 long, for example a crossing 0.02 from
