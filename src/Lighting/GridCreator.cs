@@ -8,7 +8,7 @@ namespace Lighting {
     public static class GridCreator {
         /// <summary>
         /// Lays a grid over the outline's bounding box in surface-local space and returns the world
-        /// positions of the points that lie inside every contour.
+        /// positions of the points that lie inside the outline and outside its holes.
         /// </summary>
         public static Vector3[] CreateGrid(Surface surface, float xStep, float yStep)
         {
@@ -82,15 +82,17 @@ namespace Lighting {
         }
 
         /// <summary>
-        /// A point counts only if it is inside every contour, not just one of them.
+        /// A point counts if it is inside an odd number of contours, so it is inside the outline
+        /// and outside its holes.
         /// </summary>
         private static bool PointInsideSurface(Surface surface, Vector3 point)
         {
+            var inside = false;
             foreach (var contour in surface.Polygon.Contours)
             {
-                if (!InsideContourChecker.Check(point, contour)) return false;
+                if (InsideContourChecker.Check(point, contour)) inside = !inside;
             }
-            return true;
+            return inside;
         }
     }
 }
