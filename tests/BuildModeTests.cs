@@ -86,6 +86,10 @@ namespace Tests
             Host.Step();
             Assert.False(BuildModeToggle.PlanViewMode);
             Assert.Equal(4, SceneLoader.LoadedBuilding.FloorEditors[0].CanvasSizesManager.Walls.Count);
+            // Surface vision reaches the surfaces' mesh objects in the scene, not every contour found while drawing.
+            var vision = (Delegate)typeof(BuildModeToggle).GetField(nameof(BuildModeToggle.OnSurfacesVisionChange),
+                BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.Equal(UnityEngine.Object.FindObjectsOfType<SceneSelection.SelectableSurface>().Length, vision.GetInvocationList().Length);
         }
 
         [Fact]
@@ -98,6 +102,25 @@ namespace Tests
             var size = room.Ground.Surface.Mesh.mesh.bounds.size;
             Assert.Equal((3.8f, 3.8f), (MathF.Round(size.x, 3), MathF.Round(size.z, 3)));
             Assert.Null(SceneLoader.LoadedBuilding.FloorsBuilder.PreviewWall);
+            // A wall drawn from a corner along a side of the room leaves the room in place.
+            StartDrawing();
+            Click(0, 0);
+            Click(0, 2);
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            Assert.Single(Floor.Rooms, r => !r.Ground.Clockwise);
+            // So does a short wall drawn from the corner of a triangular room into it.
+            StartDrawing();
+            foreach (var (x, z) in new[] { (6f, 0f), (10f, 0f), (6f, 4f), (6f, 0f) })
+                Click(x, z);
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            StartDrawing();
+            Click(6, 0);
+            Click(7, 1);
+            Host.Press(KeyCode.Return);
+            Host.Step(2);
+            Assert.Equal(2, Floor.Rooms.Count(r => !r.Ground.Clockwise));
         }
     
         [Fact]
@@ -120,9 +143,14 @@ namespace Tests
             Host.Step();
             Near(new Vector3(2.3f, 0, 0), Preview);
             Click(2.3f, 0.05f);
+            // A thickness field left empty keeps the thickness the preview shows.
+            Host.TypeInto(scene.LeftThickness, "\b");
             Click(0.004f, 0.003f);
             Assert.Equal(2, Floor.CornerCollection.WallCorners.Count);
             Assert.Equal(0.2f, Floor.Walls[0].WallPoints.LeftOffset + Floor.Walls[0].WallPoints.RightOffset, 3);
+            Assert.Equal("", scene.LeftThickness.text);
+            Assert.Equal(2, Floor.Walls.Count);
+            Assert.Equal(0.2f, Floor.Walls[1].WallPoints.LeftOffset + Floor.Walls[1].WallPoints.RightOffset, 3);
         }
 
         [Fact]
@@ -286,6 +314,21 @@ namespace Tests
             Host.Submit(bottom.AIFH.SizeField);
             Host.Step();
             Assert.Equal(3f, Vector3.Distance(wall.StartCorner.Position, wall.EndCorner.Position), 3);
+            // An open run drawn with a middle point: the wall straight on from the moved corner and the one with a
+            // free end turn with it, keeping their angles.
+            StartDrawing();
+            foreach (var (x, z) in new[] { (6f, 2f), (8f, 2f), (10f, 2f), (10f, 6f) })
+                Click(x, z);
+            Host.Press(KeyCode.Return);
+            scene.BuildToggle.isOn = false;
+            Host.Step(2);
+            var last = labels.Single(l => l.Source.EndCorner.Position == new Vector3(10, 0, 6));
+            Host.TypeInto(last.AIFH.SizeField, "3000");
+            Host.Submit(last.AIFH.SizeField);
+            Host.Step();
+            Assert.Equal(3f, Vector3.Distance(last.Source.StartCorner.Position, last.Source.EndCorner.Position), 3);
+            foreach (var run in Floor.Walls.Where(w => w.StartCorner.Position.x > 5 && w != last.Source))
+                Assert.Equal((2.5f, 2.5f), (MathF.Round(run.StartCorner.Position.z, 3), MathF.Round(run.EndCorner.Position.z, 3)));
         }
     
         [Fact]
