@@ -180,7 +180,7 @@ namespace Tests
             RoomLoadingTests.Load(SampleScene.Write(folder, scene =>
             {
                 foreach (var row in scene["rows"][SampleScene.YellowId])
-                    row["type"] = "XY";
+                    row["type"] = "X-Y";
             }));
             var yellow = Object.FindObjectsOfType<YellowWindow>().Single();
             Host.KeyDown(KeyCode.LeftControl);
