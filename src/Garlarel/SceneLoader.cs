@@ -93,8 +93,10 @@ namespace Garlarel
         public async Task RunAsync(IDataProvider dataProvider)
         {
             DemoButton.SetActive(false);
-            // Handlers are added on every run and never removed, so repeated runs invoke them more
-            // than once.
+            // Handlers are removed before they are added, so repeated runs invoke them once.
+            CeramicSceneLoader.SceneLoadedEvent -= SceneLoaded;
+            CeramicSceneLoader.ObjectsLoadedEvent -= ObjectsLoaded;
+            CeramicSceneLoader.SceneBuildedEvent -= SceneBuilded;
             CeramicSceneLoader.SceneLoadedEvent += SceneLoaded;
             CeramicSceneLoader.ObjectsLoadedEvent += ObjectsLoaded;
             CeramicSceneLoader.SceneBuildedEvent += SceneBuilded;

@@ -26,8 +26,8 @@ namespace Garlarel.DataManagement
 
 
         /// <summary>
-        /// Holds full combined paths already fetched, so a file shared by several names is
-        /// downloaded only once.
+        /// Holds full combined paths already requested, so a name asked for again while it loads
+        /// is fetched only once.
         /// </summary>
         private HashSet<string> _requestedResources;
 
@@ -73,6 +73,11 @@ namespace Garlarel.DataManagement
         {
             foreach (var ceramicMultiMeshes in _meshes.Values)
             {
+                if (ceramicMultiMeshes == null)
+                {
+                    continue;
+                }
+
                 foreach (var ceramicMultiMesh in ceramicMultiMeshes)
                 {
                     foreach (var mesh in ceramicMultiMesh.Meshes)
@@ -423,12 +428,12 @@ namespace Garlarel.DataManagement
             // check is needed.
             var fileName = System.IO.Path.GetFileName(name);
             var resourceName = System.IO.Path.Combine(resourcePath, fileName);
-            if (_requestedResources.Contains(resourceName))
+            if (_requestedResources.Contains(System.IO.Path.Combine(resourcePath, name)))
             {
                 return;
             }
 
-            _requestedResources.Add(resourceName);
+            _requestedResources.Add(System.IO.Path.Combine(resourcePath, name));
 
             List<CeramicMultiMesh> mesh;
             try

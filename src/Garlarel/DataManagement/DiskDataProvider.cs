@@ -1,11 +1,12 @@
+using System;
 using System.IO;
 using System.Threading.Tasks;
 
 namespace Garlarel.DataManagement
 {
     /// <summary>
-    /// Reads from the local file system. Each method wraps a synchronous call in a completed task,
-    /// and returns a null Task in place of a faulted one when an exception is thrown.
+    /// Reads from the local file system. Each method wraps a synchronous call in a completed task;
+    /// the size and the stream come back as a faulted task carrying the exception when one is thrown.
     /// </summary>
     public class DiskDataProvider : IDataProvider
     {
@@ -27,9 +28,9 @@ namespace Garlarel.DataManagement
             {
                 return Task.FromResult(new FileInfo(path).Length);
             }
-            catch
+            catch (Exception e)
             {
-                return null;
+                return Task.FromException<long>(e);
             }
         }
 
@@ -40,9 +41,9 @@ namespace Garlarel.DataManagement
                 // The caller owns the returned stream and must dispose it.
                 return Task.FromResult((Stream)File.OpenRead(path));
             }
-            catch
+            catch (Exception e)
             {
-                return null;
+                return Task.FromException<Stream>(e);
             }
         }
     }

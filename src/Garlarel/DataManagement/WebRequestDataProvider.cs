@@ -36,8 +36,8 @@ namespace Garlarel.DataManagement
         }
 
         /// <summary>
-        /// Treats any response code below 400 as present, so redirects count as found; the size is
-        /// only logged.
+        /// Treats any response code below 400 as present, so redirects count as found, and a request
+        /// that got no response as missing; the size is only logged.
         /// </summary>
         public async Task<bool> ExistsAsync(string uri)
         {
@@ -47,7 +47,7 @@ namespace Garlarel.DataManagement
                 
                 await webRequest.SendWebRequest();
 
-                bool found = webRequest.responseCode < 400;
+                bool found = !webRequest.isNetworkError && webRequest.responseCode < 400;
 
                 if (found)
                 {

@@ -80,7 +80,7 @@ namespace Garlarel.Network
                     try
                     {
                         Debug.Log("Waiting for clients.");
-                        using (_connectedTcpClient = await _tcpListener.AcceptTcpClientAsync())
+                        using (_connectedTcpClient = await _tcpListener.AcceptTcpClientAsync(_cancellationTokenSource.Token))
                         {
                             Debug.Log("New client connected.", this.gameObject);
 
@@ -92,6 +92,7 @@ namespace Garlarel.Network
                     catch (Exception e)
                     {
                         Debug.LogException(e, this.gameObject);
+                        _endAsyncOperation?.Invoke();
                     }
                 }
             }
@@ -124,10 +125,21 @@ namespace Garlarel.Network
                     }
 
                     byte[] data = new byte[HeaderSizeInBytes];
-                    int length = await stream.ReadAsync(data, 0, data.Length, _cancellationTokenSource.Token);
-                    _endAsyncOperation?.Invoke();
+                    int length = 0;
+                    while (length < data.Length)
+                    {
+                        int read = await stream.ReadAsync(data, length, data.Length - length, _cancellationTokenSource.Token);
+                        _endAsyncOperation?.Invoke();
 
-                    if (length == 0)
+                        if (read == 0)
+                        {
+                            break;
+                        }
+
+                        length += read;
+                    }
+
+                    if (length < data.Length)
                     {
                         break;
                     }
@@ -200,13 +212,16 @@ namespace Garlarel.Network
                     Byte[] packetIDBuffer = BitConverter.GetBytes(packetID);
                     Byte[] serverMessageAsByteArray = BitConverter.GetBytes((long)serverMessageBuffer.Length);
 
-                    stream.WriteAsync(packetIDBuffer, 0, packetIDBuffer.Length, _cancellationTokenSource.Token);
-                    stream.WriteAsync(serverMessageAsByteArray, 0, serverMessageAsByteArray.Length, _cancellationTokenSource.Token);
-                    stream.WriteAsync(serverMessageBuffer, 0, serverMessageBuffer.Length, _cancellationTokenSource.Token);
+                    stream.Write(packetIDBuffer, 0, packetIDBuffer.Length);
+                    stream.Write(serverMessageAsByteArray, 0, serverMessageAsByteArray.Length);
+                    stream.Write(serverMessageBuffer, 0, serverMessageBuffer.Length);
                     return true;
                 }
             }
             catch (SocketException)
+            {
+            }
+            catch (IOException)
             {
             }
 

@@ -24,7 +24,7 @@ namespace Garlarel.Preview
 
         public void PutPreview(GameObject gameObject, Texture2D texture)
         {
-            if (_cache.Count >= CacheSizeLimit - _multiobjectCache.Count)
+            if (_cache.Count > 0 && _cache.Count >= CacheSizeLimit - _multiobjectCache.Count)
             {
                 _cache.Remove(_cache.Keys.First());
             }
@@ -38,7 +38,7 @@ namespace Garlarel.Preview
 
         public void PutPreview(GameObject[] gameObjects, Texture2D texture)
         {
-            if (_multiobjectCache.Count >= CacheSizeLimit - _cache.Count)
+            if (_multiobjectCache.Count > 0 && _multiobjectCache.Count >= CacheSizeLimit - _cache.Count)
             {
                 _multiobjectCache.Remove(_multiobjectCache.Keys.First());
             }
