@@ -34,10 +34,20 @@ namespace Tests
 
         private static string Folder() => Directory.CreateTempSubdirectory("room").FullName;
 
+        private const string OtherCubeGuid = "C0000000-0000-0000-0000-000000000005";
+
         [Fact]
         public void SampleSceneIsBuilt()
         {
-            var scene = Load(SampleScene.Write(Folder()));
+            // A second cube names its mesh with a folder; meshes are read by file name from the resource folder.
+            var scene = Load(SampleScene.Write(Folder(), doc =>
+            {
+                var other = (Newtonsoft.Json.Linq.JObject)doc["objects"][0].DeepClone();
+                other["id"] = "O2";
+                other["guid"] = OtherCubeGuid;
+                other["mesh"] = "parts/cube.cmesh";
+                ((Newtonsoft.Json.Linq.JArray)doc["objects"]).Add(other);
+            }));
             var floor = SceneLoader.LoadedBuilding.Floors.Single();
             Assert.Single(SceneLoader.LoadedBuilding.FloorEditors);
             Assert.Equal(4, floor.Walls.Count);
@@ -50,6 +60,7 @@ namespace Tests
             Assert.Equal(3.8f * 2.8f, ground.x * ground.z, 3);
             var cube = GuidDictionary.LoadedObjects[SampleScene.ObjectGuid].GetComponentInChildren<MeshFilter>().sharedMesh;
             Assert.Equal(new Bounds(new Vector3(0, 0.25f, 0), Vector3.one * 0.5f), cube.bounds);
+            Assert.Equal(cube.bounds, GuidDictionary.LoadedObjects[OtherCubeGuid].GetComponentInChildren<MeshFilter>().sharedMesh.bounds);
             var lamp = LoadedSceneData.Lights.Single().Item1;
             Assert.Equal(Mathf.Sqrt(12.5f), lamp.range, 3);
             Assert.Single(Object.FindObjectsOfType<ReflectionProbe>());
@@ -122,6 +133,16 @@ namespace Tests
             {
                 var scene = RoomScene.Build(RoomStartTests.FreePort());
                 Host.Step(2);
+                Assert.False(scene.DemoButton.gameObject.activeSelf);
+                Host.Reset();
+                // A scene on a host that does not answer is not found.
+                var url = $"http://127.0.0.1:{RoomStartTests.FreePort()}/{SampleScene.Name}.jscene";
+                File.WriteAllText("config.json", new Newtonsoft.Json.Linq.JObject
+                {
+                    ["scene_path"] = url, ["resource_path"] = Path.ChangeExtension(url, null)
+                }.ToString());
+                scene = RoomScene.Build(RoomStartTests.FreePort());
+                Assert.True(Host.RunUntil(() => Host.Logs.Any(l => l.Message.StartsWith(url + " ")), 3000));
                 Assert.False(scene.DemoButton.gameObject.activeSelf);
                 Host.Reset();
                 File.WriteAllText("config.json", new Newtonsoft.Json.Linq.JObject

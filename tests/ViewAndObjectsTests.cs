@@ -261,6 +261,8 @@ namespace Tests
                     { ["name"] = "Other", ["guid"] = "C0000000-0000-0000-0000-000000000004", ["items"] = new JArray(OtherGuid) });
             });
             Assert.False(GuidDictionary.LoadedObjects[OtherGuid].activeSelf);
+            // The preview cache's limit left at zero, as the inspector's default, still lets the set previews be made.
+            Garlarel.Preview.PreviewCache.Instance.CacheSizeLimit = 0;
             Click(scene, new Vector3(0.5f, 0.5f, 0.5f));
             Assert.True(scene.SetView.gameObject.activeSelf);
             Assert.Equal(2, scene.SetView.Content.transform.childCount);
