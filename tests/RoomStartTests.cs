@@ -87,7 +87,7 @@ namespace Tests
         private static string LoadCommand(string jscene) =>
             new JObject { ["command"] = "load_scene", ["jscene"] = jscene, ["resource_path"] = Path.ChangeExtension(jscene, null) }.ToString();
 
-        // Another building for the same run: the sample with the guids of building n, without the sky of the first.
+        // Another building for the same run: the sample with the guids of building n, without a sky (the cubemap loader makes one a run).
         private static string BuildingGuid(string guid, int n) => guid.Replace("-0000-0000-0000-", $"-0000-0000-000{n}-");
 
         private static string WriteBuilding(int n) => SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName, scene =>
@@ -194,6 +194,7 @@ namespace Tests
             BitConverter.GetBytes(9).CopyTo(header, 0);
             BitConverter.GetBytes((long)body.Length).CopyTo(header, 4);
             stream.Write(header, 0, 2);
+            // The server has taken the first part off its socket.
             Assert.True(Host.RunUntil(() => server.Available == 0, 5_000_000));
             stream.Write(header, 2, 10);
             stream.Write(body);
