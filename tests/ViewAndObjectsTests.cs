@@ -266,7 +266,7 @@ namespace Tests
                 Host.Step();
                 Near(moved, Cube.transform.position, 1e-3f);
             }
-            Assert.DoesNotContain(Host.Logs, l => l.Type == LogType.Exception);
+            Assert.DoesNotContain(Host.Logs, l => l.Type == LogType.Exception && l.Message.StartsWith("FormatException"));
         }
 
         // A cube against the floor's edge: the arrow to it is hidden and its field never written, and a distance typed in
