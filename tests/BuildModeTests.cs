@@ -343,6 +343,16 @@ namespace Tests
             scene.GridShow.isOn = false;
             Host.Step();
             Assert.True(grid == null);
+            // A comma also separates the decimals of the cell size.
+            scene.GridShow.isOn = true;
+            var size = scene.GridShow.transform.Find("GridCell/Size").GetComponent<UnityEngine.UI.InputField>();
+            Host.TypeInto(size, "0,25");
+            Host.Submit(size);
+            scene.GridShow.isOn = false;
+            scene.GridShow.isOn = true;
+            Assert.Equal(10f, scene.GridDisplayer.Grid.GetComponent<MeshFilter>().mesh.bounds.size.x, 3);
+            scene.GridShow.isOn = false;
+            Host.Step();
 
             // With nothing drawing the grid, the toggle still shows and hides its cell size panel.
             UnityEngine.Object.Destroy(scene.GridDisplayer);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,9 +27,9 @@ namespace Garlarel
 
         public static float CellSize
         {
-            // Parses the field text on every read; text that is empty or not a number throws a
-            // FormatException.
-            get { return float.Parse(_instance._sizeField.text); }
+            // Parses the field text on every read, with a comma or a dot separating the decimals;
+            // text that is empty or not a number throws a FormatException.
+            get { return float.Parse(_instance._sizeField.text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture); }
         }
 
         private void Awake()
