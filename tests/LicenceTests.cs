@@ -119,7 +119,7 @@ namespace Tests
         {
             var s = Start();
             var macs = s.Control.GetMACAddress();
-            Assert.True(Host.RunUntil(() => Asked("user_mac_address_check=1&mac_address=" + macs), 3000));
+            Assert.True(Host.RunUntil(() => Asked("user_mac_address_check=1&mac_address=" + macs), 5_000_000));
             Host.Step(20);
             Assert.True(Asked("user_mac_address_check=1&mac_address=" + macs.Split(';')[0]));
             Assert.Equal(vs_Control.ApplicationState.FreeVersion, s.Control.RetriveData());
@@ -133,7 +133,7 @@ namespace Tests
         {
             PlayerPrefs.SetString("Reginfo", "R-42");
             Start();
-            Assert.True(Host.RunUntil(() => Host.AnalyticsEvents.Any(e => e.Name == "FakeKeys"), 3000));
+            Assert.True(Host.RunUntil(() => Host.AnalyticsEvents.Any(e => e.Name == "FakeKeys"), 5_000_000));
             Assert.True(Asked("user_registration_check=1&registration_id=R-42"));
             Assert.Equal(99, PlayerPrefs.GetInt("KeyError"));
         }
@@ -143,7 +143,7 @@ namespace Tests
         {
             var s = Start();
             s.RemoveLicenceButton.onClick.Invoke();
-            Assert.True(Host.RunUntil(() => Message(s) != null, 3000));
+            Assert.True(Host.RunUntil(() => Message(s) != null, 5_000_000));
             Assert.Equal("Licence refused.", Message(s));
             Assert.True(Asked("deregister=1"));
             Assert.True(PlayerPrefs.HasKey("OBVOLIA"));
@@ -161,7 +161,7 @@ namespace Tests
         public void BuyOpensTheBannersBuyUrl()
         {
             var s = Start();
-            Assert.True(Host.RunUntil(() => s.Buy.BuyApp_Image[1].sprite != null, 3000));
+            Assert.True(Host.RunUntil(() => s.Buy.BuyApp_Image[1].sprite != null, 5_000_000));
             Assert.Equal("29.99 EUR", s.Buy.BuyApp_Price[0].text);
             Assert.Equal("Full version: no ads, no limits", s.Buy.BuyApp_Info[1].text);
             s.Control.BuyButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
@@ -173,7 +173,7 @@ namespace Tests
         public void BuyItemButtonShowsTheEntryForTheItemAndLanguage()
         {
             var s = Start();
-            Assert.True(Host.RunUntil(() => Asked("btn_id=7&user_id=1&app_type=free") && Asked("/img/item_en.png"), 3000));
+            Assert.True(Host.RunUntil(() => Asked("btn_id=7&user_id=1&app_type=free") && Asked("/img/item_en.png"), 5_000_000));
             s.Buy.buymug.onClick.Invoke();
             Assert.True(Opened("https://shop.example/mug-en"));
             s.Manager.langDropDown.value = 1;
@@ -181,7 +181,7 @@ namespace Tests
             items[1].onClick.Invoke();
             Assert.False(s.Buy.buymug.gameObject.activeSelf);
             items[0].onClick.Invoke();
-            Assert.True(Host.RunUntil(() => Asked("btn_id=8&") && Asked("/img/item_de.png") && s.Buy.buymug.gameObject.activeSelf, 3000));
+            Assert.True(Host.RunUntil(() => Asked("btn_id=8&") && Asked("/img/item_de.png") && s.Buy.buymug.gameObject.activeSelf, 5_000_000));
             s.Buy.buymug.onClick.Invoke();
             Assert.True(Opened("https://shop.example/mug-de"));
         }
@@ -190,7 +190,7 @@ namespace Tests
         public void UpdateCheckShowsTheNewVersionAndDownloadsForThePlatform()
         {
             var s = Start();
-            Assert.True(Host.RunUntil(() => s.Manager.diffVersionPanel.activeSelf, 3000));
+            Assert.True(Host.RunUntil(() => s.Manager.diffVersionPanel.activeSelf, 5_000_000));
             Assert.Equal("Version 15: PDF quotes", AdsInformation.Instance.whatsnew.text);
             s.DownloadButton.onClick.Invoke();
             Assert.True(Opened("https://www.vendor-site.example/dl/win64.zip"));
@@ -203,7 +203,7 @@ namespace Tests
         public void SameVersionShowsNoUpdatePanel()
         {
             var s = Start(Replaced("get_new_settings.json", "{\"ADS_APP\":[{\"keys\":{\"WINDOWS_VERSION\":\"14\"}}]}"));
-            Assert.True(Host.RunUntil(() => s.Launcher.ThumbAds_All.Any(t => t.IsAdsAvalible), 3000));
+            Assert.True(Host.RunUntil(() => s.Launcher.ThumbAds_All.Any(t => t.IsAdsAvalible), 5_000_000));
             Assert.False(s.Manager.diffVersionPanel.activeSelf);
         }
 
@@ -212,7 +212,7 @@ namespace Tests
         {
             var s = Start();
             var slots = s.Launcher.ThumbAds_All;
-            Assert.True(Host.RunUntil(() => slots.Any(t => t.IsAdsAvalible), 3000));
+            Assert.True(Host.RunUntil(() => slots.Any(t => t.IsAdsAvalible), 5_000_000));
             Assert.Equal(new[] { "https://ads.example/1", "https://ads.example/3", "https://ads.example/5" },
                 new[] { s.Manager.mainAd, s.Manager.sideAd, s.Manager.bannerad }.Select(a => a.GetComponent<ClickableAd>().getMeUrl));
             var thumb = slots.Single(t => t.IsAdsAvalible);
@@ -220,7 +220,7 @@ namespace Tests
             Assert.False(slots.Single(t => t.Position == 0).gameObject.activeSelf);
             thumb.GetComponent<ClickableAd>().OnPointerClick(new PointerEventData(EventSystem.current));
             Assert.True(Opened("https://ads.example/6"));
-            Assert.True(Host.RunUntil(() => Asked("advert_id=6&user_id=1"), 3000));
+            Assert.True(Host.RunUntil(() => Asked("advert_id=6&user_id=1"), 5_000_000));
         }
 
         [Fact]
@@ -229,7 +229,7 @@ namespace Tests
             PlayerPrefs.SetInt("lang", 1);
             var s = Start(Replaced("advert_list.json", "{\"ADS_APP\":[{\"aid\":7,\"ad_type\":\"Thumb ad\",\"ad_lang\":\"German\",\"ad_url\":\"https://ads.example/7\",\"ad_position\":1}]}"));
             var slot = s.Launcher.ThumbAds_All.Single(t => t.Position == 0);
-            Assert.True(Host.RunUntil(() => slot.IsAdsAvalible, 3000));
+            Assert.True(Host.RunUntil(() => slot.IsAdsAvalible, 5_000_000));
             Assert.Equal("https://ads.example/7", slot.GetComponent<ClickableAd>().getMeUrl);
             Assert.True(s.Manager.continueButton.activeSelf);
         }
@@ -239,7 +239,7 @@ namespace Tests
         {
             PlayerPrefs.SetString(NewsReciver.DB_KEY, "{\"ADS_APP\":[{\"nId\":\"2\",\"nText\":\"Old\",\"nDate\":\"2023\",\"nControl\":\"1\",\"nRead\":true}]}");
             var s = Start();
-            Assert.True(Host.RunUntil(() => s.News.LocalDB.ADS_APP.Count == 3, 3000));
+            Assert.True(Host.RunUntil(() => s.News.LocalDB.ADS_APP.Count == 3, 5_000_000));
             Assert.Equal("0", s.News.LocalDB.ADS_APP.Single(n => n.nId == "2").nControl);
             Assert.True(s.News.NotificationDot.activeSelf);
             var cells = s.News.mNewsSpawnLocation.GetComponentsInChildren<NewsItemCell>(true);

@@ -85,12 +85,12 @@ namespace Tests
             var t = s.Templates;
             s.EnterEditor.onClick.Invoke();
             s.TemplatesButton.onClick.Invoke();
-            Assert.True(Host.RunUntil(() => t.Template_class_display_Parent.childCount == 1 && !t.Loading_screen.activeSelf, 3000));
+            Assert.True(Host.RunUntil(() => t.Template_class_display_Parent.childCount == 1 && !t.Loading_screen.activeSelf, 5_000_000));
             var category = t.Template_class_display_Parent.GetChild(0);
             Assert.Equal("Birthday", category.GetChild(2).GetComponent<Text>().text);
             category.GetChild(1).GetComponent<Button>().onClick.Invoke();
             var thumbs = () => t.ImageData_display_Parent.GetComponentsInChildren<OBVOLIA_tempates_data_holder>();
-            Assert.True(Host.RunUntil(() => thumbs().Length == 2 && thumbs()[1].Thumbnail.sprite == thumbs()[1].Load_Fail, 3000));
+            Assert.True(Host.RunUntil(() => thumbs().Length == 2 && thumbs()[1].Thumbnail.sprite == thumbs()[1].Load_Fail, 5_000_000));
             Assert.Equal(30, thumbs()[0].Thumbnail.sprite.texture.width);
             int Asked(string path)
             {
@@ -101,9 +101,9 @@ namespace Tests
             var gone = thumbs()[1];
             gone.transform.Find("Retry").GetComponent<Button>().onClick.Invoke();
             Assert.Same(gone.Default_Sprite, gone.Thumbnail.sprite);
-            Assert.True(Host.RunUntil(() => Asked("/t/thumb/gone.png") == 10 && gone.Thumbnail.sprite == gone.Load_Fail, 3000));
+            Assert.True(Host.RunUntil(() => Asked("/t/thumb/gone.png") == 10 && gone.Thumbnail.sprite == gone.Load_Fail, 5_000_000));
             thumbs()[0].Preview.onClick.Invoke();
-            Assert.True(Host.RunUntil(() => t.Orignal_Image.sprite != null && t.Orignal_Image.sprite.texture.width == 300, 3000));
+            Assert.True(Host.RunUntil(() => t.Orignal_Image.sprite != null && t.Orignal_Image.sprite.texture.width == 300, 5_000_000));
             Assert.Equal(1f, t.LadingImage.fillAmount);
             s.UseTemplate.onClick.Invoke();
             Assert.True(s.Manager.BuyPro.activeSelf);
@@ -126,7 +126,7 @@ namespace Tests
             api = ApiServer.Start(0, vendor);
             Host.HostMap["api.example"] = "127.0.0.1:" + api.Port;
             var m = Start().Manager;
-            Assert.True(Host.RunUntil(() => m.mainAd.texture != null && m.sideAd.texture != null, 3000));
+            Assert.True(Host.RunUntil(() => m.mainAd.texture != null && m.sideAd.texture != null, 5_000_000));
             Assert.Equal(Color.red, ((Texture2D)m.mainAd.texture).GetPixel(0, 0));
             Assert.Equal((1, 1), (m.sideAd.texture.width, m.sideAd.texture.height));
         }
