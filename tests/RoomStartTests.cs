@@ -87,7 +87,7 @@ namespace Tests
         private static string LoadCommand(string jscene) =>
             new JObject { ["command"] = "load_scene", ["jscene"] = jscene, ["resource_path"] = Path.ChangeExtension(jscene, null) }.ToString();
 
-        // Another building for the same run: the sample with the guids of building n, without a sky (the cubemap loader makes one a run).
+        // Another building for the same run: the sample with the guids of building n.
         private static string BuildingGuid(string guid, int n) => guid.Replace("-0000-0000-0000-", $"-0000-0000-000{n}-");
 
         private static string WriteBuilding(int n) => SampleScene.Write(Directory.CreateTempSubdirectory("room").FullName, scene =>
@@ -95,8 +95,7 @@ namespace Tests
             var other = JObject.Parse(BuildingGuid(scene.ToString(), n));
             scene.RemoveAll();
             foreach (var property in other.Properties())
-                if (property.Name != "environment")
-                    scene.Add(property.Name, property.Value);
+                scene.Add(property.Name, property.Value);
         });
 
         [Fact]
