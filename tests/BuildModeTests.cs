@@ -90,6 +90,18 @@ namespace Tests
             var vision = (Delegate)typeof(BuildModeToggle).GetField(nameof(BuildModeToggle.OnSurfacesVisionChange),
                 BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             Assert.Equal(UnityEngine.Object.FindObjectsOfType<SceneSelection.SelectableSurface>().Length, vision.GetInvocationList().Length);
+            // A point clicked twice leaves walls of zero length: they make no room, and leaving build mode gives the square its ceiling.
+            StartDrawing();
+            foreach (var (x, z) in new[] { (0f, -3f), (0f, -3f), (2f, -3f), (2f, -3f), (2f, -3.00001f) })
+                Click(x, z);
+            Host.Press(KeyCode.Escape);
+            Host.Step(2);
+            scene.BuildToggle.isOn = false;
+            Host.Step();
+            Assert.DoesNotContain(Host.Logs, l => l.Message.StartsWith("NullReferenceException"));
+            Assert.Equal(2, Floor.Rooms.Count);
+            var ceiling = Assert.Single(Floor.Rooms, r => !r.Ground.Clockwise).Ceiling.Surface.Mesh.mesh.bounds.size;
+            Assert.Equal((3.8f, 3.8f), (MathF.Round(ceiling.x, 3), MathF.Round(ceiling.z, 3)));
         }
 
         [Fact]

@@ -43,10 +43,11 @@ namespace Garlarel
                     FindingRooms.ContourClockwiseSetter.Set(ref current);
                     contours.Add(current);
                 }
-                else
+                else if (!current.Walls.Exists(w => w.Source.StartCorner.Position == w.Source.EndCorner.Position))
                 {
                     // A failed walk frees the walls it marked, so a cycle it ran into can still
-                    // be found from one of its own walls.
+                    // be found from one of its own walls. One that passed a zero-length wall (a
+                    // point clicked twice) keeps them marked, as that cycle bounds no room.
                     usedWalls.RemoveRange(usedCount, usedWalls.Count - usedCount);
                 }
             }
