@@ -22,10 +22,10 @@ namespace SizeDrawing
             base.OnExecute();
             // The value goes into the static A field, so committing triggers that field's normal
             // change handling.
-            var rField = CoordsFieldsShared.GetStaticField(CoordinateFieldType.A);
-            rField.Select();
-            rField.ActivateInputField();
-            rField.text = _field.text;
+            var aField = CoordsFieldsShared.GetStaticField(CoordinateFieldType.A);
+            aField.Select();
+            aField.ActivateInputField();
+            aField.text = _field.text;
         }
         protected override void Update()
         {

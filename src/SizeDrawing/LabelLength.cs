@@ -28,10 +28,10 @@ namespace SizeDrawing
         protected override void OnExecute()
         {
             base.OnExecute();
-            var rField = CoordsFieldsShared.GetStaticField(CoordinateFieldType.D);
-            rField.Select();
-            rField.ActivateInputField();
-            rField.text = _field.text;
+            var dField = CoordsFieldsShared.GetStaticField(CoordinateFieldType.D);
+            dField.Select();
+            dField.ActivateInputField();
+            dField.text = _field.text;
             _field.DeactivateInputField();
         }
         protected override void Update()

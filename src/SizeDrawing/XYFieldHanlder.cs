@@ -36,17 +36,17 @@ namespace SizeDrawing
                 this.field.SetText(newValue.x * 1000, newValue.z * 1000);
                 return;
             }
-            Vector3 firCorner = new Vector3(field.LValue / 1000f, 0, field.RValue / 1000f);
-            Garlarel.WallCorner fi = null;
+            Vector3 point = new Vector3(field.LValue / 1000f, 0, field.RValue / 1000f);
+            Garlarel.WallCorner startCorner = null;
             if (Garlarel.SceneLoader.LoadedBuilding.FloorsBuilder.PreviewWall != null)
             {
-                fi = Garlarel.SceneLoader.LoadedBuilding.FloorsBuilder.PreviewWall.StartCorner;
+                startCorner = Garlarel.SceneLoader.LoadedBuilding.FloorsBuilder.PreviewWall.StartCorner;
             }
-            if (fi != null)
+            if (startCorner != null)
             {
-                firCorner += fi.Position;
+                point += startCorner.Position;
             }
-            this.field.SetText(firCorner.x * 1000, firCorner.z * 1000);
+            this.field.SetText(point.x * 1000, point.z * 1000);
         }
         protected override void ExecuteOnChange()
         {

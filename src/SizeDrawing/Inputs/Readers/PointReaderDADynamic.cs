@@ -20,7 +20,7 @@ namespace SizeDrawing.Inputs.Readers
         /// 360 before the point is computed.
         /// </summary>
         private bool _invertedAngle;
-        private string _t;
+        private string _openingText;
 
         protected void Start()
         {
@@ -81,14 +81,14 @@ namespace SizeDrawing.Inputs.Readers
             _inputD.ActivateInputField();
             // Grabs the keystroke that opened this mode, for example the digit pressed in mouse
             // mode. It is seeded into the field after the frame skip so the digit is not lost.
-            _t = Input.inputString;
+            _openingText = Input.inputString;
             // The field can only take selection one frame after ActivateInputField.
             yield return null;
             _inputD.Select();
 
             // The caret goes to the end so the next digits are appended after the seeded
             // character.
-            _inputD.SetTextWithoutNotify(_t);
+            _inputD.SetTextWithoutNotify(_openingText);
             _inputD.MoveTextEnd(false);
 
 
@@ -255,8 +255,8 @@ namespace SizeDrawing.Inputs.Readers
         /// </summary>
         public override void FieldUpdated(StaticField _input)
         {
-            float maxHeight = SizeDrawController.CurrentHeight;
-            if (!_inputD.GetFloat(out float num1) || !_inputA.GetFloat(out float num2))
+            float height = SizeDrawController.CurrentHeight;
+            if (!_inputD.GetFloat(out float distance) || !_inputA.GetFloat(out float angle))
             {
                 return;
             }
@@ -264,18 +264,18 @@ namespace SizeDrawing.Inputs.Readers
             {
                 // Outer mode entry. A value of 30 becomes 330 and -30 becomes -330, which undoes
                 // DynamicField_A's display conversion.
-                num2 = Math.Sign(num2) * (360 - Math.Abs(num2));
+                angle = Math.Sign(angle) * (360 - Math.Abs(angle));
             }
 
             Vector3 point;
             // The D field's Relative flag decides the mode for both values.
             if (!_inputD.Relative)
             {
-                point = SizeDrawMath.GetWorldPointFromAbsoluteAngle(num1, num2);
+                point = SizeDrawMath.GetWorldPointFromAbsoluteAngle(distance, angle);
             }
             else
             {
-                point = SizeDrawMath.GetWorldPointFromRelativeAngle(num1, num2);
+                point = SizeDrawMath.GetWorldPointFromRelativeAngle(distance, angle);
             }
 
             currentPoint = point;

@@ -34,9 +34,9 @@ namespace SizeDrawing.Inputs.Readers
 
         public virtual void FieldUpdated(StaticField _input)
         {
-            float maxHeight = SizeDrawController.CurrentHeight;
+            float height = SizeDrawController.CurrentHeight;
             // Keeps the previous point while either field is empty or not a number.
-            if(!_inputD.GetFloat(out float num1) || !_inputA.GetFloat(out float num2))
+            if(!_inputD.GetFloat(out float distance) || !_inputA.GetFloat(out float angle))
             {
                 return;
             }
@@ -45,11 +45,11 @@ namespace SizeDrawing.Inputs.Readers
             // on the D field's flag.
             if (!_inputD.Relative)
             {
-                point = SizeDrawMath.GetWorldPointFromAbsoluteAngle(num1, num2);
+                point = SizeDrawMath.GetWorldPointFromAbsoluteAngle(distance, angle);
             }
             else
             {
-                point = SizeDrawMath.GetWorldPointFromRelativeAngle(num1, num2);
+                point = SizeDrawMath.GetWorldPointFromRelativeAngle(distance, angle);
             }
 
             currentPoint = point;

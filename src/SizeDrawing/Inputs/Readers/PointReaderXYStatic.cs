@@ -29,14 +29,14 @@ namespace SizeDrawing.Inputs.Readers
 
         public void FieldUpdated(StaticField _input)
         {
-            float maxHeight = SizeDrawController.CurrentHeight;
-            if (!_inputX.GetFloat(out float num1) || !_inputY.GetFloat(out float num2))
+            float height = SizeDrawController.CurrentHeight;
+            if (!_inputX.GetFloat(out float x) || !_inputY.GetFloat(out float y))
             {
                 return;
             }
             // Parsed values are turned back into world units, and the point is placed at the
             // controller's current height. Typed Y goes to world Z.
-            Vector3 point = new Vector3(num1 / SizeDrawMeasurements.SizeMultiplier, maxHeight, num2 / SizeDrawMeasurements.SizeMultiplier);
+            Vector3 point = new Vector3(x / SizeDrawMeasurements.SizeMultiplier, height, y / SizeDrawMeasurements.SizeMultiplier);
 
             // The X field's Relative flag decides the mode for both coordinates. Relative values
             // are offsets from the last point.
