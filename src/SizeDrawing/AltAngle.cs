@@ -26,15 +26,14 @@ namespace SizeDrawing
         public float Thickness { set => _arcRenderer.SetLineWidth(value); }
         public void SetOnPosition(Vector3 calcOrigin)
         {
-            var calc = PointConvertor.PositionOnScreenSpaceCanvas(Camera, calcOrigin);
-            transform.position = calc;
+            transform.position = PointConvertor.PositionOnScreenSpaceCanvas(Camera, calcOrigin);
         }
         public float SetBetweenWalls(Wall firs, Wall sec)
         {
             Vector3 firDir = firs.EndCorner.Position - firs.StartCorner.Position;
             Vector3 secDir = sec.EndCorner.Position - sec.StartCorner.Position;
             // With the default values the result is 180 - angle, the interior angle, as in Angle.
-            float angleValue = (float)(secModifier + (Vector3.Angle(firDir, secDir) * Modifier));
+            float angleValue = secModifier + (Vector3.Angle(firDir, secDir) * Modifier);
             float firSpecAngle = CalculateAngle(firs.StartCorner.Position, firs.EndCorner.Position, false);
             // The second wall is measured reversed so the arc spans the interior corner at the
             // shared point.

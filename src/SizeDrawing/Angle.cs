@@ -59,8 +59,7 @@ namespace SizeDrawing
         }
         public void SetOnPosition(Vector3 calcOrigin)
         {
-            var calc = PointConvertor.PositionOnScreenSpaceCanvas(Camera, calcOrigin);
-            transform.position = calc;
+            transform.position = PointConvertor.PositionOnScreenSpaceCanvas(Camera, calcOrigin);
         }
 
         public float SetBetweenWalls(Wall firs, Wall sec)

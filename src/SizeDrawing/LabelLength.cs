@@ -17,7 +17,7 @@ namespace SizeDrawing
             {
                 // Values 48 to 57 are the KeyCode entries for the top-row digits 0 to 9, replacing
                 // any keys set in the Inspector.
-                KeyCodes[i] = (KeyCode)(i + 48);
+                KeyCodes[i] = KeyCode.Alpha0 + i;
             }
         }
         protected override void OnCall(KeyCode keyCode)

@@ -10,8 +10,7 @@ namespace SizeDrawing
         /// </summary>
         public static Vector3 PositionOnScreenSpaceCanvas(Camera camera, Vector3 position)
         {
-            var screenSpace = camera.WorldToScreenPoint(position);
-            return screenSpace;
+            return camera.WorldToScreenPoint(position);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace SizeDrawing.Inputs.Readers
             _numberCodes = new KeyCode[10];
             for (int i = 0; i < 10; i++)
             {
-                _numberCodes[i] = (KeyCode)(KeyCode.Alpha0 + i);
+                _numberCodes[i] = KeyCode.Alpha0 + i;
             }
         }
 
