@@ -17,7 +17,7 @@ namespace SizeDrawing
             {
                 // Values 48 to 57 are the KeyCode entries for the top-row digits 0 to 9, replacing
                 // any keys set in the Inspector.
-                KeyCodes[i] = (KeyCode)(i + 48);
+                KeyCodes[i] = KeyCode.Alpha0 + i;
             }
         }
         protected override void OnCall(KeyCode keyCode)
@@ -28,10 +28,10 @@ namespace SizeDrawing
         protected override void OnExecute()
         {
             base.OnExecute();
-            var rField = CoordsFieldsShared.GetStaticField(CoordinateFieldType.D);
-            rField.Select();
-            rField.ActivateInputField();
-            rField.text = _field.text;
+            var dField = CoordsFieldsShared.GetStaticField(CoordinateFieldType.D);
+            dField.Select();
+            dField.ActivateInputField();
+            dField.text = _field.text;
             _field.DeactivateInputField();
         }
         protected override void Update()
