@@ -49,7 +49,7 @@ namespace Garlarel
                 }
                 else if (window is GreenWindow green)
                 {
-                    greenWindow = green as GreenWindow;
+                    greenWindow = green;
                 }
             }
             // The surface is used only when no green window was found.

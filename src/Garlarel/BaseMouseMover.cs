@@ -22,9 +22,7 @@ namespace Garlarel
             // If the ray misses the plane the distance can be zero or negative, and the point
             // returned is then not on the plane.
             Plane.Raycast(ray, out float distance);
-            Vector3 pos = ray.GetPoint(distance);
-
-            return pos;
+            return ray.GetPoint(distance);
         }
 
         protected FloorEditor GetFloorEditor(Floor floor)
