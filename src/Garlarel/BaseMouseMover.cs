@@ -29,11 +29,11 @@ namespace Garlarel
         {
             FloorEditor editor = null;
 
-            foreach (var building in SceneLoader.LoadedBuilding.FloorEditors)
+            foreach (var floorEditor in SceneLoader.LoadedBuilding.FloorEditors)
             {
-                if(building.Floor == floor)
+                if(floorEditor.Floor == floor)
                 {
-                    editor = building;
+                    editor = floorEditor;
                     break;
                 }
             }

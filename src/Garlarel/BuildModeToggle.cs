@@ -72,11 +72,11 @@ namespace Garlarel
             {
                 // Leaving build mode expects LoadedBuilding to exist already; corners are sorted
                 // before rooms are updated.
-                foreach (Floor flr in SceneLoader.LoadedBuilding.Floors)
+                foreach (Floor floor in SceneLoader.LoadedBuilding.Floors)
                 {
-                    foreach (WallCorner wrCr in flr.CornerCollection.WallCorners)
+                    foreach (WallCorner corner in floor.CornerCollection.WallCorners)
                     {
-                        wrCr.SortWalls();
+                        corner.SortWalls();
                     }
                 }
 

@@ -52,9 +52,9 @@ namespace Garlarel
 
                 // Removing a corner changes wall links, so every remaining corner re-sorts its
                 // walls before the rebuild.
-                foreach (var e in floor.CornerCollection.WallCorners)
+                foreach (var wallCorner in floor.CornerCollection.WallCorners)
                 {
-                    e.SortWalls();
+                    wallCorner.SortWalls();
                 }
 
                 SceneLoader.LoadedBuilding.FloorsBuilder.BuildFloor();

@@ -159,13 +159,13 @@ namespace Garlarel
             List<RoomContour> allFoundRooms = ContoursFinder.Find(CurrentFloor.Walls);
             ContourChildsFinder.SetChilds(allFoundRooms);
             // Iterates over a copy because rooms are removed inside the loop.
-            foreach (var rConcour in CurrentFloor.Rooms.ToArray())
+            foreach (var room in CurrentFloor.Rooms.ToArray())
             {   
                 bool keepRoom = false;
                 foreach (var foundRoom in allFoundRooms)
                 {
                     // Rooms with no matching contour are dropped; matching ones keep their data.
-                    if(foundRoom.IsEqualtTo(rConcour.Ground))
+                    if(foundRoom.IsEqualtTo(room.Ground))
                     {
                         keepRoom = true;
                         break;
@@ -173,9 +173,9 @@ namespace Garlarel
                 }
                 if (!keepRoom)
                 {
-                    CurrentFloor.Rooms.Remove(rConcour);
+                    CurrentFloor.Rooms.Remove(room);
                     // The room's ground and ceiling mesh objects go with it.
-                    foreach (var contour in new[] { rConcour.Ground, rConcour.Ceiling })
+                    foreach (var contour in new[] { room.Ground, room.Ceiling })
                     {
                         if (contour.Mesh != null)
                         {

@@ -19,7 +19,7 @@ namespace Garlarel
             }
 
             // Sorting makes the same set of walls give the same hash wherever the walk began.
-            List<string> idsSorted = idsCollection.OrderBy(hash => hash).ToList();
+            List<string> idsSorted = idsCollection.OrderBy(id => id).ToList();
 
             string preCash = "";
 
