@@ -190,13 +190,13 @@ namespace Garlarel
 
 		private void ObjectMoved(object sender, OnSurfacePosChangedArgs e)
 		{
-			CanvasObject oO;
-			if (FindT(ref Objects, RectCheck, e.RectTransform, out oO))
+			CanvasObject canvasObject;
+			if (FindT(ref Objects, RectCheck, e.RectTransform, out canvasObject))
 			{
 				// Moves the object along the normalized direction by NewPos, so NewPos is a
 				// distance, not a coordinate.
-				PositionAndSizeFinder.CalculateNewPos(ref oO, e.Direction.normalized, e.NewPos);
-				_objectCD.UpdateCanvasDisplaying(Canvas, oO);
+				PositionAndSizeFinder.CalculateNewPos(ref canvasObject, e.Direction.normalized, e.NewPos);
+				_objectCD.UpdateCanvasDisplaying(Canvas, canvasObject);
 			}
 		}
 

@@ -27,8 +27,8 @@ namespace Garlarel
             }
 
             var needShow = false;
-            var backWindows = FindObjectsOfType<BlackWindow>();
-            foreach (var window in backWindows)
+            var blackWindows = FindObjectsOfType<BlackWindow>();
+            foreach (var window in blackWindows)
             {
                 if (window.GetComponentInChildren<Tile>() == null)
                 {

@@ -164,12 +164,12 @@ namespace Garlarel
 
             GetMeshData(out indices, out vertices, out uvs);
 
-            var r = new Mesh() { name = "Polygon" }; //resulting Mesh
-            r.SetVertices(vertices);
-            r.SetTriangles(indices, 0);
-            r.SetUVs(0, uvs);
+            var mesh = new Mesh() { name = "Polygon" }; //resulting Mesh
+            mesh.SetVertices(vertices);
+            mesh.SetTriangles(indices, 0);
+            mesh.SetUVs(0, uvs);
 
-            return r;
+            return mesh;
         }
         public override int GetHashCode()
         {

@@ -26,13 +26,13 @@ namespace Garlarel
             Plane surfPlane = canvasObject.Surface.CoordinateSystem.Plane;
             Vector3[] pointsForPlane = points.OrderByDescending(p => surfPlane.GetDistanceToPoint(p)).ToArray();
 
-            var tmpCS = canvasObject.Surface.CoordinateSystem;
+            var surfaceCoordinateSystem = canvasObject.Surface.CoordinateSystem;
             surfPoints = new Vector3[4];
             
             for (int i = 0; i < 4; ++i)
             {
                 var worldP = pointsForPlane[i];
-                var surfP = tmpCS.InverseTransformPoint(worldP);
+                var surfP = surfaceCoordinateSystem.InverseTransformPoint(worldP);
                 surfPoints[i] = surfP;
             }
             
@@ -62,10 +62,10 @@ namespace Garlarel
                 {
                     // IndexOf finds the first equal vertex, so repeated vertices in a contour
                     // would pair with the wrong next point.
-                    int id = (contour.Vertices.IndexOf(pU) + 1) % contour.Vertices.Count;
+                    int nextIndex = (contour.Vertices.IndexOf(pU) + 1) % contour.Vertices.Count;
 
                     Vector2 posStart = pU.Position;
-                    Vector2 posEnd = contour.Vertices[id].Position;
+                    Vector2 posEnd = contour.Vertices[nextIndex].Position;
                     
                     SetIfIntersected(ref upDistance, posStart, posEnd, up, upDir);
                     SetIfIntersected(ref downDistance, posStart, posEnd, down, downDir);
@@ -100,16 +100,16 @@ namespace Garlarel
             Vector3[] ordYPoints = points.OrderByDescending(p => p.y).ToArray();
 
             localUp = (ordXPoints[0] + ordXPoints[1]) / 2;
-            up = WOZcopy(localUp);
+            up = WithoutZ(localUp);
             upDir = CalculateDirection(ordXPoints[0], ordXPoints[1], ordXPoints[2]);
             localDown = (ordXPoints[3] + ordXPoints[2]) / 2;
-            down = WOZcopy(localDown);
+            down = WithoutZ(localDown);
             downDir = CalculateDirection(ordXPoints[3], ordXPoints[2], ordXPoints[1]);
             localRight = (ordYPoints[0] + ordYPoints[1]) / 2;
-            right = WOZcopy(localRight);
+            right = WithoutZ(localRight);
             rightDir = CalculateDirection(ordYPoints[0], ordYPoints[1], ordYPoints[2]);
             localLeft = (ordYPoints[3] + ordYPoints[2]) / 2;
-            left = WOZcopy(localLeft);
+            left = WithoutZ(localLeft);
             leftDir = CalculateDirection(ordYPoints[3], ordYPoints[2], ordYPoints[1]);
         }
         
@@ -126,7 +126,7 @@ namespace Garlarel
             return (Quaternion.AngleAxis(-90, normal) * direction).normalized;
         }
 
-        private static Vector2 WOZcopy(Vector3 toCopy)
+        private static Vector2 WithoutZ(Vector3 toCopy)
         {
             return new Vector2(toCopy.x, toCopy.y);
         }

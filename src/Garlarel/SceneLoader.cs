@@ -64,10 +64,10 @@ namespace Garlarel
             try
             {
                 // The file path is relative to the process working directory.
-                var textFileBytes = File.ReadAllText("config.json", Encoding.UTF8);
+                var configText = File.ReadAllText("config.json", Encoding.UTF8);
                 // Every backslash becomes a slash, including ones that are not path separators.
-                textFileBytes = textFileBytes.Replace('\\', '/');  // заменяем для кроссплатформенности
-                var config = JsonConvert.DeserializeObject<dynamic>(textFileBytes);
+                configText = configText.Replace('\\', '/');  // заменяем для кроссплатформенности
+                var config = JsonConvert.DeserializeObject<dynamic>(configText);
                 PathToResourcesFolder = config["resource_path"];
                 PathToJson = config["scene_path"];
                 return true;

@@ -29,11 +29,11 @@ namespace Garlarel
 
                 foreach (IPolygonWithMaterial polMaterial in materialPolList)
                 {
-                    polMaterial.Polygon.GetMeshData(out int[] trips, out Vector3[] verts, out Vector2[] uvMap, false);
+                    polMaterial.Polygon.GetMeshData(out int[] triangles, out Vector3[] verts, out Vector2[] uvMap, false);
 
                     // Add throws if the same polygon appears twice in the input list.
-                    triangleParents.Add(polMaterial, trips);
-                    for (int i = 0; i < trips.Length; i++)
+                    triangleParents.Add(polMaterial, triangles);
+                    for (int i = 0; i < triangles.Length; i++)
                     {
                         // Offsets local indices by the vertices already gathered, e.g. a second
                         // quad after 4 vertices gets 0..3 turned into 4..7.
@@ -91,13 +91,13 @@ namespace Garlarel
             
             foreach (IPolygonWithMaterial pol in polygons)
             {
-                var md = pol.Material;
-                if (!sortDictionary.ContainsKey(md))
+                var material = pol.Material;
+                if (!sortDictionary.ContainsKey(material))
                 {
-                    sortDictionary.Add(md, new List<IPolygonWithMaterial>());
-                    subMaterials.Add(md);
+                    sortDictionary.Add(material, new List<IPolygonWithMaterial>());
+                    subMaterials.Add(material);
                 }
-                sortDictionary[md].Add(pol);
+                sortDictionary[material].Add(pol);
             }
 
             sorted = new List<List<IPolygonWithMaterial>>();
