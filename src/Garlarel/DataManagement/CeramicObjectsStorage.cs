@@ -320,25 +320,25 @@ namespace Garlarel.DataManagement
             _requestedResources.Add(resourceName);
 
 
-            List<Contour> contour;
+            List<Contour> contours;
             try
             {
-                var str = await _dataProvider.GetStreamAsync(resourceName);
-                contour = ContourLoader.Load(str);
+                var stream = await _dataProvider.GetStreamAsync(resourceName);
+                contours = ContourLoader.Load(stream);
             }
             catch (Exception e) when (e is NetworkException || e is CeramicContourLoadingException)
             {
                 Debug.LogException(e, gameObject);
                 // A failed load still stores a unit rectangle, so the scene can be built without
                 // this contour.
-                contour = new List<Contour>
+                contours = new List<Contour>
                 {
                     ContourUtils.CreateRectangle(Vector2.one, Vector2.zero, ContourType.Lines, UVType.Tile,
                         true)
                 };
             }
 
-            _contours.Add(name, contour);
+            _contours.Add(name, contours);
         }
 
         private async Task LoadTextureAsync(string resourcePath, string name, TextureType type)
@@ -377,8 +377,8 @@ namespace Garlarel.DataManagement
             Texture2D texture;
             try
             {
-                var str = await _dataProvider.GetStreamAsync(resourceName);
-                texture = TextureLoader.Load(str, type);
+                var stream = await _dataProvider.GetStreamAsync(resourceName);
+                texture = TextureLoader.Load(stream, type);
             }
             catch (Exception e) when (e is NetworkException || e is TextureLoadingException)
             {
@@ -435,21 +435,21 @@ namespace Garlarel.DataManagement
 
             _requestedResources.Add(System.IO.Path.Combine(resourcePath, name));
 
-            List<CeramicMultiMesh> mesh;
+            List<CeramicMultiMesh> meshes;
             try
             {
-                var str = await _dataProvider.GetStreamAsync(resourceName);
-                mesh = MeshLoader.Load(str);
+                var stream = await _dataProvider.GetStreamAsync(resourceName);
+                meshes = MeshLoader.Load(stream);
             }
             catch (Exception e) when (e is NetworkException || e is CeramicMeshLoadingException)
             {
                 Debug.LogException(e, gameObject);
                 // A failed mesh is cached as null, so readers of Meshes, including Clear, must
                 // handle a null list.
-                mesh = null;
+                meshes = null;
             }
 
-            _meshes.Add(name, mesh);
+            _meshes.Add(name, meshes);
         }
     }
 }

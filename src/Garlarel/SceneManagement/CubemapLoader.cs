@@ -135,7 +135,7 @@ namespace Garlarel.SceneManagement
       
       Thread[] threads = new Thread[_textures.Count];
       int index = 0;
-      Dictionary<CubemapFace, Color[]> temp = new Dictionary<CubemapFace, Color[]>();
+      Dictionary<CubemapFace, Color[]> flippedFaces = new Dictionary<CubemapFace, Color[]>();
       foreach (var kvp in _textures)
       {
         // Each face is flipped on its own thread; writes to the shared dictionary are locked
@@ -143,8 +143,8 @@ namespace Garlarel.SceneManagement
         threads[index] = new Thread(() =>
         {
           var flipped = FlipTexture(kvp.Value);
-          lock (temp)
-            temp[kvp.Key] = flipped;
+          lock (flippedFaces)
+            flippedFaces[kvp.Key] = flipped;
         });
         threads[index].Start();
         
@@ -154,7 +154,7 @@ namespace Garlarel.SceneManagement
       foreach (var thread in threads)
         thread.Join();
       
-      foreach (var kvp in temp)
+      foreach (var kvp in flippedFaces)
       {
         // SetPixels is a Unity API call, so it runs only here on the main thread after all workers
         // have joined.
@@ -168,7 +168,7 @@ namespace Garlarel.SceneManagement
 
       // Face data is released after one use; the next load starts its own.
       _textures = null;
-      temp = null;
+      flippedFaces = null;
       return cubemap;
     }
 

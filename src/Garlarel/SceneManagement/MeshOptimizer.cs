@@ -16,9 +16,8 @@ namespace Garlarel.SceneManagement
     {
       var time = System.DateTime.Now;
 
-      // Maps each original vertex index to its merged index; the name does not mean it holds
-      // triangles.
-      var newTriangles = new int[vertices.Length];
+      // Maps each original vertex index to its merged index.
+      var mergedIndices = new int[vertices.Length];
 
       var data = new MeshData();
       data.SetVertexCount(vertices.Length);
@@ -47,11 +46,11 @@ namespace Garlarel.SceneManagement
 
         if (target >= 0)
         {
-          newTriangles[i0] = target;
+          mergedIndices[i0] = target;
         }
         else
         {
-          newTriangles[i0] = data.Vertices.Count;
+          mergedIndices[i0] = data.Vertices.Count;
           data.Vertices.Add(vertices[i0]);
           data.Normals.Add(normals[i0]);
           data.UVs.Add(uvs[i0]);
@@ -66,7 +65,7 @@ namespace Garlarel.SceneManagement
       data.SetIndexCount(triangles.Length);
 
       foreach (int index in triangles)
-        data.Triangles.Add(newTriangles[index]);
+        data.Triangles.Add(mergedIndices[index]);
 
       Debug.LogFormat(gameObject, "Optimized from {0} vertices to {1} vertices in {2}. Koef: {3}.", vertices.Length,
         data.Vertices.Count, System.DateTime.Now - time, (float)vertices.Length / data.Vertices.Count);

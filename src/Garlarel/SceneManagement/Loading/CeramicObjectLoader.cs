@@ -72,7 +72,7 @@ namespace Garlarel.SceneManagement.Loading
                             var filter = meshPart.AddComponent<MeshFilter>();
                             filter.mesh = loadedMesh;
 
-                            Material mtx;
+                            Material unityMaterial;
                             if (mat != null)
                             {
                                 if (Settings.UseEmissionsAsLights)
@@ -114,19 +114,19 @@ namespace Garlarel.SceneManagement.Loading
 
                             // Index -1 marks a mesh that has no material slot, and it gets its own
                             // error material.
-                            if (mult.MaterialIndex == -1) { mtx = Settings.PresetPool.ErrorModelMaterial; }
+                            if (mult.MaterialIndex == -1) { unityMaterial = Settings.PresetPool.ErrorModelMaterial; }
                             else if (matName == null)
                             {
                                 Debug.LogError("Can't extract material from mesh.", this.gameObject);
-                                mtx = Settings.PresetPool.ErrorMaterial;
+                                unityMaterial = Settings.PresetPool.ErrorMaterial;
                             }
-                            else if (!ObjectsStorage.Materials.TryGetValue(matName, out mtx))
+                            else if (!ObjectsStorage.Materials.TryGetValue(matName, out unityMaterial))
                             {
                                 Debug.LogError("Material " + matName + " not found.", this.gameObject);
-                                mtx = Settings.PresetPool.ErrorMaterial;
+                                unityMaterial = Settings.PresetPool.ErrorMaterial;
                             }
 
-                            renderer.material = mtx;
+                            renderer.material = unityMaterial;
 
 
                             if (mat != null && (mat.reflectionLevel > 0))

@@ -383,12 +383,12 @@ namespace Garlarel.SceneManagement.Loading
                     if (bounds.Item2.Contains(lightPosition))
                     {
                         light.range = roomsWithBounds[i].Item2.FarthestPointDistance(lightPosition);
-                        if (!ceramicRoomToLight.TryGetValue(roomsWithBounds[i].Item1, out var room))
+                        if (!ceramicRoomToLight.TryGetValue(roomsWithBounds[i].Item1, out var roomLights))
                         {
                             break;
                         }
 
-                        room.Add(light);
+                        roomLights.Add(light);
                         break;
                     }
                 }
