@@ -18,7 +18,7 @@ namespace SceneLoading
         public static void LoadBoxes(CeramicBox[] boxes, CeramicSurface[] surfaces, ref Building building)
         {
             if (boxes == null) return;
-            var BMB = new BoxMeshBuilder();
+            var boxMeshBuilder = new BoxMeshBuilder();
             foreach (var cBox in boxes)
             {
                 var box = new Box(cBox.id) {ParentGuid = cBox.parent_id};
@@ -53,7 +53,7 @@ namespace SceneLoading
             // Meshes are built only after every box is linked, in a separate pass.
             foreach (var box in building.Boxes)
             {
-                BMB.UpdateMesh(box, out var mesh);
+                boxMeshBuilder.UpdateMesh(box, out var mesh);
             }
         }
 

@@ -60,12 +60,12 @@ namespace SceneLoading
                 unWall.EndCorner.AddWall(unWall);
                 unWall.Guid = protoWall.guid;
 
-                var doorsGuid = protoWall.forward.scene_guid;
-                var insideDoorsGuid = protoWall.backward.scene_guid;
+                var frontGuid = protoWall.forward.scene_guid;
+                var backGuid = protoWall.backward.scene_guid;
                 unWall.Front.Ids = protoWall.forward;
-                unWall.Front.Guid = doorsGuid;
+                unWall.Front.Guid = frontGuid;
                 unWall.Back.Ids = protoWall.backward;
-                unWall.Back.Guid = insideDoorsGuid;
+                unWall.Back.Guid = backGuid;
 
                 convertRes.Walls.Add(unWall);
             }

@@ -14,10 +14,10 @@ namespace SceneLoading
             var min = bounds.min.ToUnityVector3(CoordinateSystemOrientation.ZUpRightHanded);
             var max = bounds.max.ToUnityVector3(CoordinateSystemOrientation.ZUpRightHanded);
             // Offset that, subtracted, centres the scene in x and z. Example: x from 2 to 10 gives x 6.
-            var base_pos_hat = (min + max) / 2f;
+            var offset = (min + max) / 2f;
             // y is min.y, not negated; a min.y of 3 gives an offset y of 3.
-            base_pos_hat.y = min.y;
-            return base_pos_hat;
+            offset.y = min.y;
+            return offset;
         }
     }
 }

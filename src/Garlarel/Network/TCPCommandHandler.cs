@@ -210,10 +210,10 @@ namespace Garlarel.Network
 
                     Byte[] serverMessageBuffer = Encoding.UTF8.GetBytes(serverMessage);
                     Byte[] packetIDBuffer = BitConverter.GetBytes(packetID);
-                    Byte[] serverMessageAsByteArray = BitConverter.GetBytes((long)serverMessageBuffer.Length);
+                    Byte[] messageSizeBuffer = BitConverter.GetBytes((long)serverMessageBuffer.Length);
 
                     stream.Write(packetIDBuffer, 0, packetIDBuffer.Length);
-                    stream.Write(serverMessageAsByteArray, 0, serverMessageAsByteArray.Length);
+                    stream.Write(messageSizeBuffer, 0, messageSizeBuffer.Length);
                     stream.Write(serverMessageBuffer, 0, serverMessageBuffer.Length);
                     return true;
                 }
