@@ -362,7 +362,7 @@ namespace Garlarel.DataManagement
                 Debug.LogError($"Texture name \"{name}\" points outside the resource path.", gameObject);
                 _textures.Add(name, type == TextureType.Albedo
                     ? Settings.PresetPool.ErrorTexture
-                    : (Texture2D) Settings.PresetPool.DefaultNormalMap);
+                    : Settings.PresetPool.DefaultNormalMap);
                 return;
             }
 
@@ -388,7 +388,7 @@ namespace Garlarel.DataManagement
                 // default normal map so lighting is not distorted.
                 texture = type == TextureType.Albedo
                     ? Settings.PresetPool.ErrorTexture
-                    : (Texture2D) Settings.PresetPool.DefaultNormalMap;
+                    : Settings.PresetPool.DefaultNormalMap;
             }
 
             _textures.Add(name, texture);

@@ -32,8 +32,7 @@ namespace Garlarel.GarlarelWeb
 
         private Vector3 HandlePos(Vector3 pos, Transform t)
         {
-            var worldPos = t.TransformPoint(pos);
-            return worldPos;
+            return t.TransformPoint(pos);
         }
     }
 }

@@ -63,8 +63,7 @@ namespace Garlarel.Preview
                 keyBuilder.Append(gameObject.GetInstanceID());
             }
 
-            var key = keyBuilder.ToString();
-            return key;
+            return keyBuilder.ToString();
         }
     }
 }

@@ -11,8 +11,7 @@ namespace Garlarel.SceneManagement.DTOs
 	{
 		public Vector2 ToUnityVector2()
 		{
-			Vector2 resultVector = new Vector2(this[0], this[1]);
-			return resultVector;
+			return new Vector2(this[0], this[1]);
 		}
 
 		public static CeramicVector2 FromUnityVector2(Vector2 vector)

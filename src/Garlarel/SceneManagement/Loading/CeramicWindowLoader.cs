@@ -99,10 +99,7 @@ namespace Garlarel.SceneManagement.Loading
                 newContours.Add(Copier.CopyContour(contour));
             }
 
-            var polygon = new Polygon(newContours);
-        
-
-            return polygon;
+            return new Polygon(newContours);
         }
 
         public void LoadRow(CeramicRow ceramicRow, string yellowWindowId, CeramicScene ceramicScene, HierarchyBuilder hierarchyBuilder)
