@@ -9,9 +9,9 @@ namespace Lighting {
         public static void InstantiateLight(float intensity, float range, float colliderSize = 0.5f)
         {
             var light = (GameObject) Instantiate(Resources.Load("Light/LightPrefab"));
-            var godLight = light.GetComponent<Light>();
-            godLight.intensity = intensity;
-            godLight.range = range;
+            var lightComponent = light.GetComponent<Light>();
+            lightComponent.intensity = intensity;
+            lightComponent.range = range;
             var collider = light.GetComponent<SphereCollider>();
             collider.radius = colliderSize;
         } 

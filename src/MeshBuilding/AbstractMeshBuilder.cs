@@ -14,14 +14,14 @@ namespace MeshBuilding
         public virtual MeshFilter CreateMeshFilter(T data = default, Transform parent = null)
         {
             GameObject gameObject = new GameObject("CreatedMesh");
-            var mesh = gameObject.AddComponent<MeshFilter>();
+            var meshFilter = gameObject.AddComponent<MeshFilter>();
             gameObject.AddComponent<MeshRenderer>();
             if (parent != null)
             {
                 gameObject.transform.SetParent(parent);
             }
 
-            return mesh;
+            return meshFilter;
         }
 
         protected virtual Vector3 CalculateVerticesOffset(T data, Vector3[] vertices)

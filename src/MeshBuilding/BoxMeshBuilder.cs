@@ -8,13 +8,13 @@ namespace MeshBuilding
     /// </summary>
     public class BoxMeshBuilder : AbstractMeshBuilder<Box>
     {
-        private SurfaceMeshBuilder SMB;
+        private SurfaceMeshBuilder SurfaceBuilder;
 
         public BoxMeshBuilder()
         {
-            SMB = new SurfaceMeshBuilder();
+            SurfaceBuilder = new SurfaceMeshBuilder();
             // Box faces are built with reversed winding.
-            SMB.ReversedTriangles = true;
+            SurfaceBuilder.ReversedTriangles = true;
         }
 
         protected override void GenerateNewMesh(out int[] triangles, out Vector3[] vertices, out Vector2[] uvs,
@@ -22,7 +22,7 @@ namespace MeshBuilding
         {
             foreach (var surface in data.Surfaces)
             {
-                SMB.UpdateMesh(surface, out var mesh);
+                SurfaceBuilder.UpdateMesh(surface, out var mesh);
                 surface.Mesh.gameObject.transform.SetParent(data.Mesh.gameObject.transform);
             }
 
@@ -54,10 +54,10 @@ namespace MeshBuilding
 
         public override MeshFilter CreateMeshFilter(Box box = null, Transform parent = null)
         {
-            MeshFilter mf = base.CreateMeshFilter(box);
+            MeshFilter meshFilter = base.CreateMeshFilter(box);
             // Throws on a null box, even though null is the default argument.
-            mf.gameObject.name = "Box " + box.Guid;
-            return mf;
+            meshFilter.gameObject.name = "Box " + box.Guid;
+            return meshFilter;
         }
     }
 }

@@ -23,21 +23,21 @@ namespace MeshBuilding
         {
             get
             {
-                return !SMB.ReversedTriangles;
+                return !SurfaceBuilder.ReversedTriangles;
             }
             set
             {
-                SMB.ReversedTriangles = !value;
+                SurfaceBuilder.ReversedTriangles = !value;
             }
         }
         
-        private SurfaceMeshBuilder SMB;
+        private SurfaceMeshBuilder SurfaceBuilder;
 
         public RoomContourMeshBuilder()
         {
-            SMB = new SurfaceMeshBuilder();
+            SurfaceBuilder = new SurfaceMeshBuilder();
             // New builders start as floor builders, so IsCeiling is false until it is set.
-            SMB.ReversedTriangles = true;
+            SurfaceBuilder.ReversedTriangles = true;
         }
 
         public override void UpdateMesh(RoomContour data, out Mesh mesh)
@@ -69,7 +69,7 @@ namespace MeshBuilding
                 data.Surface.Polygon = data.Surface.Polygon.ApplyBooleanOperation(newPolygon, BooleanOperation.Difference);
             }
 
-            SMB.UpdateMesh(data.Surface, out mesh);
+            SurfaceBuilder.UpdateMesh(data.Surface, out mesh);
         }
         
         protected override void GenerateNewMesh(out int[] triangles, out Vector3[] vertices, out Vector2[] uvs, RoomContour data)
@@ -103,7 +103,7 @@ namespace MeshBuilding
 
             // The surface mesh sits on a child object under surfaceGO; the returned filter on
             // surfaceGO itself has no geometry.
-            data.Surface.Mesh = SMB.CreateMeshFilter(data.Surface);
+            data.Surface.Mesh = SurfaceBuilder.CreateMeshFilter(data.Surface);
             data.Surface.Mesh.transform.SetParent(surfaceGO.transform);
 
             return _meshFilter;

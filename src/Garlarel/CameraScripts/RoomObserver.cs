@@ -81,10 +81,10 @@ namespace Garlarel.CameraScripts
 
         private Vector3 GetMoveVector(Vector3 dir)
         {
-            Vector3 a = dir;
-            a.y = 0;
-            a.Normalize();
-            return a;
+            Vector3 horizontal = dir;
+            horizontal.y = 0;
+            horizontal.Normalize();
+            return horizontal;
         }
 
         private void HandleObserving()

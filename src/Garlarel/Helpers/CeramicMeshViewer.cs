@@ -28,10 +28,10 @@ namespace Garlarel.Helpers
             var dataProvider = new WebRequestDataProvider();
 
             var startTime = DateTime.Now;
-            Stream str;
+            Stream stream;
             try
             {
-                str = await dataProvider.GetStreamAsync(MeshUrl);
+                stream = await dataProvider.GetStreamAsync(MeshUrl);
             }
             catch (CeramicMeshLoadingException e)
             {
@@ -54,7 +54,7 @@ namespace Garlarel.Helpers
                 return;
             }
 
-            var multiMeshes = MeshLoader.Load(str);
+            var multiMeshes = MeshLoader.Load(stream);
 
             var meshHierarchy = new GameObject("Mesh");
             foreach (var multiMesh in multiMeshes)
