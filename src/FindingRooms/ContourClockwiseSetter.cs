@@ -58,18 +58,18 @@ namespace FindingRooms
                 // building normal; a straight run (cross 0) adds nothing.
                 Vector3 cross = Vector3.Cross(vector1, vector2);
 
-                float crossNormal = cross.magnitude;
+                float crossMagnitude = cross.magnitude;
 
-                if (crossNormal != 0)
+                if (crossMagnitude != 0)
                 {
                     Vector3 buildingZ = Garlarel.SceneLoader.LoadedBuilding.BuildingPlane.normal;
                     if (Vector3.Dot(cross, buildingZ) > 0)
                     {
-                        area += crossNormal;
+                        area += crossMagnitude;
                     }
                     else
                     {
-                        area -= crossNormal;
+                        area -= crossMagnitude;
                     }
                 }
             }

@@ -24,10 +24,10 @@ namespace WindowsChanging
                 // The cross of the first two position vectors serves as the winding test; contours
                 // with fewer than two vertices fail here.
                 var contourNormal = Vector3.Cross(equidistantCont.Vertices[0].Position, equidistantCont.Vertices[1].Position);
-                var xAxis = coord.TransformVector(Vector3.up);
+                var upAxis = coord.TransformVector(Vector3.up);
                 // Contours facing against the coordinate system's up vector are reversed so all
                 // contours share one winding.
-                if (Vector3.Dot(contourNormal, xAxis) < 0)
+                if (Vector3.Dot(contourNormal, upAxis) < 0)
                     equidistantCont.Vertices.Reverse(); //направление нормали должно =
 		
                 for (int i = 0, n = equidistantCont.Vertices.Count; i < n; i++)
@@ -36,8 +36,8 @@ namespace WindowsChanging
                     var worldPos = coord.TransformPoint(localPos);
                     // Points go local, to world, to the window's local space; the Z component is
                     // dropped.
-                    var lookUvLocalPos = (Vector2)window.transform.InverseTransformPoint(worldPos);
-                    equidistantCont.Vertices[i].Position = lookUvLocalPos;
+                    var windowLocalPos = (Vector2)window.transform.InverseTransformPoint(worldPos);
+                    equidistantCont.Vertices[i].Position = windowLocalPos;
                 }
                 window.Polygon.Contours.Add(equidistantCont);
             }

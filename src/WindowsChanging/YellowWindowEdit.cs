@@ -60,7 +60,7 @@ namespace WindowsChanging
                     BoundBoxCalculator.GetVerticalRects( leftDown, leftUp, rightUp, rightDown, 0.1f,
                         out var up, out var down);
                 
-                    var points2 = windowContours[0].Vertices
+                    var pointsByY = windowContours[0].Vertices
                         .OrderBy(x => x.Position.y)
                         .ToArray();
                     if (isLeft)
@@ -68,26 +68,26 @@ namespace WindowsChanging
                         // The check is done in the old green window's system because the bands
                         // come from its old outline.
                         Vector2 checkVector = oldGreenWindow.CoordinateSystem.TransformPointFromCoordSys(
-                            points2[0].Position, windowCoord);
+                            pointsByY[0].Position, windowCoord);
                         if (PointInsideRect(down, checkVector))
                         {
                             // The two lowest vertices move to the green window's bottom only if
                             // the lowest one lay on the old bottom band.
-                            points2[0].Position = new Vector2(points2[0].Position.x, minYborder);
-                            points2[1].Position = new Vector2(points2[1].Position.x, minYborder);
+                            pointsByY[0].Position = new Vector2(pointsByY[0].Position.x, minYborder);
+                            pointsByY[1].Position = new Vector2(pointsByY[1].Position.x, minYborder);
                         }
                     }
                     if (isRight)
                     {
                        
                         Vector2 checkVector = oldGreenWindow.CoordinateSystem.TransformPointFromCoordSys(
-                            points2[2].Position, windowCoord);
+                            pointsByY[2].Position, windowCoord);
                         if (PointInsideRect(up, checkVector))
                         {
                             // Likewise, the two highest vertices move to the green window's top
                             // only if the third-lowest lay on the old top band.
-                            points2[2].Position = new Vector2(points2[2].Position.x, maxYborder);
-                            points2[3].Position = new Vector2(points2[3].Position.x, maxYborder);
+                            pointsByY[2].Position = new Vector2(pointsByY[2].Position.x, maxYborder);
+                            pointsByY[3].Position = new Vector2(pointsByY[3].Position.x, maxYborder);
                         }
                     }
                 }
@@ -99,11 +99,11 @@ namespace WindowsChanging
         /// empty first contour.
         /// </summary>
         private static void FindBorders(List<Contour> contours,
-            CoordinateSystem greenCoord, CoordinateSystem YellowCoord,
+            CoordinateSystem greenCoord, CoordinateSystem yellowCoord,
             out float minX, out float maxX, out float minY, out float maxY)
         {
             var start =(Vector3)contours[0].Vertices[0].Position;
-            start = YellowCoord.TransformPointFromCoordSys(start, greenCoord);
+            start = yellowCoord.TransformPointFromCoordSys(start, greenCoord);
             minX = start.x;
             minY = start.y;
             maxX = minX;
@@ -112,17 +112,17 @@ namespace WindowsChanging
             {
                 foreach (var point in cont.Vertices)
                 {
-                    var posInGreenSys =
-                        YellowCoord.TransformPointFromCoordSys(point.Position, greenCoord);
-                    if (posInGreenSys.x < minX)
-                        minX = posInGreenSys.x;
-                    if (posInGreenSys.x > maxX)
-                        maxX = posInGreenSys.x;
+                    var posInYellowSys =
+                        yellowCoord.TransformPointFromCoordSys(point.Position, greenCoord);
+                    if (posInYellowSys.x < minX)
+                        minX = posInYellowSys.x;
+                    if (posInYellowSys.x > maxX)
+                        maxX = posInYellowSys.x;
                     
-                    if (posInGreenSys.y < minY)
-                        minY = posInGreenSys.y;
-                    if (posInGreenSys.y > maxY)
-                        maxY = posInGreenSys.y;
+                    if (posInYellowSys.y < minY)
+                        minY = posInYellowSys.y;
+                    if (posInYellowSys.y > maxY)
+                        maxY = posInYellowSys.y;
                 }
             }
         }

@@ -16,10 +16,10 @@ namespace Garlarel.Utils
         /// <summary>
         /// Throws until an instance has run Awake.
         /// </summary>
-        public static void Draw(Color color, Vector3 vector3, Vector3 vector, bool per)
+        public static void Draw(Color color, Vector3 center, Vector3 size, bool keep)
         {
             _instance._list ??= new Queue<(Color, Vector3, Vector3, bool)>();
-            _instance._list.Enqueue((color, vector3, vector, per));
+            _instance._list.Enqueue((color, center, size, keep));
         }
 
         private void Awake()
@@ -34,17 +34,17 @@ namespace Garlarel.Utils
             // Kept items are gathered first and queued again after the loop; enqueueing them
             // inside the loop would never empty the queue.
             List<(Color, Vector3, Vector3, bool)> staying = new List<(Color, Vector3, Vector3, bool)>();
-            Color tempColor = Gizmos.color;
+            Color previousColor = Gizmos.color;
             while (_instance._list.Count > 0)
             {
-                (Color color, Vector3 vector3_1, Vector3 vector3_2, bool keep) = _instance._list.Dequeue();
+                (Color color, Vector3 center, Vector3 size, bool keep) = _instance._list.Dequeue();
                 if (keep)
-                    staying.Add((color, vector3_1, vector3_2, keep));
+                    staying.Add((color, center, size, keep));
                 Gizmos.color = color;
-                Gizmos.DrawCube(vector3_1, vector3_2);
+                Gizmos.DrawCube(center, size);
             }
 
-            Gizmos.color = tempColor;
+            Gizmos.color = previousColor;
             foreach (var item in staying) 
                 _instance._list.Enqueue(item);
         }
