@@ -64,8 +64,7 @@ namespace MeshBuilding
             // index i + 6.
             for (int i = 0; i < 6; i++)     //compensate height of wall and add to it plane normal
             {
-                Vector3 p = pointsFloor[i] + buildingZ * WallHeight;
-                pointsWall[i] = p;
+                pointsWall[i] = pointsFloor[i] + buildingZ * WallHeight;
             }
 
             List<int> tempTriangles = new List<int>();

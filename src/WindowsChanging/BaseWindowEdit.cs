@@ -33,7 +33,7 @@ namespace WindowsChanging
         {
             // Edge rects are in the holder's coordinate system, so the point is converted there,
             // shifted, then converted back.
-            var pointWorld = (Vector2)windowHolderCoord.TransformPointFromCoordSys(position, contSys);
+            var pointWorld = windowHolderCoord.TransformPointFromCoordSys(position, contSys);
             // Left and right are exclusive, as are up and down, but one horizontal and one
             // vertical shift can apply, so a corner point moves on both axes.
             if (PointInsideRect(oldLeft, pointWorld))

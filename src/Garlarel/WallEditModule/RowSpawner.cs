@@ -497,7 +497,7 @@ namespace Garlarel.WallEditModule
             // position is read from sibling positions.
             CorrectRowsIfNeeded(yellowWindow, rowHeight, (VerticalAlignment)verticalAlignment);
 
-            var position = CalculateRowPosition(yellowWindow, tile, (Vector2)greenWindowSize, rowHeight, tilePolygon, rowGrow, (HorizontalAlignment)horizontalAlignment, (VerticalAlignment)verticalAlignment);
+            var position = CalculateRowPosition(yellowWindow, tile, greenWindowSize, rowHeight, tilePolygon, rowGrow, (HorizontalAlignment)horizontalAlignment, (VerticalAlignment)verticalAlignment);
             row.transform.localPosition = position;
             // The row shift is applied in world space along the tile's real cell-grow direction.
             row.transform.position += row.Shift * yellowWindow.Pivot.TransformVector(row.GetTile(0).RealCellGrow).normalized;

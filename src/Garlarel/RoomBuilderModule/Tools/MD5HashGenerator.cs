@@ -17,9 +17,7 @@ namespace Garlarel.RoomBuilderModule.Tools
                 sBuilder.Append(data[i].ToString("x2"));
             }
 
-            string result = sBuilder.ToString();
-
-            return result;
+            return sBuilder.ToString();
         }
 
         public static string GetMd5HashANSI(string input)

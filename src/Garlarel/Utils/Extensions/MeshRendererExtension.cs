@@ -21,13 +21,13 @@ namespace Garlarel.Utils.Extensions
             {
                 if (!bounds.HasValue)
                 {
-                    bounds = new Bounds?(r.bounds);
+                    bounds = r.bounds;
                 }
                 else
                 {
                     var value = bounds.Value;
                     value.Encapsulate(r.bounds);
-                    bounds = new Bounds?(value);
+                    bounds = value;
                 }
             }
 

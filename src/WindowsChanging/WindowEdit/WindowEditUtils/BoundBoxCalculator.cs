@@ -66,10 +66,10 @@ namespace WindowsChanging.WindowEdit.WindowEditUtils
             // they are.
             if (sourceCoord != null && shouldCoord != null)
             {
-                leftDown = (Vector2) shouldCoord.TransformPointFromCoordSys(leftDown, sourceCoord);
-                leftUp = (Vector2) shouldCoord.TransformPointFromCoordSys(leftUp, sourceCoord);
-                rightUp = (Vector2) shouldCoord.TransformPointFromCoordSys(rightUp, sourceCoord);
-                rightDown = (Vector2) shouldCoord.TransformPointFromCoordSys(rightDown, sourceCoord);
+                leftDown = shouldCoord.TransformPointFromCoordSys(leftDown, sourceCoord);
+                leftUp = shouldCoord.TransformPointFromCoordSys(leftUp, sourceCoord);
+                rightUp = shouldCoord.TransformPointFromCoordSys(rightUp, sourceCoord);
+                rightDown = shouldCoord.TransformPointFromCoordSys(rightDown, sourceCoord);
             }
 
             left = CalcRect(leftDown, leftUp, true, boxThickness);

@@ -38,7 +38,7 @@ namespace WindowsChanging.WindowEdit.WindowEditUtils
         {
             // Positions are rect corners; as both rects are built the same way from same-length
             // sides, their difference equals the side's move.
-            var offset = (Vector3)(oldOne.position - newOne.position);
+            var offset = oldOne.position - newOne.position;
             return xOffset ? offset.x : offset.y;
         }
     }
