@@ -20,15 +20,15 @@ namespace Garlarel
             List<(float angle, Wall wall)> angleToWallPairs = new List<(float, Wall)>();
             for (int i = 0; i < walls.Count; i++)
             {
-                WallCorner rightSideCorner = walls[i].EndCorner == center ? walls[i].StartCorner : walls[i].EndCorner;
+                WallCorner farCorner = walls[i].EndCorner == center ? walls[i].StartCorner : walls[i].EndCorner;
                 // Points from the far corner toward the center, so the angle is that of the
                 // reversed wall direction.
-                Vector3 rightPos = centerPos - rightSideCorner.Position;
+                Vector3 fromFarCorner = centerPos - farCorner.Position;
 
-                float angle = Vector3.Angle(Vector3.forward, rightPos);
+                float angle = Vector3.Angle(Vector3.forward, fromFarCorner);
                 // Vector3.Angle only gives 0 to 180; a positive cross y marks the other half-turn,
                 // so 90 becomes 270 there.
-                if (Vector3.Cross(Vector3.forward, rightPos).normalized.y > 0)
+                if (Vector3.Cross(Vector3.forward, fromFarCorner).normalized.y > 0)
                 {
                     angle = 360 - angle; //это исправление, о котором выше
                 }

@@ -40,41 +40,41 @@ namespace Garlarel
 
                             // соединения непересечённых точек со новой
                             // это нужно для того, чтобы получать соседнии значения по углам
-                            WallCorner old1 = cornerCollection.GetWallCornerOfPos(wall.StartCorner.Position);
-                            WallCorner old2 = cornerCollection.GetWallCornerOfPos(wall.EndCorner.Position);
-                            WallCorner old3 = cornerCollection.GetWallCornerOfPos(intersectedWall.StartCorner.Position);
-                            WallCorner old4 = cornerCollection.GetWallCornerOfPos(intersectedWall.EndCorner.Position);
+                            WallCorner thisStartCorner = cornerCollection.GetWallCornerOfPos(wall.StartCorner.Position);
+                            WallCorner thisEndCorner = cornerCollection.GetWallCornerOfPos(wall.EndCorner.Position);
+                            WallCorner anotherStartCorner = cornerCollection.GetWallCornerOfPos(intersectedWall.StartCorner.Position);
+                            WallCorner anotherEndCorner = cornerCollection.GetWallCornerOfPos(intersectedWall.EndCorner.Position);
 
                             // The end halves from the crossing to each old end keep the thickness
                             // of the wall they came from.
-                            Wall newW1 = new Wall(newCorner, old2, wall.WallPoints.LeftOffset, wall.WallPoints.RightOffset, wall.Floor);
-                            Wall newW2 = new Wall(newCorner, old4, intersectedWall.WallPoints.LeftOffset, intersectedWall.WallPoints.RightOffset, 
+                            Wall thisEndHalf = new Wall(newCorner, thisEndCorner, wall.WallPoints.LeftOffset, wall.WallPoints.RightOffset, wall.Floor);
+                            Wall anotherEndHalf = new Wall(newCorner, anotherEndCorner, intersectedWall.WallPoints.LeftOffset, intersectedWall.WallPoints.RightOffset, 
                                 wall.Floor);
 
-                            newCorner.AddWall(newW1); // соседство 1
-                            old2.AddWall(newW1);
-                            newCorner.AddWall(newW2); // соседство 2
-                            old4.AddWall(newW2);
+                            newCorner.AddWall(thisEndHalf); // соседство 1
+                            thisEndCorner.AddWall(thisEndHalf);
+                            newCorner.AddWall(anotherEndHalf); // соседство 2
+                            anotherEndCorner.AddWall(anotherEndHalf);
 
                             // Old links are removed before EndCorner changes, because
                             // RemoveWallFromList matches walls by their end positions.
-                            RemoveWallFromList(old1.Walls, wall); //удаление разорванных связей
-                            RemoveWallFromList(old2.Walls, wall);
-                            RemoveWallFromList(old3.Walls, intersectedWall);
-                            RemoveWallFromList(old4.Walls, intersectedWall);
+                            RemoveWallFromList(thisStartCorner.Walls, wall); //удаление разорванных связей
+                            RemoveWallFromList(thisEndCorner.Walls, wall);
+                            RemoveWallFromList(anotherStartCorner.Walls, intersectedWall);
+                            RemoveWallFromList(anotherEndCorner.Walls, intersectedWall);
 
                             // The original walls are cut down to run from their starts to the
                             // crossing, so the order of the four removals above matters.
                             wall.EndCorner = newCorner;
                             intersectedWall.EndCorner = newCorner;
 
-                            old1.AddWall(wall); //связь с новым углом пересечения
-                            old3.AddWall(intersectedWall);
+                            thisStartCorner.AddWall(wall); //связь с новым углом пересечения
+                            anotherStartCorner.AddWall(intersectedWall);
                             newCorner.AddWall(wall);
                             newCorner.AddWall(intersectedWall);
 
-                            rawWalls.Add(newW1);
-                            rawWalls.Add(newW2);
+                            rawWalls.Add(thisEndHalf);
+                            rawWalls.Add(anotherEndHalf);
                         }
                     }
                 }

@@ -204,11 +204,11 @@ namespace Garlarel
                 }
 
                 // A wall counts as locked if it or its next neighbor at the far corner is locked.
-                bool lockedWall = WallLockedDictionary.Locks.TryGetValue(p_Wall, out bool value2) && value2;
+                bool lockedWall = WallLockedDictionary.Locks.TryGetValue(p_Wall, out bool wallLocked) && wallLocked;
                 bool nextWallLocked = false;
                 if (neibourgh != null)
                 {
-                    nextWallLocked = WallLockedDictionary.Locks.TryGetValue(neibourgh, out bool value3) && value3;
+                    nextWallLocked = WallLockedDictionary.Locks.TryGetValue(neibourgh, out bool neibourghLocked) && neibourghLocked;
                 }
 
                 if (lockedWall || nextWallLocked)

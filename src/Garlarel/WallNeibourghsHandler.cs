@@ -41,35 +41,35 @@ namespace Garlarel
             {
                 if(wall.StartCorner.Position == fromStart && wall.EndCorner.Position == fromEnd) //нашли стену
                 {
-                    int fromWell = walls.IndexOf(wall);
-                    int compWall = (fromWell + 1) % walls.Count;
+                    int wallIndex = walls.IndexOf(wall);
+                    int rightIndex = (wallIndex + 1) % walls.Count;
                     // Steps forward past walls with nearly the same angle. A full loop falls back
                     // to the next index.
-                    while(Mathf.Abs(center.Angles[compWall] - center.Angles[fromWell]) < 0.1f)
+                    while(Mathf.Abs(center.Angles[rightIndex] - center.Angles[wallIndex]) < 0.1f)
                     {
-                        compWall = (compWall + 1) % walls.Count;
-                        if(compWall == fromWell)
+                        rightIndex = (rightIndex + 1) % walls.Count;
+                        if(rightIndex == wallIndex)
                         {
-                            compWall = (fromWell + 1) % walls.Count;
+                            rightIndex = (wallIndex + 1) % walls.Count;
                             break;
                         }
                     }
-                    int another = fromWell - 1;
-                    if (another == -1) another = walls.Count - 1;//индексы по модулю
+                    int leftIndex = wallIndex - 1;
+                    if (leftIndex == -1) leftIndex = walls.Count - 1;//индексы по модулю
                     // The same skip going backward, with the index wrapped by hand at -1.
-                    while (Mathf.Abs(center.Angles[another] - center.Angles[fromWell]) < 0.1f)
+                    while (Mathf.Abs(center.Angles[leftIndex] - center.Angles[wallIndex]) < 0.1f)
                     {
-                        another--;
-                        if(another == -1) another = walls.Count - 1;
-                        if (another == fromWell)
+                        leftIndex--;
+                        if(leftIndex == -1) leftIndex = walls.Count - 1;
+                        if (leftIndex == wallIndex)
                         {
-                            another = fromWell - 1;
-                            if (another == -1) another = walls.Count - 1;
+                            leftIndex = wallIndex - 1;
+                            if (leftIndex == -1) leftIndex = walls.Count - 1;
                             break;
                         }
                     }
-                    leftWall = walls[another];
-                    rightWall = walls[compWall];
+                    leftWall = walls[leftIndex];
+                    rightWall = walls[rightIndex];
                     return;
                 }
             }

@@ -12,13 +12,13 @@ namespace Garlarel
         {
             Vector3[] points = new Vector3[6];
 
-            Vector3[] points1 = GenerateOneSide(wall.StartCorner, wall, true);
-            Vector3[] points2 = GenerateOneSide(wall.EndCorner, wall);
+            Vector3[] startPoints = GenerateOneSide(wall.StartCorner, wall, true);
+            Vector3[] endPoints = GenerateOneSide(wall.EndCorner, wall);
 
             for (int i = 0; i < 3; i++)
             {
-                points[i] = points1[i];
-                points[i + 3] = points2[i];
+                points[i] = startPoints[i];
+                points[i + 3] = endPoints[i];
             }
 
             return points;
