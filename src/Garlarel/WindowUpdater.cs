@@ -94,7 +94,7 @@ namespace Garlarel
             int amount = int.MaxValue;
             Direction? growDirection = null;
             // && binds tighter than ||, so EveryFrame works alone and Manual also needs Ctrl+W.
-            bool isMok = Settings.YellowWindowUpdateMode.HasFlag(YellowWindowUpdateMode.EveryFrame)
+            bool shouldUpdate = Settings.YellowWindowUpdateMode.HasFlag(YellowWindowUpdateMode.EveryFrame)
                          || Settings.YellowWindowUpdateMode.HasFlag(YellowWindowUpdateMode.Manual)
                          && InputUtils.GetHotkeyDown(KeyCode.LeftControl, KeyCode.W);
 
@@ -129,7 +129,7 @@ namespace Garlarel
                 growDirection = Direction.W;
             }
 
-            if (isMok)
+            if (shouldUpdate)
             {
                 foreach (var surface in GuidDictionary.LoadedSurfaces.Values)
                 {

@@ -570,19 +570,19 @@ namespace Garlarel
             var cellGrow = transform.InverseTransformVector(
                 Pivot.TransformVector(tile.RealCellGrow * (right ? 1 : -1)));
             
-            var tileRayXY = new Ray(tileBounds.min, cellGrow);
-            var tileRayyX = new Ray(tileBounds.max, cellGrow);
+            var lowerLeftRay = new Ray(tileBounds.min, cellGrow);
+            var upperRightRay = new Ray(tileBounds.max, cellGrow);
             
-            var tileRayXy = new Ray(tileBounds.min.With(x: tileBounds.max.x), cellGrow);
-            var tileRayyx = new Ray(tileBounds.max.With(x: tileBounds.min.x), cellGrow);
+            var lowerRightRay = new Ray(tileBounds.min.With(x: tileBounds.max.x), cellGrow);
+            var upperLeftRay = new Ray(tileBounds.max.With(x: tileBounds.min.x), cellGrow);
             
             // Undoes the earlier shrink and adds a margin, so rays that graze the edge still hit.
             windowBounds.Expand(Epsilon.Get(3) + BoundsExtendsEpsilon);
             
-            return windowBounds.IntersectRay(tileRayXY, out distance) ||
-                   windowBounds.IntersectRay(tileRayyX, out distance) ||
-                   windowBounds.IntersectRay(tileRayXy, out distance) ||
-                   windowBounds.IntersectRay(tileRayyx, out distance);
+            return windowBounds.IntersectRay(lowerLeftRay, out distance) ||
+                   windowBounds.IntersectRay(upperRightRay, out distance) ||
+                   windowBounds.IntersectRay(lowerRightRay, out distance) ||
+                   windowBounds.IntersectRay(upperLeftRay, out distance);
         }
     }
 }
