@@ -173,7 +173,7 @@ namespace Garlarel
                 var polygon = painter.Polygon.ApplyBooleanOperation(painter.BlackWindow.Polygon, BooleanOperation.Intersection, painter.transform, painter.BlackWindow.transform);
                 
                 
-                polygon.DebugDraw(new Color(0, 0, 1), painter.transform.localToWorldMatrix, 10000f);
+                polygon.DebugDraw(Color.blue, painter.transform.localToWorldMatrix, 10000f);
                 
                 if (Settings.EnableTileCutting)
                 {

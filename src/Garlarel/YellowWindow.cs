@@ -197,7 +197,7 @@ namespace Garlarel
             var tileBounds = tile.CalculateTransformedBounds(CoordinateSystem);
 
             tileBounds.center += 
-                transform.InverseTransformVector(Pivot.TransformVector(((Vector2)tile.RealCellGrow)*growShift));
+                transform.InverseTransformVector(Pivot.TransformVector(tile.RealCellGrow*growShift));
             
             windowBounds.Expand(-BoundsExtendsEpsilon);
             
