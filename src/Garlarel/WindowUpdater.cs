@@ -94,7 +94,7 @@ namespace Garlarel
             int amount = int.MaxValue;
             Direction? growDirection = null;
             // && binds tighter than ||, so EveryFrame works alone and Manual also needs Ctrl+W.
-            bool isMok = Settings.YellowWindowUpdateMode.HasFlag(YellowWindowUpdateMode.EveryFrame)
+            bool shouldUpdate = Settings.YellowWindowUpdateMode.HasFlag(YellowWindowUpdateMode.EveryFrame)
                          || Settings.YellowWindowUpdateMode.HasFlag(YellowWindowUpdateMode.Manual)
                          && InputUtils.GetHotkeyDown(KeyCode.LeftControl, KeyCode.W);
 
@@ -129,7 +129,7 @@ namespace Garlarel
                 growDirection = Direction.W;
             }
 
-            if (isMok)
+            if (shouldUpdate)
             {
                 foreach (var surface in GuidDictionary.LoadedSurfaces.Values)
                 {
@@ -173,7 +173,7 @@ namespace Garlarel
                 var polygon = painter.Polygon.ApplyBooleanOperation(painter.BlackWindow.Polygon, BooleanOperation.Intersection, painter.transform, painter.BlackWindow.transform);
                 
                 
-                polygon.DebugDraw(new Color(0, 0, 1), painter.transform.localToWorldMatrix, 10000f);
+                polygon.DebugDraw(Color.blue, painter.transform.localToWorldMatrix, 10000f);
                 
                 if (Settings.EnableTileCutting)
                 {
