@@ -31,10 +31,10 @@ public static class CommonTools
         float k2 = (secondEnd.x * secondStart.z - secondStart.x * secondEnd.z) / (secondEnd.x - secondStart.x);
         float c1 = (firstEnd.z - firstStart.z) / (firstEnd.x - firstStart.x);
         float c2 = (secondEnd.z - secondStart.z) / (secondEnd.x - secondStart.x);
-        var Xa = (k2 - k1) / (c1 - c2);
-        var Ya = c1 * Xa + k1;
+        var x = (k2 - k1) / (c1 - c2);
+        var z = c1 * x + k1;
 
-        return new Vector3(Xa, 0, Ya);
+        return new Vector3(x, 0, z);
     }
 
     /// <summary>

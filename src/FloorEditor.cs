@@ -100,21 +100,21 @@ public class FloorEditor
         UpdateFloor();
         // Sets the camera orbit centre to the average of the wall midpoints. An empty floor uses
         // the floor height on the y axis.
-        Vector3 updateRot = Vector3.zero;
+        Vector3 rotationCenter = Vector3.zero;
         if (Floor.Walls.Count == 0)
         {
-            updateRot.y = Floor.Height;
+            rotationCenter.y = Floor.Height;
         }
         else
         {
             foreach (var wall in Floor.Walls)
             {
-                updateRot += (wall.StartCorner.Position + wall.EndCorner.Position)/2;
+                rotationCenter += (wall.StartCorner.Position + wall.EndCorner.Position)/2;
             }
 
-            updateRot /= Floor.Walls.Count;
+            rotationCenter /= Floor.Walls.Count;
         }
-        RotateAroundCamera.SetRotationCenter(updateRot);
+        RotateAroundCamera.SetRotationCenter(rotationCenter);
     }
     
     void UpdateCorners()

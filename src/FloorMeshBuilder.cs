@@ -32,7 +32,7 @@ public class FloorMeshBuilder
                 // FloorEditor, so they are set for the ground before each build.
                 MeshFactory.RoomContour.IsCeiling = false;
                 MeshFactory.RoomContour.AddHeight = 0f;
-                MeshFactory.RoomContour.UpdateMesh(room.Ground, out var ceilingMesh);
+                MeshFactory.RoomContour.UpdateMesh(room.Ground, out var groundMesh);
             }
         }
     }
