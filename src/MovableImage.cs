@@ -33,13 +33,13 @@ public class MovableImage : MonoBehaviour,IBeginDragHandler, IDragHandler, IEndD
 	public void Start()
 	{
 
-		int ImageHeight = (int) Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
-		int ImageWidth = (int) Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
+		int ImageWidth = (int) Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
+		int ImageHeight = (int) Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
 
-		MaxX.x = ( ImageHeight/2f) - (m_transform.sizeDelta.x / 2f);
+		MaxX.x = ( ImageWidth/2f) - (m_transform.sizeDelta.x / 2f);
 		MaxX.y = MaxX.x * -1 ;
 
-		MaxY.x = (ImageWidth / 2f) - (m_transform.sizeDelta.y / 2f);
+		MaxY.x = (ImageHeight / 2f) - (m_transform.sizeDelta.y / 2f);
 		MaxY.y = MaxY.x * -1;
 	}
 	private bool Editmode = false;

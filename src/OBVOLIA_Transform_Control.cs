@@ -183,14 +183,14 @@ public class OBVOLIA_Transform_Control : MonoBehaviour {
 		StartSize = resizableimage.m_transform.sizeDelta;
 		StartRatio = StartSize.x/StartSize.y;
 		StartPos = AnyPositionToMidPosition (resizableimage.m_transform.anchoredPosition, resizableimage.m_transform.pivot, resizableimage.m_transform.anchorMin);
-		Vector2 ScreenSize = Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta;
+		Vector2 previewSize = Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta;
 		// These are the layer's top, bottom, left and right edge offsets measured from the
 		// opposite side of the preview, which is where the new anchor sits.
-		NewPOS_height_upper =  -(ScreenSize.y / 2) + StartPos.y + StartSize.y / 2;
-		NewPOS_height_lower = (ScreenSize.y / 2) + StartPos.y - StartSize.y / 2;
+		NewPOS_height_upper =  -(previewSize.y / 2) + StartPos.y + StartSize.y / 2;
+		NewPOS_height_lower = (previewSize.y / 2) + StartPos.y - StartSize.y / 2;
 
-		NewPOS_width_left = (ScreenSize.x / 2) + StartPos.x - StartSize.x / 2;
-		NewPOS_width_right =  -(ScreenSize.x / 2) + StartPos.x + StartSize.x / 2;
+		NewPOS_width_left = (previewSize.x / 2) + StartPos.x - StartSize.x / 2;
+		NewPOS_width_right =  -(previewSize.x / 2) + StartPos.x + StartSize.x / 2;
 		StartPositionOfPointer = My_Pointer.position;
 
 		// AnchorLocation names the handle on the opposite side, e.g. TopRight (1) pins BottomLeft
@@ -257,37 +257,37 @@ public class OBVOLIA_Transform_Control : MonoBehaviour {
 	/// preview centre. With a 400-wide preview, a 100-wide layer and pivot.x 0 at x 250, the result
 	/// is 250 - 200 + 50 = 100.
 	/// </summary>
-	public Vector2 AnyPositionToMidPosition(Vector2 GP, Vector2 pivot, Vector2 AnchorMin)
+	public Vector2 AnyPositionToMidPosition(Vector2 anchoredPosition, Vector2 pivot, Vector2 AnchorMin)
 	{
-		Vector2 ScreenSize = new Vector2( Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x / 2,Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y/ 2);
+		Vector2 halfPreviewSize = new Vector2( Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x / 2,Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y/ 2);
 			Vector2 Myoffset = new Vector2( resizableimage.m_transform.sizeDelta.x / 2, resizableimage.m_transform.sizeDelta.y / 2);
 
-		Vector2 TR = Vector2.zero;
+		Vector2 midPosition = Vector2.zero;
 
 		float eval1,eval2,eval3;
 		float tempx = 0;
 		// Exact comparisons are enough because pivots are only ever set to 0, 0.5 or 1 here.
 		if (pivot.x == 0) {
-			eval3 = GP.x - ScreenSize.x;
-			TR.x = eval3 + Myoffset.x;
+			eval3 = anchoredPosition.x - halfPreviewSize.x;
+			midPosition.x = eval3 + Myoffset.x;
 		} else if (pivot.x == 1) {
-			tempx = GP.x + ScreenSize.x;
-			TR.x = tempx - Myoffset.x;
+			tempx = anchoredPosition.x + halfPreviewSize.x;
+			midPosition.x = tempx - Myoffset.x;
 		} else {
-			TR.x = GP.x;
+			midPosition.x = anchoredPosition.x;
 		}
 
 
 		if (pivot.y == 0) {
-			eval1 = GP.y - ScreenSize.y;
-			TR.y = eval1 + Myoffset.y;
+			eval1 = anchoredPosition.y - halfPreviewSize.y;
+			midPosition.y = eval1 + Myoffset.y;
 		} else if (pivot.y == 1) {
-			eval2 = GP.y + ScreenSize.y;
-			TR.y = eval2 - Myoffset.y;
+			eval2 = anchoredPosition.y + halfPreviewSize.y;
+			midPosition.y = eval2 - Myoffset.y;
 		} else {
-			TR.y = GP.y;
+			midPosition.y = anchoredPosition.y;
 		}
-		return TR;
+		return midPosition;
 	}
 
 
@@ -393,18 +393,18 @@ public class OBVOLIA_Transform_Control : MonoBehaviour {
 	/// </summary>
 	public void SetMouseCursor(float Angle)
 	{
-		float test = 0;
+		float handleAngle = 0;
 		if (CurrentAnchor == 11) {
-			test = 90;
+			handleAngle = 90;
 		}
 		if (CurrentAnchor == 10) {
-			test = 180;
+			handleAngle = 180;
 		}
 		if (CurrentAnchor == 9) {
-			test = 270;
+			handleAngle = 270;
 		}
 	
-		MYangle = (Angle + test )* -1;
+		MYangle = (Angle + handleAngle )* -1;
 	}
 	/// <summary>
 	/// Diagonal handles tilt the arrow 45 degrees each way, and side handles turn it 90 degrees off
@@ -412,23 +412,23 @@ public class OBVOLIA_Transform_Control : MonoBehaviour {
 	/// </summary>
 	public void SetMouseCursorScale(float Angle)
 	{
-		float test = 0;
+		float handleAngle = 0;
 
 		if (CurrentAnchor == 3 || CurrentAnchor == 0) {
-			test = 45;
+			handleAngle = 45;
 		}
 		if(CurrentAnchor == 1 || CurrentAnchor == 2) {
-			test = -45;
+			handleAngle = -45;
 		}
 		if(CurrentAnchor == 4 || CurrentAnchor == 5) {
-			test = 0;
+			handleAngle = 0;
 		}
 		if(CurrentAnchor == 6 || CurrentAnchor == 7) {
-			test = 90;
+			handleAngle = 90;
 		}
 
 	
-		MYangle = (Angle + test )*-1;
+		MYangle = (Angle + handleAngle )*-1;
 	}
 
 	Vector2 Mloc = Vector2.zero;
@@ -514,9 +514,9 @@ public class OBVOLIA_Transform_Control : MonoBehaviour {
 	bool MouseEnter = false;
 	public Vector3 MousePosition;
 
-	public void SetButtonId(int Ancgg)
+	public void SetButtonId(int buttonId)
 	{
-		CurrentAnchor = Ancgg;
+		CurrentAnchor = buttonId;
 	}
 
 

@@ -55,8 +55,8 @@ public class ResizableImage : MonoBehaviour, IDragHandler,IBeginDragHandler,IEnd
 				
 				// Locks the aspect ratio: an original of 400x200 gives a ratio of 2, so a width of
 				// 300 gives a height of 150.
-				var nam=VelsaTra.Manager.myInstance.OrignalW/VelsaTra.Manager.myInstance.OrignalH;
-				newH=newW/nam;
+				var ratio=VelsaTra.Manager.myInstance.OrignalW/VelsaTra.Manager.myInstance.OrignalH;
+				newH=newW/ratio;
 			}
 			// Keeps the new size within the preview parent, measured from the start position.
 			if ((newH - this.iStartY) > Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y)
