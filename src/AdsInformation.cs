@@ -109,70 +109,70 @@ public class AdsInformation : MonoBehaviour
     {
         if (!VelsaTra.Manager.myInstance.ads)
             return null;
-        AdsCell1 ac1 = new AdsCell1();
+        AdsCell1 matching = new AdsCell1();
 
         if (aT == adType.Side)
         {
             //Side ad
             if (ln == lang.de)
-                ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "Side ad");
+                matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "Side ad");
             else
-                ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "Side ad");
+                matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "Side ad");
 
         }
         else if (aT == adType.Banner)
         {
             //Banner ad
             if (ln == lang.de)
-                ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "Small Banner ad");
+                matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "Small Banner ad");
             else
-                ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "Small Banner ad");
+                matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "Small Banner ad");
 
         }
         else if (aT == adType.Splash)
         {
             //Splash ad
             if (ln == lang.de)
-                ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "Splash ad");
+                matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "Splash ad");
             else
-                ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "Splash ad");
+                matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "Splash ad");
 
         }
         else
         {
             if (ln == lang.de)
-                ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "thubads");
+                matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "thubads");
             else
-                ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "thubads");
+                matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "thubads");
         }
 
-        int len = ac1.ADS_APP.Count;
+        int len = matching.ADS_APP.Count;
         if (len == 0)
             return null;
         else if (len > 1)
-            return ac1.ADS_APP[UnityEngine.Random.Range(0, len)];
+            return matching.ADS_APP[UnityEngine.Random.Range(0, len)];
         else
-            return ac1.ADS_APP[0];
+            return matching.ADS_APP[0];
     }
     public AdsCell GetAds(adType aT, lang ln, int pos)
     {
         if (!VelsaTra.Manager.myInstance.ads)
             return null;
-        AdsCell1 ac1 = new AdsCell1();
+        AdsCell1 matching = new AdsCell1();
 
         if (ln == lang.de)
-            ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "Thumb ad" && X.ad_position == pos);
+            matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "German" && X.ad_type == "Thumb ad" && X.ad_position == pos);
         else
-            ac1.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "Thumb ad" && X.ad_position == pos);
+            matching.ADS_APP = this.ac1.ADS_APP.FindAll(X => X.ad_lang == "English" && X.ad_type == "Thumb ad" && X.ad_position == pos);
 
 
-        int len = ac1.ADS_APP.Count;
+        int len = matching.ADS_APP.Count;
         if (len == 0)
             return null;
         else if (len > 1)
-            return ac1.ADS_APP[UnityEngine.Random.Range(0, len)];
+            return matching.ADS_APP[UnityEngine.Random.Range(0, len)];
         else
-            return ac1.ADS_APP[0];
+            return matching.ADS_APP[0];
     }
 
     public void StartIT()

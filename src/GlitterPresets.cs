@@ -31,8 +31,8 @@ public class GlitterPresets : MonoBehaviour
         int id = 0;
         foreach (GradientColor x in gradients)
         {
-            int idd = id;
-            buttons[id].onClick.AddListener(delegate { instance.setGlitterToMats(idd); });
+            int gradientIndex = id;
+            buttons[id].onClick.AddListener(delegate { instance.setGlitterToMats(gradientIndex); });
             buttons[id].onClick.AddListener(delegate { VelsaTra.Manager.myInstance.ChangeVarient(1); });
             buttons[id].GetComponent<UIGradient>().m_color1 = x.colorTop;
             buttons[id].GetComponent<UIGradient>().m_color2 = x.colorBottom;
@@ -42,20 +42,20 @@ public class GlitterPresets : MonoBehaviour
         id = 0;
         foreach (GradientColor x in gradients)
         {
-            int idd = id;
-            buttons1[id].onClick.AddListener(delegate { instance.setGlitterToMats(idd); });
+            int gradientIndex = id;
+            buttons1[id].onClick.AddListener(delegate { instance.setGlitterToMats(gradientIndex); });
             buttons1[id].onClick.AddListener(delegate { VelsaTra.Manager.myInstance.ChangeVarient(1); });
             buttons1[id].GetComponent<UIGradient>().m_color1 = x.colorTop;
             buttons1[id].GetComponent<UIGradient>().m_color2 = x.colorBottom;
             id++;
         }
     }
-    public void setGlitterToMats(int idd)
+    public void setGlitterToMats(int gradientIndex)
     {
         foreach (Material mat in glitterMats)
         {
-            mat.SetColor("Color_Top", gradients[idd].colorTop);
-            mat.SetColor("Color_Bottom", gradients[idd].colorBottom);
+            mat.SetColor("Color_Top", gradients[gradientIndex].colorTop);
+            mat.SetColor("Color_Bottom", gradients[gradientIndex].colorBottom);
         }
     }
     public void setGlitterColor(Color col)

@@ -20,12 +20,12 @@ public class NewsItemCell : MonoBehaviour
     private Texture2D myImage;
 
     //Call from News manager
-    public void Init(NewsReciver.ADSAPP dSAPP)
+    public void Init(NewsReciver.ADSAPP news)
     {
-        NewsText.text = dSAPP.nText;
-        Date.text = dSAPP.nDate;
-        NewsURL = dSAPP.nLinkU;
-        NewsPreviewURL = dSAPP.nPrevImage;
+        NewsText.text = news.nText;
+        Date.text = news.nDate;
+        NewsURL = news.nLinkU;
+        NewsPreviewURL = news.nPrevImage;
         NewsVisitButton.onClick.AddListener(delegate
         {
             if (IsWebUrl(NewsURL))

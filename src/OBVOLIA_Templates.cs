@@ -238,10 +238,10 @@ public class OBVOLIA_Templates : MonoBehaviour
 				Texture2D WebTexture = www.texture;
 				Sprite TemporyLoad = Sprite.Create (WebTexture, new Rect (0, 0, WebTexture.width, WebTexture.height), new Vector2 (0.5f,0.5f));
 				Orignal_Image.sprite = TemporyLoad;
-				TemplatesData nem = new TemplatesData();
-				nem.GeneratedSprite = TemporyLoad;
-				nem.path = ImageURL;
-				OrignalImagesList.Add(nem);
+				TemplatesData templateData = new TemplatesData();
+				templateData.GeneratedSprite = TemporyLoad;
+				templateData.path = ImageURL;
+				OrignalImagesList.Add(templateData);
 				LastSprite = TemporyLoad;
 
 				Loaded = true;
