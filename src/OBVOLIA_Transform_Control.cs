@@ -264,26 +264,20 @@ public class OBVOLIA_Transform_Control : MonoBehaviour {
 
 		Vector2 midPosition = Vector2.zero;
 
-		float eval1,eval2,eval3;
-		float tempx = 0;
 		// Exact comparisons are enough because pivots are only ever set to 0, 0.5 or 1 here.
 		if (pivot.x == 0) {
-			eval3 = anchoredPosition.x - halfPreviewSize.x;
-			midPosition.x = eval3 + Myoffset.x;
+			midPosition.x = anchoredPosition.x - halfPreviewSize.x + Myoffset.x;
 		} else if (pivot.x == 1) {
-			tempx = anchoredPosition.x + halfPreviewSize.x;
-			midPosition.x = tempx - Myoffset.x;
+			midPosition.x = anchoredPosition.x + halfPreviewSize.x - Myoffset.x;
 		} else {
 			midPosition.x = anchoredPosition.x;
 		}
 
 
 		if (pivot.y == 0) {
-			eval1 = anchoredPosition.y - halfPreviewSize.y;
-			midPosition.y = eval1 + Myoffset.y;
+			midPosition.y = anchoredPosition.y - halfPreviewSize.y + Myoffset.y;
 		} else if (pivot.y == 1) {
-			eval2 = anchoredPosition.y + halfPreviewSize.y;
-			midPosition.y = eval2 - Myoffset.y;
+			midPosition.y = anchoredPosition.y + halfPreviewSize.y - Myoffset.y;
 		} else {
 			midPosition.y = anchoredPosition.y;
 		}
