@@ -42,7 +42,7 @@ public class ResizableImage : MonoBehaviour, IDragHandler,IBeginDragHandler,IEnd
 			moveVector += new Vector3(eventData.delta.x, eventData.delta.y, 0);
 
 			float newW = (startW + moveVector.x);
-			// Dragging down gives a negative delta.yes, so subtracting it grows the height.
+			// Dragging down gives a negative delta.y, so subtracting it grows the height.
 			float newH = (startH - moveVector.y);
 			// The first resize stores the current size as the reference aspect ratio.
 			if (VelsaTra.Manager.myInstance.OrignalH==0 | VelsaTra.Manager.myInstance.OrignalW==0)

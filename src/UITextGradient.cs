@@ -17,7 +17,7 @@ public class UITextGradient : BaseMeshEffect
 
         var dir = UIGradientUtils.RotationDir(m_angle);
 
-        // Calculate the local position m_of each vertex regarding the gradient direction.
+        // Calculate the local position of each vertex regarding the gradient direction.
         var localPositionMatrix = UIGradientUtils.LocalPositionMatrix(new Rect(0,0,1,1), dir);
 
         UIVertex vertex = new UIVertex();
@@ -27,7 +27,7 @@ public class UITextGradient : BaseMeshEffect
             // Get the vertex position from the array of vertices regarding its index.
             Vector2 position = UIGradientUtils.VerticePositions[vertexIndex % 4];
 
-            // The localPosition is the position m_ of the vertex regarding the direction.
+            // The localPosition is the position of the vertex regarding the direction.
             var localPosition = localPositionMatrix * position;
 
             vertex.color *= Color.Lerp(m_color2, m_color1, localPosition.y);
