@@ -89,9 +89,9 @@ public class Vs_Editor : MonoBehaviour
         {
             this.Layer_Orignal_Image.vsMoveMe(this.Layer_Preview_Image.transform.GetComponent<RectTransform>().anchoredPosition);
         }
-        public void SetImage(Sprite Pos,int id = 0)
+        public void SetImage(Sprite sprite,int id = 0)
         {
-            this.Layer_Orignal_Image.vsSetImage(Pos);
+            this.Layer_Orignal_Image.vsSetImage(sprite);
         }
         public void TextUpdate()
         {
@@ -101,13 +101,13 @@ public class Vs_Editor : MonoBehaviour
             }
             catch { }
         }
-        public void setText(Text ttt, int size)
+        public void setText(Text source, int size)
         {
-            this.Layer_Orignal_Image.Orignal_Text.text = ttt.text;
-            this.Layer_Orignal_Image.Orignal_Text.font = ttt.font;
-            this.Layer_Orignal_Image.Orignal_Text.fontStyle = ttt.fontStyle;
+            this.Layer_Orignal_Image.Orignal_Text.text = source.text;
+            this.Layer_Orignal_Image.Orignal_Text.font = source.font;
+            this.Layer_Orignal_Image.Orignal_Text.fontStyle = source.fontStyle;
             this.Layer_Orignal_Image.Orignal_Text.fontSize = size;
-            this.Layer_Orignal_Image.Orignal_Text.color = ttt.color;
+            this.Layer_Orignal_Image.Orignal_Text.color = source.color;
         }
         public void DisableStuff()
         {
@@ -359,7 +359,7 @@ public class Vs_Editor : MonoBehaviour
                     Layer.Layer_Preview_Image.SetActive(true);
                     Layer.Layer_Preview_Image.GetComponent<Image>().sprite = SpriteX;
 
-                    Layer.Layer_Preview_Image.GetComponent<RectTransform>().sizeDelta = UpscalePosition(sizeDel, MPC_ONE);
+                    Layer.Layer_Preview_Image.GetComponent<RectTransform>().sizeDelta = ShrinkToFit(sizeDel, MPC_ONE);
 
                     //Reset To Zero 
                     Layer.Layer_Preview_Image.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
@@ -372,7 +372,7 @@ public class Vs_Editor : MonoBehaviour
                     Layer.Layer_Preview_Image.SetActive(true);
                     Layer.Layer_Preview_Image.GetComponent<Image>().sprite = SpriteX;
 
-                    Layer.Layer_Preview_Image.GetComponent<RectTransform>().sizeDelta = UpscalePosition(sizeDel, MPC_TWO);
+                    Layer.Layer_Preview_Image.GetComponent<RectTransform>().sizeDelta = ShrinkToFit(sizeDel, MPC_TWO);
 
                     //Reset To Zero 
                     Layer.Layer_Preview_Image.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
@@ -425,7 +425,7 @@ public class Vs_Editor : MonoBehaviour
                 Layer.Layer_Origal_Img_Gameobject.SetActive(true);
                 Layer.Layer_Preview_Image.GetComponent<Image>().sprite = SpriteX;
             
-                Layer.Layer_Preview_Image.GetComponent<RectTransform>().sizeDelta = UpscalePosition(sizeDel,this.MPC_TWO);
+                Layer.Layer_Preview_Image.GetComponent<RectTransform>().sizeDelta = ShrinkToFit(sizeDel,this.MPC_TWO);
                 // Reset To Zero 
                 Layer.Layer_Preview_Image.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
                 // Initialize
@@ -464,8 +464,8 @@ public class Vs_Editor : MonoBehaviour
         }
     }
     /// <summary>
-    /// Returns the sprite texture as (width, height), despite the local named width holding the
-    /// height. Returns 0,0 when no layer has the selected id.
+    /// Returns the sprite texture as (width, height). Returns 0,0 when no layer has the selected
+    /// id.
     /// </summary>
     public Vector2 GetCurrentImageSize()
     {
@@ -473,8 +473,8 @@ public class Vs_Editor : MonoBehaviour
         {
             if (Layer.LayerID == SelectedLayerID)
             {
-                float width = Layer.Layer_Preview_Image.GetComponent<Image>().sprite.texture.height;
-              return new Vector2(Layer.Layer_Preview_Image.GetComponent<Image>().sprite.texture.width,width);
+                float height = Layer.Layer_Preview_Image.GetComponent<Image>().sprite.texture.height;
+              return new Vector2(Layer.Layer_Preview_Image.GetComponent<Image>().sprite.texture.width,height);
             }
         }
         return new Vector2(0,0);
@@ -485,8 +485,8 @@ public class Vs_Editor : MonoBehaviour
         {
             if (Layer.LayerID == LayerID)
             {
-                float width = Layer.Layer_Preview_Image.GetComponent<Image>().sprite.texture.height;
-                return new Vector2(Layer.Layer_Preview_Image.GetComponent<Image>().sprite.texture.width, width);
+                float height = Layer.Layer_Preview_Image.GetComponent<Image>().sprite.texture.height;
+                return new Vector2(Layer.Layer_Preview_Image.GetComponent<Image>().sprite.texture.width, height);
             }
         }
         return new Vector2(0, 0);
@@ -663,8 +663,8 @@ public class Vs_Editor : MonoBehaviour
         //
         this.P2_BK_OR.GetComponent<RectTransform>().sizeDelta = this.Canvas_Size_Orignal;
         this.P1_FR_OR.GetComponent<RectTransform>().sizeDelta = this.Canvas_Size_Orignal;
-        this.P1_FR_PR.GetComponent<RectTransform>().sizeDelta = UpscalePosition(this.Canvas_Size_Orignal,this.MP_Can_Size);
-         this.P2_BK_PR.GetComponent<RectTransform>().sizeDelta = UpscalePosition(this.Canvas_Size_Orignal, this.MP_Can_Size); 
+        this.P1_FR_PR.GetComponent<RectTransform>().sizeDelta = ShrinkToFit(this.Canvas_Size_Orignal,this.MP_Can_Size);
+         this.P2_BK_PR.GetComponent<RectTransform>().sizeDelta = ShrinkToFit(this.Canvas_Size_Orignal, this.MP_Can_Size); 
 
         //
         this.P1_FR_PR.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
@@ -794,9 +794,9 @@ public class Vs_Editor : MonoBehaviour
 
     /// <summary>
     /// Shrinks Variable until it fits inside SourceMax, keeping the aspect ratio. A vector that
-    /// already fits comes back unchanged, so nothing is ever enlarged despite the name.
+    /// already fits comes back unchanged, so nothing is ever enlarged.
     /// </summary>
-    public Vector2 UpscalePosition(Vector2 Variable,Vector2 SourceMax)
+    public Vector2 ShrinkToFit(Vector2 Variable,Vector2 SourceMax)
     {
         Vector2 newVector =new Vector2(0,0);
 

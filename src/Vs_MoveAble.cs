@@ -17,9 +17,9 @@ public class Vs_MoveAble : MonoBehaviour {
 		m_transform.anchoredPosition3D = Pos;
 	}
 
-	public void vsSetImage(Sprite Pos)
+	public void vsSetImage(Sprite sprite)
 	{
-		img.sprite = Pos;
+		img.sprite = sprite;
 	}
 
 	/// <summary>

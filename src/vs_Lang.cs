@@ -19,9 +19,9 @@ public class Vs_Lang : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // mytext must be set before inittt so that DataHolder points at this Text.
+        // mytext must be set before UpdateLangEntry so that DataHolder points at this Text.
         mytext = GetComponent<Text>();
-        inittt();
+        UpdateLangEntry();
         myInstance.LangData.Add(temp);
 
         // A missing "lang" key means English. A saved 0 also means English, and any other value
@@ -56,13 +56,13 @@ public class Vs_Lang : MonoBehaviour
         temp.DataHolder = mytext;
     }
 
-    public void inittt()
+    public void UpdateLangEntry()
     {
-        var temp1 = temp ?? new vs_Lang();
-        temp1.English = English;
-        temp1.German = Germany;
-        temp1.DataHolder = mytext;
-        temp = temp1;
+        var entry = temp ?? new vs_Lang();
+        entry.English = English;
+        entry.German = Germany;
+        entry.DataHolder = mytext;
+        temp = entry;
     }
 
     public void StartTranslation()
@@ -71,7 +71,7 @@ public class Vs_Lang : MonoBehaviour
         // The coroutine ends later, so Germany is updated after this method returns.
         StartCoroutine(Process("de", English));
         temp.DataHolder = mytext;
-        inittt();
+        UpdateLangEntry();
     }
 
     public void StartT()
@@ -104,7 +104,7 @@ public class Vs_Lang : MonoBehaviour
                 // Germany is only replaced on success; when there is an error, the previous German
                 // text stays.
                 Germany = translatedText;
-                inittt();
+                UpdateLangEntry();
 
                 if (isDebug)
                 {
