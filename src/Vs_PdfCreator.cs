@@ -199,15 +199,15 @@ public class Vs_PdfCreator : MonoBehaviour {
             templatePDf = Application.streamingAssetsPath+"/Pdf/ma_invoice_ge.pdf";
         }
         PdfReader reader = new PdfReader(templatePDf);
-        var sourcePath= SFB.StandaloneFileBrowser.SaveFilePanel("Save File",  string.Empty, "Bill","pdf");
-        if (string.IsNullOrEmpty(sourcePath))
+        var savePath= SFB.StandaloneFileBrowser.SaveFilePanel("Save File",  string.Empty, "Bill","pdf");
+        if (string.IsNullOrEmpty(savePath))
         {
             reader.Close();
             VelsaTra.Manager.myInstance.progressPanel.SetActive(false);
             return;
         }
         // Creates or overwrites the chosen file.
-        PdfStamper stamp = new PdfStamper(reader,new FileStream(sourcePath,FileMode.Create));
+        PdfStamper stamp = new PdfStamper(reader,new FileStream(savePath,FileMode.Create));
         AcroFields fields=stamp.AcroFields;
         // Price times quantity plus art charge, parsed in the current culture: 2.5 × 4 + 10 = 20.
         // A parse failure keeps the partial total.
@@ -244,34 +244,34 @@ public class Vs_PdfCreator : MonoBehaviour {
         fields.SetField("cNotes",GetFieldData("P8"));
         fields.SetField("aPostal",GetFieldData("A5"));
         // Each signature field S1–S4 becomes an icon-only image scaled proportionally.
-        PushbuttonField ad=fields.GetNewPushbuttonFromField("S1");
-        ad.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
-        ad.ProportionalIcon=true;
-        ad.Image=iTextSharp.text.Image.GetInstance(Ss1);
-        fields.ReplacePushbuttonField("S1", ad.Field);
-        ad=fields.GetNewPushbuttonFromField("S2");
-        ad.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
-        ad.ProportionalIcon=true;
-        ad.Image=iTextSharp.text.Image.GetInstance(Ss2);
-        fields.ReplacePushbuttonField("S2", ad.Field);
-        ad=fields.GetNewPushbuttonFromField("S3");
-        ad.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
-        ad.ProportionalIcon=true;
-        ad.Image=iTextSharp.text.Image.GetInstance(Ss3);
-        fields.ReplacePushbuttonField("S3", ad.Field);
-        ad=fields.GetNewPushbuttonFromField("S4");
-        ad.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
-        ad.ProportionalIcon=true;
-        ad.Image=iTextSharp.text.Image.GetInstance(Ss4);
-        fields.ReplacePushbuttonField("S4", ad.Field);
+        PushbuttonField button=fields.GetNewPushbuttonFromField("S1");
+        button.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
+        button.ProportionalIcon=true;
+        button.Image=iTextSharp.text.Image.GetInstance(Ss1);
+        fields.ReplacePushbuttonField("S1", button.Field);
+        button=fields.GetNewPushbuttonFromField("S2");
+        button.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
+        button.ProportionalIcon=true;
+        button.Image=iTextSharp.text.Image.GetInstance(Ss2);
+        fields.ReplacePushbuttonField("S2", button.Field);
+        button=fields.GetNewPushbuttonFromField("S3");
+        button.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
+        button.ProportionalIcon=true;
+        button.Image=iTextSharp.text.Image.GetInstance(Ss3);
+        fields.ReplacePushbuttonField("S3", button.Field);
+        button=fields.GetNewPushbuttonFromField("S4");
+        button.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
+        button.ProportionalIcon=true;
+        button.Image=iTextSharp.text.Image.GetInstance(Ss4);
+        fields.ReplacePushbuttonField("S4", button.Field);
         // The logo is stamped only when a path is set.
         if(cLogo!="")
         {
-            ad=fields.GetNewPushbuttonFromField("logo");
-            ad.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
-            ad.ProportionalIcon=true;
-            ad.Image=iTextSharp.text.Image.GetInstance(cLogo);
-            fields.ReplacePushbuttonField("logo", ad.Field);
+            button=fields.GetNewPushbuttonFromField("logo");
+            button.Layout=PushbuttonField.LAYOUT_ICON_ONLY;
+            button.ProportionalIcon=true;
+            button.Image=iTextSharp.text.Image.GetInstance(cLogo);
+            fields.ReplacePushbuttonField("logo", button.Field);
         }
         // Flattening makes the field values static page content; it must be set before Close.
         stamp.FormFlattening=true;  

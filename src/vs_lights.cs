@@ -11,7 +11,7 @@ public class vs_lights : MonoBehaviour
     public GameObject Light_Directional;
 
     public Volume SkyboxVol;
-    Exposure HDRISky;
+    Exposure SkyExposure;
 
     public Toggle toggleButton;
 
@@ -28,11 +28,11 @@ public class vs_lights : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Exposure tonemap;
-        if (SkyboxVol.profile.TryGet<Exposure>(out tonemap))
+        Exposure exposure;
+        if (SkyboxVol.profile.TryGet<Exposure>(out exposure))
         {
-            // HDRISky stays null when the profile has no Exposure override.
-            HDRISky = tonemap;
+            // SkyExposure stays null when the profile has no Exposure override.
+            SkyExposure = exposure;
         }
     }
 

@@ -151,36 +151,36 @@ namespace VelsaTra
             }
             // Only alpha is changed, so the sprite keeps its own colours. For example, an opacity
             // of 0.5 gives a half-transparent white tint.
-            var T = Color.white;
-            T.a = WM_OPACITY;
+            var tint = Color.white;
+            tint.a = WM_OPACITY;
             if (WM_POS == "TL")
             {
                 WM_Images[0].transform.gameObject.SetActive(true);
-                WM_Images[0].color = T;
+                WM_Images[0].color = tint;
                 WM_Images[0].sprite = WM_Sprite;
             }
             else if (WM_POS == "TR")
             {
                 WM_Images[1].transform.gameObject.SetActive(true);
-                WM_Images[1].color = T;
+                WM_Images[1].color = tint;
                 WM_Images[1].sprite = WM_Sprite;
             }
             else if (WM_POS == "BL")
             {
                 WM_Images[2].transform.gameObject.SetActive(true);
-                WM_Images[2].color = T;
+                WM_Images[2].color = tint;
                 WM_Images[2].sprite = WM_Sprite;
             }
             else if (WM_POS == "BR")
             {
                 WM_Images[3].transform.gameObject.SetActive(true);
-                WM_Images[3].color = T;
+                WM_Images[3].color = tint;
                 WM_Images[3].sprite = WM_Sprite;
             }
             else
             {
                 WM_Images[4].transform.gameObject.SetActive(true);
-                WM_Images[4].color = T;
+                WM_Images[4].color = tint;
                 WM_Images[4].sprite = WM_Sprite;
             }
         }
@@ -295,18 +295,18 @@ namespace VelsaTra
                         // The ad slot is placed directly after its item's button so it appears
                         // beside it in the layout. Position ties it back to that item for
                         // ThumbAds_Active.
-                        GameObject T = Instantiate(Temp, item.Item_Button.transform.parent);
-                        T.transform.SetSiblingIndex(item.Item_Button.transform.GetSiblingIndex() + 1);
-                        T.GetComponent<ThumbAds>().Position = item.Item_Number;
+                        GameObject adSlot = Instantiate(Temp, item.Item_Button.transform.parent);
+                        adSlot.transform.SetSiblingIndex(item.Item_Button.transform.GetSiblingIndex() + 1);
+                        adSlot.GetComponent<ThumbAds>().Position = item.Item_Number;
                         // Contains keeps the list free of duplicate entries if Start runs over the
                         // same slot again.
-                        if (!ThumbAds_All.Contains(T.GetComponent<ThumbAds>()))
+                        if (!ThumbAds_All.Contains(adSlot.GetComponent<ThumbAds>()))
                         {
-                            ThumbAds_All.Add(T.GetComponent<ThumbAds>());
+                            ThumbAds_All.Add(adSlot.GetComponent<ThumbAds>());
                         }
                         // Slots start hidden and are only shown by a filter when an ad is
                         // available.
-                        T.SetActive(false);
+                        adSlot.SetActive(false);
 
                         #endregion
 
@@ -346,9 +346,9 @@ namespace VelsaTra
         /// <summary>
         /// 0, 1 and 2 map to Mugs, Clothing and Decorative. Every other value shows All.
         /// </summary>
-        public void Select_Filter_int(int potr)
+        public void Select_Filter_int(int filterIndex)
         {
-            switch (potr)
+            switch (filterIndex)
             {
                 case  0: Select_Filter(Item_Cat.Mugs); break;
                 case  1: Select_Filter(Item_Cat.Clothing); break;
