@@ -308,8 +308,8 @@ namespace VelsaTra
             string mainAdImage = null;
             string mainAdURL = null;
             string bannerAdImage = null;
-            int num = PlayerPrefs.GetInt("lang");
-            if (num == 1)
+            int language = PlayerPrefs.GetInt("lang");
+            if (language == 1)
             {
                 this.ADS_APPSide = AdsInformation.Instance.GetAds(AdsInformation.adType.Side, AdsInformation.lang.de);
                 sideAdImage = this.ADS_APPSide?.ad_image;
@@ -611,22 +611,22 @@ namespace VelsaTra
                 // example 4096x1000 becomes 2048x500.
                 if (texture2D.width > maxSizeW)
                 {
-                    float num = (float)maxSizeW / (float)texture2D.width;
-                    int num2 = (int)((float)texture2D.height * num);
-                    TextureScale.Bilinear(texture2D, maxSizeW, num2);
+                    float widthScale = (float)maxSizeW / (float)texture2D.width;
+                    int newHeight = (int)((float)texture2D.height * widthScale);
+                    TextureScale.Bilinear(texture2D, maxSizeW, newHeight);
                     texture2D.Apply();
                 }
                 // It is then scaled down to maxSizeH high, with the width capped at maxSizeW. For
                 // example 1000x1740 becomes 500x870. The width cap can change the aspect ratio.
                 if (texture2D.height > maxSizeH)
                 {
-                    float num3 = (float)maxSizeH / (float)texture2D.height;
-                    int num4 = (int)((float)texture2D.width * num3);
-                    if (num4 > maxSizeW)
+                    float heightScale = (float)maxSizeH / (float)texture2D.height;
+                    int newWidth = (int)((float)texture2D.width * heightScale);
+                    if (newWidth > maxSizeW)
                     {
-                        num4 = maxSizeW;
+                        newWidth = maxSizeW;
                     }
-                    TextureScale.Bilinear(texture2D, num4, maxSizeH);
+                    TextureScale.Bilinear(texture2D, newWidth, maxSizeH);
                     texture2D.Apply();
                 }
             }
@@ -635,12 +635,12 @@ namespace VelsaTra
 
         private float getRotationTime()
         {
-            int num = (int)this.speedSlider.value;
+            int step = (int)this.speedSlider.value;
             // Same formula as _VideoReocrd_SpinTime. Callers cast the result to int, so the 7.5 s
             // of step 1 becomes 7.
-            float num2 = 60f / (float)this.ObjectRotation[num];
-            Debug.Log("Full rotation in: " + num2.ToString("0.00"));
-            return num2;
+            float seconds = 60f / (float)this.ObjectRotation[step];
+            Debug.Log("Full rotation in: " + seconds.ToString("0.00"));
+            return seconds;
         }
 
         private IEnumerator WaitForGIFMyExporter()
@@ -1194,9 +1194,9 @@ namespace VelsaTra
 
         public void OpenFile()
         {
-            string[] array = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
+            string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
             // The first selected file is used and any others are ignored.
-            if (array.Length >= 1)
+            if (paths.Length >= 1)
             {
                 if (Vs_Editor.Instance.Can_Editor_Panel.activeInHierarchy)
                 {
@@ -1204,36 +1204,36 @@ namespace VelsaTra
                 }
                 if (Application.platform == RuntimePlatform.OSXPlayer)
                 {
-                    array[0] = array[0].Substring(7);
-                    array[0] = WWW.UnEscapeURL(array[0]);
+                    paths[0] = paths[0].Substring(7);
+                    paths[0] = WWW.UnEscapeURL(paths[0]);
                 }
-                Debug.Log(array[0]);
-                int num = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
-                int num2 = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
+                Debug.Log(paths[0]);
+                int previewWidth = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
+                int previewHeight = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
                 Debug.Log(string.Concat(new object[]
                 {
                     "WB size: ",
-                    num,
+                    previewWidth,
                     " ",
-                    num2
+                    previewHeight
                 }));
                 // Scale from the editor's original canvas size to the current preview size. For
                 // example a 1000 px preview of a 2000 px canvas gives 0.5, so a 1600 px image is
                 // shown as 800.
-                float num3 = (float)num / (float)Vs_Editor.Instance.Canvas_Size_Orignal.x;
-                float num4 = (float)num2 / (float)Vs_Editor.Instance.Canvas_Size_Orignal.y;
+                float scaleX = (float)previewWidth / (float)Vs_Editor.Instance.Canvas_Size_Orignal.x;
+                float scaleY = (float)previewHeight / (float)Vs_Editor.Instance.Canvas_Size_Orignal.y;
                 // The file is loaded twice: myTex gives the sizes and the rect, and a second load
                 // becomes the sprite.
-                this.myTex = this.LoadPNG(array[0]);
+                this.myTex = this.LoadPNG(paths[0]);
                 this.myTex.wrapMode = TextureWrapMode.Clamp;
                 this.OrignalH = (float)this.myTex.height;
                 this.OrignalW = (float)this.myTex.width;
                 Rect rect = new Rect(0f, 0f, (float)this.myTex.width, (float)this.myTex.height);
-                int num5 = (int)((float)this.myTex.width * num3);
-                int num6 = (int)((float)this.myTex.height * num4);
+                int shownWidth = (int)((float)this.myTex.width * scaleX);
+                int shownHeight = (int)((float)this.myTex.height * scaleY);
                 // The sprite rect comes from myTex, so both loads must have the same size. They
                 // do, because they read the same file.
-                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(array[0]), rect, Vector2.zero), new Vector3((float)num5, (float)num6), new Vector2(this.OrignalW, this.OrignalH));
+                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(paths[0]), rect, Vector2.zero), new Vector3((float)shownWidth, (float)shownHeight), new Vector2(this.OrignalW, this.OrignalH));
                 this.RedrawTexture(0f, 0f, false);
                 Vs_Editor.Instance.Action_Resize(-1);
                 Vs_Editor.Instance.Action_Move(-1);
@@ -1255,35 +1255,35 @@ namespace VelsaTra
 
         public void OpenFile1()
         {
-            string[] array = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
-            if (array.Length >= 1)
+            string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
+            if (paths.Length >= 1)
             {
                 if (Application.platform == RuntimePlatform.OSXPlayer)
                 {
-                    array[0] = array[0].Substring(7);
-                    array[0] = WWW.UnEscapeURL(array[0]);
+                    paths[0] = paths[0].Substring(7);
+                    paths[0] = WWW.UnEscapeURL(paths[0]);
                 }
-                Debug.Log(array[0]);
-                int num = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
-                int num2 = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
+                Debug.Log(paths[0]);
+                int previewWidth = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
+                int previewHeight = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
                 Debug.Log(string.Concat(new object[]
                 {
                     "WB size: ",
-                    num,
+                    previewWidth,
                     " ",
-                    num2
+                    previewHeight
                 }));
-                float num3 = (float)num / (float)Vs_Editor.Instance.Canvas_Size_Orignal.x;
-                float num4 = (float)num2 / (float)Vs_Editor.Instance.Canvas_Size_Orignal.y;
-                this.myTex2 = this.LoadPNG(array[0]);
+                float scaleX = (float)previewWidth / (float)Vs_Editor.Instance.Canvas_Size_Orignal.x;
+                float scaleY = (float)previewHeight / (float)Vs_Editor.Instance.Canvas_Size_Orignal.y;
+                this.myTex2 = this.LoadPNG(paths[0]);
                 this.myTex2.wrapMode = TextureWrapMode.Clamp;
                 Rect rect = new Rect(0f, 0f, (float)this.myTex2.width, (float)this.myTex2.height);
-                int num5 = (int)((float)this.myTex2.width * num3);
-                int num6 = (int)((float)this.myTex2.height * num4);
+                int shownWidth = (int)((float)this.myTex2.width * scaleX);
+                int shownHeight = (int)((float)this.myTex2.height * scaleY);
                 Debug.Log("Image set, cup index: " + this.cupIndex);
                 // This overload marks the image as a back image. The back capture runs after
                 // PoloShirtInit.
-                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(array[0]), rect, new Vector2(0f, 0f)), new Vector3((float)num5, (float)num6), true);
+                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(paths[0]), rect, new Vector2(0f, 0f)), new Vector3((float)shownWidth, (float)shownHeight), true);
                 this.RedrawTexture(0f, 0f, false);
                 Vs_Editor.Instance.Action_Resize(-1);
                 Vs_Editor.Instance.Action_Move(-1);
@@ -1300,17 +1300,17 @@ namespace VelsaTra
 
         public void OpenFileForBackground()
         {
-            string[] array = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
-            if (array.Length >= 1)
+            string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
+            if (paths.Length >= 1)
             {
                 if (Application.platform == RuntimePlatform.OSXPlayer)
                 {
-                    array[0] = array[0].Substring(7);
-                    array[0] = WWW.UnEscapeURL(array[0]);
+                    paths[0] = paths[0].Substring(7);
+                    paths[0] = WWW.UnEscapeURL(paths[0]);
                 }
-                Debug.Log(array[0]);
+                Debug.Log(paths[0]);
                 // The background uses the unlit colour map, not _BaseColorMap.
-                this.vs_BackGroundImage_Material.SetTexture("_UnlitColorMap", this.LoadPNG(array[0]));
+                this.vs_BackGroundImage_Material.SetTexture("_UnlitColorMap", this.LoadPNG(paths[0]));
                 return;
             }
         }
@@ -1319,11 +1319,11 @@ namespace VelsaTra
         {
             Vector3 mousePosition = Input.mousePosition;
             mousePosition.z = Camera.main.transform.position.y - base.transform.position.y;
-            Vector3 vector = Camera.main.ScreenToWorldPoint(mousePosition);
+            Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(mousePosition);
             // 57.29578 converts radians to degrees. The angle faces the object toward the mouse on
             // the XZ plane.
-            float num = -Mathf.Atan2(base.transform.position.z - vector.z, base.transform.position.x - vector.x) * 57.29578f;
-            base.transform.localRotation = Quaternion.Slerp(base.transform.localRotation, Quaternion.Euler(0f, num, 0f), this.speedSlider.value * Time.deltaTime);
+            float angle = -Mathf.Atan2(base.transform.position.z - mouseWorld.z, base.transform.position.x - mouseWorld.x) * 57.29578f;
+            base.transform.localRotation = Quaternion.Slerp(base.transform.localRotation, Quaternion.Euler(0f, angle, 0f), this.speedSlider.value * Time.deltaTime);
         }
 
         public void ChangeRotation()
@@ -1507,9 +1507,9 @@ namespace VelsaTra
             // frame.
             while (Time.realtimeSinceStartup <= this.RecordTime + timeStart && !Input.GetKeyDown(KeyCode.Escape))
             {
-                float num = Time.realtimeSinceStartup - timeStart;
-                num = num / this.RecordTime * 100f;
-                this.progressBar.text = "Recording.." + num.ToString("0.0") + "%";
+                float progress = Time.realtimeSinceStartup - timeStart;
+                progress = progress / this.RecordTime * 100f;
+                this.progressBar.text = "Recording.." + progress.ToString("0.0") + "%";
                 yield return null;
             }
             this.movieDirectory = new FileInfo(this.saveGifFile).Directory.FullName;
@@ -1630,20 +1630,20 @@ namespace VelsaTra
 
         public Sprite OpenWM()
         {
-            string[] array = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
-            if (array.Length >= 1)
+            string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
+            if (paths.Length >= 1)
             {
                 if (Application.platform == RuntimePlatform.OSXPlayer)
                 {
-                    array[0] = array[0].Substring(7);
-                    array[0] = WWW.UnEscapeURL(array[0]);
+                    paths[0] = paths[0].Substring(7);
+                    paths[0] = WWW.UnEscapeURL(paths[0]);
                 }
-                Texture2D texture2D = this.LoadPNG(array[0]);
+                Texture2D texture2D = this.LoadPNG(paths[0]);
                 texture2D.wrapMode = TextureWrapMode.Clamp;
                 Rect rect = new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height);
                 // The sprite uses a second load of the file, and its rect comes from the first
                 // load.
-                return Sprite.Create(this.LoadPNG(array[0]), rect, Vector2.zero);
+                return Sprite.Create(this.LoadPNG(paths[0]), rect, Vector2.zero);
             }
             return null;
         }
