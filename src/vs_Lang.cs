@@ -97,7 +97,7 @@ public class Vs_Lang : MonoBehaviour
         {
             if (string.IsNullOrEmpty(www.error))
             {
-                JSONNode translation = JSONNode.Parse((string)www.text);
+                JSONNode translation = JSONNode.Parse(www.text);
                 // Only the first element, three levels deep, is read from the response, so longer
                 // input may come back only in part.
                 translatedText = (string)translation[0][0][0];
@@ -132,7 +132,7 @@ public class Vs_Lang : MonoBehaviour
 
         if (www.isDone && string.IsNullOrEmpty(www.error))
         {
-            JSONNode translation = JSONNode.Parse((string)www.text);
+            JSONNode translation = JSONNode.Parse(www.text);
             translatedText = (string)translation[0][0][0];
 
             if (isDebug)

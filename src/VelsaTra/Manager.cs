@@ -281,7 +281,7 @@ namespace VelsaTra
             // into it.
             Texture2D logoTexture = new Texture2D(download.texture.width, download.texture.height, TextureFormat.DXT1, false);
             download.LoadImageIntoTexture(logoTexture);
-            Rect rect = new Rect(0f, 0f, (float)logoTexture.width, (float)logoTexture.height);
+            Rect rect = new Rect(0f, 0f, logoTexture.width, logoTexture.height);
             Sprite sprite = Sprite.Create(logoTexture, rect, new Vector2(0.5f, 0.5f), 100f);
             this.logoImage.sprite = sprite;
             download.Dispose();
@@ -612,7 +612,7 @@ namespace VelsaTra
                 if (texture2D.width > maxSizeW)
                 {
                     float widthScale = (float)maxSizeW / (float)texture2D.width;
-                    int newHeight = (int)((float)texture2D.height * widthScale);
+                    int newHeight = (int)(texture2D.height * widthScale);
                     TextureScale.Bilinear(texture2D, maxSizeW, newHeight);
                     texture2D.Apply();
                 }
@@ -621,7 +621,7 @@ namespace VelsaTra
                 if (texture2D.height > maxSizeH)
                 {
                     float heightScale = (float)maxSizeH / (float)texture2D.height;
-                    int newWidth = (int)((float)texture2D.width * heightScale);
+                    int newWidth = (int)(texture2D.width * heightScale);
                     if (newWidth > maxSizeW)
                     {
                         newWidth = maxSizeW;
@@ -638,7 +638,7 @@ namespace VelsaTra
             int step = (int)this.speedSlider.value;
             // Same formula as _VideoReocrd_SpinTime. Callers cast the result to int, so the 7.5 s
             // of step 1 becomes 7.
-            float seconds = 60f / (float)this.ObjectRotation[step];
+            float seconds = 60f / this.ObjectRotation[step];
             Debug.Log("Full rotation in: " + seconds.ToString("0.00"));
             return seconds;
         }
@@ -1098,7 +1098,7 @@ namespace VelsaTra
             RenderTexture.active = Vs_Editor.Instance.Front_RT;
             // Copies the whole front render texture into texture2D at (0, 0). texture2D must be at
             // least as large as Front_RT.
-            this.texture2D.ReadPixels(new Rect(0f, 0f, (float)Vs_Editor.Instance.Front_RT.width, (float)Vs_Editor.Instance.Front_RT.height), 0, 0);
+            this.texture2D.ReadPixels(new Rect(0f, 0f, Vs_Editor.Instance.Front_RT.width, Vs_Editor.Instance.Front_RT.height), 0, 0);
             this.texture2D.Apply();
             this.SetTexturefront();
             RenderTexture.active = active;
@@ -1110,7 +1110,7 @@ namespace VelsaTra
             yield return new WaitForEndOfFrame();
             RenderTexture active = RenderTexture.active;
             RenderTexture.active = Vs_Editor.Instance.Back_RT;
-            this._BackTex2d.ReadPixels(new Rect(0f, 0f, (float)Vs_Editor.Instance.Back_RT.width, (float)Vs_Editor.Instance.Back_RT.height), 0, 0);
+            this._BackTex2d.ReadPixels(new Rect(0f, 0f, Vs_Editor.Instance.Back_RT.width, Vs_Editor.Instance.Back_RT.height), 0, 0);
             this._BackTex2d.Apply();
             this.SetTextureBack();
             RenderTexture.active = active;
@@ -1220,20 +1220,20 @@ namespace VelsaTra
                 // Scale from the editor's original canvas size to the current preview size. For
                 // example a 1000 px preview of a 2000 px canvas gives 0.5, so a 1600 px image is
                 // shown as 800.
-                float scaleX = (float)previewWidth / (float)Vs_Editor.Instance.Canvas_Size_Orignal.x;
-                float scaleY = (float)previewHeight / (float)Vs_Editor.Instance.Canvas_Size_Orignal.y;
+                float scaleX = previewWidth / Vs_Editor.Instance.Canvas_Size_Orignal.x;
+                float scaleY = previewHeight / Vs_Editor.Instance.Canvas_Size_Orignal.y;
                 // The file is loaded twice: myTex gives the sizes and the rect, and a second load
                 // becomes the sprite.
                 this.myTex = this.LoadPNG(paths[0]);
                 this.myTex.wrapMode = TextureWrapMode.Clamp;
-                this.OrignalH = (float)this.myTex.height;
-                this.OrignalW = (float)this.myTex.width;
-                Rect rect = new Rect(0f, 0f, (float)this.myTex.width, (float)this.myTex.height);
-                int shownWidth = (int)((float)this.myTex.width * scaleX);
-                int shownHeight = (int)((float)this.myTex.height * scaleY);
+                this.OrignalH = this.myTex.height;
+                this.OrignalW = this.myTex.width;
+                Rect rect = new Rect(0f, 0f, this.myTex.width, this.myTex.height);
+                int shownWidth = (int)(this.myTex.width * scaleX);
+                int shownHeight = (int)(this.myTex.height * scaleY);
                 // The sprite rect comes from myTex, so both loads must have the same size. They
                 // do, because they read the same file.
-                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(paths[0]), rect, Vector2.zero), new Vector3((float)shownWidth, (float)shownHeight), new Vector2(this.OrignalW, this.OrignalH));
+                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(paths[0]), rect, Vector2.zero), new Vector3(shownWidth, shownHeight), new Vector2(this.OrignalW, this.OrignalH));
                 this.RedrawTexture(0f, 0f, false);
                 Vs_Editor.Instance.Action_Resize(-1);
                 Vs_Editor.Instance.Action_Move(-1);
@@ -1273,17 +1273,17 @@ namespace VelsaTra
                     " ",
                     previewHeight
                 }));
-                float scaleX = (float)previewWidth / (float)Vs_Editor.Instance.Canvas_Size_Orignal.x;
-                float scaleY = (float)previewHeight / (float)Vs_Editor.Instance.Canvas_Size_Orignal.y;
+                float scaleX = previewWidth / Vs_Editor.Instance.Canvas_Size_Orignal.x;
+                float scaleY = previewHeight / Vs_Editor.Instance.Canvas_Size_Orignal.y;
                 this.myTex2 = this.LoadPNG(paths[0]);
                 this.myTex2.wrapMode = TextureWrapMode.Clamp;
-                Rect rect = new Rect(0f, 0f, (float)this.myTex2.width, (float)this.myTex2.height);
-                int shownWidth = (int)((float)this.myTex2.width * scaleX);
-                int shownHeight = (int)((float)this.myTex2.height * scaleY);
+                Rect rect = new Rect(0f, 0f, this.myTex2.width, this.myTex2.height);
+                int shownWidth = (int)(this.myTex2.width * scaleX);
+                int shownHeight = (int)(this.myTex2.height * scaleY);
                 Debug.Log("Image set, cup index: " + this.cupIndex);
                 // This overload marks the image as a back image. The back capture runs after
                 // PoloShirtInit.
-                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(paths[0]), rect, new Vector2(0f, 0f)), new Vector3((float)shownWidth, (float)shownHeight), true);
+                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(paths[0]), rect, new Vector2(0f, 0f)), new Vector3(shownWidth, shownHeight), true);
                 this.RedrawTexture(0f, 0f, false);
                 Vs_Editor.Instance.Action_Resize(-1);
                 Vs_Editor.Instance.Action_Move(-1);
@@ -1368,7 +1368,7 @@ namespace VelsaTra
         {
             // Seconds for one full turn at the current slider step. For example 60 / 8 = 7.5 s at
             // step 1, and 60 / 4 = 15 s at step 0.
-            return 60f / (float)this.ObjectRotation[(int)this.speedSlider.value];
+            return 60f / this.ObjectRotation[(int)this.speedSlider.value];
         }
 
         public void _VideoReocrd_IncereseRotation(float Degree)
@@ -1420,17 +1420,17 @@ namespace VelsaTra
                     this.Rotation_me = Vector3.zero;
                     // 6 * rpm * deltaTime is the degrees for this frame. At rpm 20 and 60 fps that
                     // is 2 degrees per frame, or 120 degrees per second.
-                    this.Rotation_me.x = 6f * (float)this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
+                    this.Rotation_me.x = 6f * this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
                 }
                 else if (this.Rotation_x == ObjectRotator.RotaionAxis.Z)
                 {
                     this.Rotation_me = Vector3.zero;
-                    this.Rotation_me.z = 6f * (float)this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
+                    this.Rotation_me.z = 6f * this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
                 }
                 else
                 {
                     this.Rotation_me = Vector3.zero;
-                    this.Rotation_me.y = 6f * (float)this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
+                    this.Rotation_me.y = 6f * this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
                 }
                 this.mugObject.transform.Rotate(this.Rotation_me);
             }
@@ -1489,7 +1489,7 @@ namespace VelsaTra
         {
             // One second is added to every turn before multiplying by the spin count. With step 2
             // (4 s) and 3 spins this gives (4 + 1) * 3 = 15 s.
-            this.RecordTime = (this.getRotationTime() + 1f) * (float)this.spin;
+            this.RecordTime = (this.getRotationTime() + 1f) * this.spin;
             Debug.Log("CStart");
             this.movieRecord = true;
             this.progressBar.text = "Recording...";
@@ -1640,7 +1640,7 @@ namespace VelsaTra
                 }
                 Texture2D texture2D = this.LoadPNG(paths[0]);
                 texture2D.wrapMode = TextureWrapMode.Clamp;
-                Rect rect = new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height);
+                Rect rect = new Rect(0f, 0f, texture2D.width, texture2D.height);
                 // The sprite uses a second load of the file, and its rect comes from the first
                 // load.
                 return Sprite.Create(this.LoadPNG(paths[0]), rect, Vector2.zero);
