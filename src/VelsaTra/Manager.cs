@@ -1320,9 +1320,9 @@ namespace VelsaTra
             Vector3 mousePosition = Input.mousePosition;
             mousePosition.z = Camera.main.transform.position.y - base.transform.position.y;
             Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(mousePosition);
-            // 57.29578 converts radians to degrees. The angle faces the object toward the mouse on
+            // Mathf.Rad2Deg converts radians to degrees. The angle faces the object toward the mouse on
             // the XZ plane.
-            float angle = -Mathf.Atan2(base.transform.position.z - mouseWorld.z, base.transform.position.x - mouseWorld.x) * 57.29578f;
+            float angle = -Mathf.Atan2(base.transform.position.z - mouseWorld.z, base.transform.position.x - mouseWorld.x) * Mathf.Rad2Deg;
             base.transform.localRotation = Quaternion.Slerp(base.transform.localRotation, Quaternion.Euler(0f, angle, 0f), this.speedSlider.value * Time.deltaTime);
         }
 
