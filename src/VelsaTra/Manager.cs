@@ -281,7 +281,7 @@ namespace VelsaTra
             // into it.
             Texture2D logoTexture = new Texture2D(download.texture.width, download.texture.height, TextureFormat.DXT1, false);
             download.LoadImageIntoTexture(logoTexture);
-            Rect rect = new Rect(0f, 0f, (float)logoTexture.width, (float)logoTexture.height);
+            Rect rect = new Rect(0f, 0f, logoTexture.width, logoTexture.height);
             Sprite sprite = Sprite.Create(logoTexture, rect, new Vector2(0.5f, 0.5f), 100f);
             this.logoImage.sprite = sprite;
             download.Dispose();
@@ -308,8 +308,8 @@ namespace VelsaTra
             string mainAdImage = null;
             string mainAdURL = null;
             string bannerAdImage = null;
-            int num = PlayerPrefs.GetInt("lang");
-            if (num == 1)
+            int language = PlayerPrefs.GetInt("lang");
+            if (language == 1)
             {
                 this.ADS_APPSide = AdsInformation.Instance.GetAds(AdsInformation.adType.Side, AdsInformation.lang.de);
                 sideAdImage = this.ADS_APPSide?.ad_image;
@@ -611,22 +611,22 @@ namespace VelsaTra
                 // example 4096x1000 becomes 2048x500.
                 if (texture2D.width > maxSizeW)
                 {
-                    float num = (float)maxSizeW / (float)texture2D.width;
-                    int num2 = (int)((float)texture2D.height * num);
-                    TextureScale.Bilinear(texture2D, maxSizeW, num2);
+                    float widthScale = (float)maxSizeW / (float)texture2D.width;
+                    int newHeight = (int)(texture2D.height * widthScale);
+                    TextureScale.Bilinear(texture2D, maxSizeW, newHeight);
                     texture2D.Apply();
                 }
                 // It is then scaled down to maxSizeH high, with the width capped at maxSizeW. For
                 // example 1000x1740 becomes 500x870. The width cap can change the aspect ratio.
                 if (texture2D.height > maxSizeH)
                 {
-                    float num3 = (float)maxSizeH / (float)texture2D.height;
-                    int num4 = (int)((float)texture2D.width * num3);
-                    if (num4 > maxSizeW)
+                    float heightScale = (float)maxSizeH / (float)texture2D.height;
+                    int newWidth = (int)(texture2D.width * heightScale);
+                    if (newWidth > maxSizeW)
                     {
-                        num4 = maxSizeW;
+                        newWidth = maxSizeW;
                     }
-                    TextureScale.Bilinear(texture2D, num4, maxSizeH);
+                    TextureScale.Bilinear(texture2D, newWidth, maxSizeH);
                     texture2D.Apply();
                 }
             }
@@ -635,12 +635,12 @@ namespace VelsaTra
 
         private float getRotationTime()
         {
-            int num = (int)this.speedSlider.value;
+            int step = (int)this.speedSlider.value;
             // Same formula as _VideoReocrd_SpinTime. Callers cast the result to int, so the 7.5 s
             // of step 1 becomes 7.
-            float num2 = 60f / (float)this.ObjectRotation[num];
-            Debug.Log("Full rotation in: " + num2.ToString("0.00"));
-            return num2;
+            float seconds = 60f / this.ObjectRotation[step];
+            Debug.Log("Full rotation in: " + seconds.ToString("0.00"));
+            return seconds;
         }
 
         private IEnumerator WaitForGIFMyExporter()
@@ -1098,7 +1098,7 @@ namespace VelsaTra
             RenderTexture.active = Vs_Editor.Instance.Front_RT;
             // Copies the whole front render texture into texture2D at (0, 0). texture2D must be at
             // least as large as Front_RT.
-            this.texture2D.ReadPixels(new Rect(0f, 0f, (float)Vs_Editor.Instance.Front_RT.width, (float)Vs_Editor.Instance.Front_RT.height), 0, 0);
+            this.texture2D.ReadPixels(new Rect(0f, 0f, Vs_Editor.Instance.Front_RT.width, Vs_Editor.Instance.Front_RT.height), 0, 0);
             this.texture2D.Apply();
             this.SetTexturefront();
             RenderTexture.active = active;
@@ -1110,7 +1110,7 @@ namespace VelsaTra
             yield return new WaitForEndOfFrame();
             RenderTexture active = RenderTexture.active;
             RenderTexture.active = Vs_Editor.Instance.Back_RT;
-            this._BackTex2d.ReadPixels(new Rect(0f, 0f, (float)Vs_Editor.Instance.Back_RT.width, (float)Vs_Editor.Instance.Back_RT.height), 0, 0);
+            this._BackTex2d.ReadPixels(new Rect(0f, 0f, Vs_Editor.Instance.Back_RT.width, Vs_Editor.Instance.Back_RT.height), 0, 0);
             this._BackTex2d.Apply();
             this.SetTextureBack();
             RenderTexture.active = active;
@@ -1194,9 +1194,9 @@ namespace VelsaTra
 
         public void OpenFile()
         {
-            string[] array = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
+            string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
             // The first selected file is used and any others are ignored.
-            if (array.Length >= 1)
+            if (paths.Length >= 1)
             {
                 if (Vs_Editor.Instance.Can_Editor_Panel.activeInHierarchy)
                 {
@@ -1204,36 +1204,36 @@ namespace VelsaTra
                 }
                 if (Application.platform == RuntimePlatform.OSXPlayer)
                 {
-                    array[0] = array[0].Substring(7);
-                    array[0] = WWW.UnEscapeURL(array[0]);
+                    paths[0] = paths[0].Substring(7);
+                    paths[0] = WWW.UnEscapeURL(paths[0]);
                 }
-                Debug.Log(array[0]);
-                int num = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
-                int num2 = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
+                Debug.Log(paths[0]);
+                int previewWidth = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
+                int previewHeight = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
                 Debug.Log(string.Concat(new object[]
                 {
                     "WB size: ",
-                    num,
+                    previewWidth,
                     " ",
-                    num2
+                    previewHeight
                 }));
                 // Scale from the editor's original canvas size to the current preview size. For
                 // example a 1000 px preview of a 2000 px canvas gives 0.5, so a 1600 px image is
                 // shown as 800.
-                float num3 = (float)num / (float)Vs_Editor.Instance.Canvas_Size_Orignal.x;
-                float num4 = (float)num2 / (float)Vs_Editor.Instance.Canvas_Size_Orignal.y;
+                float scaleX = previewWidth / Vs_Editor.Instance.Canvas_Size_Orignal.x;
+                float scaleY = previewHeight / Vs_Editor.Instance.Canvas_Size_Orignal.y;
                 // The file is loaded twice: myTex gives the sizes and the rect, and a second load
                 // becomes the sprite.
-                this.myTex = this.LoadPNG(array[0]);
+                this.myTex = this.LoadPNG(paths[0]);
                 this.myTex.wrapMode = TextureWrapMode.Clamp;
-                this.OrignalH = (float)this.myTex.height;
-                this.OrignalW = (float)this.myTex.width;
-                Rect rect = new Rect(0f, 0f, (float)this.myTex.width, (float)this.myTex.height);
-                int num5 = (int)((float)this.myTex.width * num3);
-                int num6 = (int)((float)this.myTex.height * num4);
+                this.OrignalH = this.myTex.height;
+                this.OrignalW = this.myTex.width;
+                Rect rect = new Rect(0f, 0f, this.myTex.width, this.myTex.height);
+                int shownWidth = (int)(this.myTex.width * scaleX);
+                int shownHeight = (int)(this.myTex.height * scaleY);
                 // The sprite rect comes from myTex, so both loads must have the same size. They
                 // do, because they read the same file.
-                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(array[0]), rect, Vector2.zero), new Vector3((float)num5, (float)num6), new Vector2(this.OrignalW, this.OrignalH));
+                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(paths[0]), rect, Vector2.zero), new Vector3(shownWidth, shownHeight), new Vector2(this.OrignalW, this.OrignalH));
                 this.RedrawTexture(0f, 0f, false);
                 Vs_Editor.Instance.Action_Resize(-1);
                 Vs_Editor.Instance.Action_Move(-1);
@@ -1255,35 +1255,35 @@ namespace VelsaTra
 
         public void OpenFile1()
         {
-            string[] array = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
-            if (array.Length >= 1)
+            string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
+            if (paths.Length >= 1)
             {
                 if (Application.platform == RuntimePlatform.OSXPlayer)
                 {
-                    array[0] = array[0].Substring(7);
-                    array[0] = WWW.UnEscapeURL(array[0]);
+                    paths[0] = paths[0].Substring(7);
+                    paths[0] = WWW.UnEscapeURL(paths[0]);
                 }
-                Debug.Log(array[0]);
-                int num = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
-                int num2 = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
+                Debug.Log(paths[0]);
+                int previewWidth = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.x;
+                int previewHeight = (int)Vs_Editor.Instance.Preview_Image_Parent.GetComponent<RectTransform>().sizeDelta.y;
                 Debug.Log(string.Concat(new object[]
                 {
                     "WB size: ",
-                    num,
+                    previewWidth,
                     " ",
-                    num2
+                    previewHeight
                 }));
-                float num3 = (float)num / (float)Vs_Editor.Instance.Canvas_Size_Orignal.x;
-                float num4 = (float)num2 / (float)Vs_Editor.Instance.Canvas_Size_Orignal.y;
-                this.myTex2 = this.LoadPNG(array[0]);
+                float scaleX = previewWidth / Vs_Editor.Instance.Canvas_Size_Orignal.x;
+                float scaleY = previewHeight / Vs_Editor.Instance.Canvas_Size_Orignal.y;
+                this.myTex2 = this.LoadPNG(paths[0]);
                 this.myTex2.wrapMode = TextureWrapMode.Clamp;
-                Rect rect = new Rect(0f, 0f, (float)this.myTex2.width, (float)this.myTex2.height);
-                int num5 = (int)((float)this.myTex2.width * num3);
-                int num6 = (int)((float)this.myTex2.height * num4);
+                Rect rect = new Rect(0f, 0f, this.myTex2.width, this.myTex2.height);
+                int shownWidth = (int)(this.myTex2.width * scaleX);
+                int shownHeight = (int)(this.myTex2.height * scaleY);
                 Debug.Log("Image set, cup index: " + this.cupIndex);
                 // This overload marks the image as a back image. The back capture runs after
                 // PoloShirtInit.
-                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(array[0]), rect, new Vector2(0f, 0f)), new Vector3((float)num5, (float)num6), true);
+                Vs_Editor.Instance.SetImage(Sprite.Create(this.LoadPNG(paths[0]), rect, new Vector2(0f, 0f)), new Vector3(shownWidth, shownHeight), true);
                 this.RedrawTexture(0f, 0f, false);
                 Vs_Editor.Instance.Action_Resize(-1);
                 Vs_Editor.Instance.Action_Move(-1);
@@ -1300,17 +1300,17 @@ namespace VelsaTra
 
         public void OpenFileForBackground()
         {
-            string[] array = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
-            if (array.Length >= 1)
+            string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
+            if (paths.Length >= 1)
             {
                 if (Application.platform == RuntimePlatform.OSXPlayer)
                 {
-                    array[0] = array[0].Substring(7);
-                    array[0] = WWW.UnEscapeURL(array[0]);
+                    paths[0] = paths[0].Substring(7);
+                    paths[0] = WWW.UnEscapeURL(paths[0]);
                 }
-                Debug.Log(array[0]);
+                Debug.Log(paths[0]);
                 // The background uses the unlit colour map, not _BaseColorMap.
-                this.vs_BackGroundImage_Material.SetTexture("_UnlitColorMap", this.LoadPNG(array[0]));
+                this.vs_BackGroundImage_Material.SetTexture("_UnlitColorMap", this.LoadPNG(paths[0]));
                 return;
             }
         }
@@ -1319,11 +1319,11 @@ namespace VelsaTra
         {
             Vector3 mousePosition = Input.mousePosition;
             mousePosition.z = Camera.main.transform.position.y - base.transform.position.y;
-            Vector3 vector = Camera.main.ScreenToWorldPoint(mousePosition);
-            // 57.29578 converts radians to degrees. The angle faces the object toward the mouse on
+            Vector3 mouseWorld = Camera.main.ScreenToWorldPoint(mousePosition);
+            // Mathf.Rad2Deg converts radians to degrees. The angle faces the object toward the mouse on
             // the XZ plane.
-            float num = -Mathf.Atan2(base.transform.position.z - vector.z, base.transform.position.x - vector.x) * 57.29578f;
-            base.transform.localRotation = Quaternion.Slerp(base.transform.localRotation, Quaternion.Euler(0f, num, 0f), this.speedSlider.value * Time.deltaTime);
+            float angle = -Mathf.Atan2(base.transform.position.z - mouseWorld.z, base.transform.position.x - mouseWorld.x) * Mathf.Rad2Deg;
+            base.transform.localRotation = Quaternion.Slerp(base.transform.localRotation, Quaternion.Euler(0f, angle, 0f), this.speedSlider.value * Time.deltaTime);
         }
 
         public void ChangeRotation()
@@ -1368,7 +1368,7 @@ namespace VelsaTra
         {
             // Seconds for one full turn at the current slider step. For example 60 / 8 = 7.5 s at
             // step 1, and 60 / 4 = 15 s at step 0.
-            return 60f / (float)this.ObjectRotation[(int)this.speedSlider.value];
+            return 60f / this.ObjectRotation[(int)this.speedSlider.value];
         }
 
         public void _VideoReocrd_IncereseRotation(float Degree)
@@ -1420,17 +1420,17 @@ namespace VelsaTra
                     this.Rotation_me = Vector3.zero;
                     // 6 * rpm * deltaTime is the degrees for this frame. At rpm 20 and 60 fps that
                     // is 2 degrees per frame, or 120 degrees per second.
-                    this.Rotation_me.x = 6f * (float)this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
+                    this.Rotation_me.x = 6f * this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
                 }
                 else if (this.Rotation_x == ObjectRotator.RotaionAxis.Z)
                 {
                     this.Rotation_me = Vector3.zero;
-                    this.Rotation_me.z = 6f * (float)this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
+                    this.Rotation_me.z = 6f * this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
                 }
                 else
                 {
                     this.Rotation_me = Vector3.zero;
-                    this.Rotation_me.y = 6f * (float)this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
+                    this.Rotation_me.y = 6f * this.ObjectRotation[(int)this.speedSlider.value] * Time.deltaTime;
                 }
                 this.mugObject.transform.Rotate(this.Rotation_me);
             }
@@ -1489,7 +1489,7 @@ namespace VelsaTra
         {
             // One second is added to every turn before multiplying by the spin count. With step 2
             // (4 s) and 3 spins this gives (4 + 1) * 3 = 15 s.
-            this.RecordTime = (this.getRotationTime() + 1f) * (float)this.spin;
+            this.RecordTime = (this.getRotationTime() + 1f) * this.spin;
             Debug.Log("CStart");
             this.movieRecord = true;
             this.progressBar.text = "Recording...";
@@ -1507,9 +1507,9 @@ namespace VelsaTra
             // frame.
             while (Time.realtimeSinceStartup <= this.RecordTime + timeStart && !Input.GetKeyDown(KeyCode.Escape))
             {
-                float num = Time.realtimeSinceStartup - timeStart;
-                num = num / this.RecordTime * 100f;
-                this.progressBar.text = "Recording.." + num.ToString("0.0") + "%";
+                float progress = Time.realtimeSinceStartup - timeStart;
+                progress = progress / this.RecordTime * 100f;
+                this.progressBar.text = "Recording.." + progress.ToString("0.0") + "%";
                 yield return null;
             }
             this.movieDirectory = new FileInfo(this.saveGifFile).Directory.FullName;
@@ -1630,20 +1630,20 @@ namespace VelsaTra
 
         public Sprite OpenWM()
         {
-            string[] array = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
-            if (array.Length >= 1)
+            string[] paths = StandaloneFileBrowser.OpenFilePanel("Open File", string.Empty, string.Empty, true);
+            if (paths.Length >= 1)
             {
                 if (Application.platform == RuntimePlatform.OSXPlayer)
                 {
-                    array[0] = array[0].Substring(7);
-                    array[0] = WWW.UnEscapeURL(array[0]);
+                    paths[0] = paths[0].Substring(7);
+                    paths[0] = WWW.UnEscapeURL(paths[0]);
                 }
-                Texture2D texture2D = this.LoadPNG(array[0]);
+                Texture2D texture2D = this.LoadPNG(paths[0]);
                 texture2D.wrapMode = TextureWrapMode.Clamp;
-                Rect rect = new Rect(0f, 0f, (float)texture2D.width, (float)texture2D.height);
+                Rect rect = new Rect(0f, 0f, texture2D.width, texture2D.height);
                 // The sprite uses a second load of the file, and its rect comes from the first
                 // load.
-                return Sprite.Create(this.LoadPNG(array[0]), rect, Vector2.zero);
+                return Sprite.Create(this.LoadPNG(paths[0]), rect, Vector2.zero);
             }
             return null;
         }
